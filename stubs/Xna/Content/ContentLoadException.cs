@@ -1,0 +1,23 @@
+// Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework.Content.ContentLoadException), written from the game's callers.
+using System;
+
+namespace Microsoft.Xna.Framework.Content
+{
+    /// <summary>Thrown by ContentManager.Load when an asset cannot be found or made.</summary>
+    public class ContentLoadException : Exception
+    {
+        public ContentLoadException()
+        {
+        }
+
+        public ContentLoadException(string message)
+            : base(message)
+        {
+        }
+
+        public ContentLoadException(string message, Exception innerException)
+            : base(message, innerException)
+        {
+        }
+    }
+}
