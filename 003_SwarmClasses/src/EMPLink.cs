@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using LorlaRix;
 using LorlaRix.Graphics;
-using LorlaRix.InputManager;
 
 namespace SwarmClasses
 {

@@ -246,7 +246,7 @@ namespace SwarmClasses
             {
                 //use the factory methods in EnemyShip to actually create an instance
                 //of the EnemyShip that we are trying to create.
-                if (config.mEnemyShipClass == GameGlobals.EnemyShipClass.Generic)
+                if (config.mEnemyShipClass == GameGlobals.EnemyShipClass.Base)
                 {
                     ship = EnemyShip.CreateFromConfig(config);
                 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using LorlaRix;
 using Microsoft.Xna.Framework.Graphics;
-using LorlaRix.Particles;
 using GameGlobals;
 
 namespace SwarmClasses
@@ -144,7 +143,7 @@ namespace SwarmClasses
 		{
 			switch (config.mEnemyShipClass)
 			{
-			case EnemyShipClass.Default:
+			case EnemyShipClass.Base:
 				return new EnemyShip(config);
 			default:
 				return null;
@@ -218,7 +217,7 @@ namespace SwarmClasses
 			Globals.mGlobalVector2 = GameCore.mCamera.WorldToScreenLocation(ObjectBoundingSphere.Center);
 			Globals.mExplosionSystem.AddParticles(Globals.mGlobalVector2, this, 0.45f, 0.6f);
 			Globals.mExplosionSmokeSystem.AddParticles(Globals.mGlobalVector2, this, 0.5f, 0.5f);
-			Globals.Sounds.PlayCue("Enemy_Destroyed");
+			Sounds.PlayCue("Enemy_Destroyed");
 		}
 
 		/// <summary>
@@ -422,11 +421,10 @@ namespace SwarmClasses
 				Globals.mGlobalVector2.Y = -1f;
 				turret.Direction = Globals.mGlobalVector2;
 				break;
-			// Despite its name, this profile picks a random factory, the same as
-			// TargetRandomFactory.
+			// Picks the factory closest to the ship, as TargetClosestTower does for towers.
 			case EnemyTargetingProfile.TargetClosestFactory:
 			{
-				GameObject randomObject2 = UtilityFunctions.GetRandomObject(Globals.mFactories);
+				GameObject randomObject2 = UtilityFunctions.GetClosestObject(Globals.mFactories, mPosition);
 				if (randomObject2 != null)
 				{
 					turret.bLockTargetPoint = false;

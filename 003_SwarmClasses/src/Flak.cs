@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using LorlaRix;
 using Microsoft.Xna.Framework.Graphics;
-using LorlaRix.Particles;
 using GameGlobals;
 namespace SwarmClasses
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using GameGlobals;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using LocalSpace;
 using LorlaRix;
 
 namespace SwarmClasses

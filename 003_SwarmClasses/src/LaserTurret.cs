@@ -2,7 +2,6 @@ using CoreClasses;
 using Microsoft.Xna.Framework;
 using GameGlobals;
 using Microsoft.Xna.Framework.Graphics;
-using LocalSpace;
 using LorlaRix;
 
 namespace SwarmClasses

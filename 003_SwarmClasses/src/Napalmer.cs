@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 
 using LorlaRix;
-using LorlaRix.InputManager;
 
 namespace SwarmClasses
 {

@@ -4,7 +4,6 @@ using System.Linq;
 using GameGlobals;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using LocalSpace;
 using LorlaRix;
 
 namespace SwarmClasses
@@ -262,7 +261,7 @@ namespace SwarmClasses
                 {
                      ProjectileManager.mInactivePlagueCloudProjectiles.Enqueue((PlagueCloud)projectile);
                 }
-                else if (projectile.ProjectileClass == ProjectileClass.Standard)
+                else if (projectile.ProjectileClass == ProjectileClass.Base)
                 {
                      // Base Projectile instances fall to this branch; a subclass reporting
                      // Standard would also land in the base pool.
@@ -382,7 +381,7 @@ namespace SwarmClasses
 
             // Each branch also requires a free instance, so an empty pool and an unsupported class
             // both fall through to null.
-            if (projectileClass == ProjectileClass.Standard && mInactiveBaseProjectiles.Count > 0)
+            if (projectileClass == ProjectileClass.Base && mInactiveBaseProjectiles.Count > 0)
             {
                 projectile = mInactiveBaseProjectiles.Dequeue();
             }
@@ -683,7 +682,7 @@ namespace SwarmClasses
                 {
                     ProjectileManager.mInactivePlagueCloudProjectiles.Enqueue((PlagueCloud)projectile);
                 }
-                else if (projectile.ProjectileClass == ProjectileClass.Standard)
+                else if (projectile.ProjectileClass == ProjectileClass.Base)
                 {
                     // Spread is tested straight after Standard here; branch order elsewhere
                     // differs but each class maps to one pool.

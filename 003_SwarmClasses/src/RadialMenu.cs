@@ -4,9 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using LorlaRix.Audio;
 using LorlaRix.Graphics;
-using LorlaRix.Input;
 using LorlaRix.Sensor;
 using GameGlobals;
 

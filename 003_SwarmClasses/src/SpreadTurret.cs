@@ -35,7 +35,7 @@ namespace SwarmClasses
 
         /// <summary>
         /// The fan follows from the spacing. Example: for 5 shots over ±15 degrees the step is 6
-        /// degrees and the angles are -15, -9, -3, 3 and 9 degrees from the aim. Only the last
+        /// degrees and the angles are -12, -6, 0, 6 and 12 degrees from the aim. Only the last
         /// projectile is returned.
         /// </summary>
         public override Projectile Shoot()
@@ -53,8 +53,8 @@ namespace SwarmClasses
             float max = mSpreadRange * 2.0f;
             float between = max / mNumShots;
 
-            // if we're an even amount shift it by 0.5f to be symetrical
-            float even = (mNumShots % 2 == 0) ? between * 0.5f : 0.0f;
+            // shift by half a step so the fan is symetrical around the aim
+            float even = between * 0.5f;
             Projectile ret = null;
 
             for (int i = 0; i < mNumShots; ++i)

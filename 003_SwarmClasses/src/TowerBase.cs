@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using LorlaRix.XMLStuff;
 using LorlaRix.Graphics;
 using LorlaRix.Sensor;
 
@@ -177,7 +176,7 @@ namespace SwarmClasses
             Globals.mExplosionSystem.AddParticles(Globals.mGlobalVector2, this);
             Globals.mExplosionSmokeSystem.AddParticles(Globals.mGlobalVector2, this);
 
-            Globals.Sounds.PlayCue("Tower_Destroyed");
+            Sounds.PlayCue("Tower_Destroyed");
 
             // A destroyed Factory produces a stronger gamepad rumble than other towers.
             if (this is Factory)

@@ -23,7 +23,7 @@ namespace SwarmClasses
         public float mProjectileDamageBonusPercentage = 0;
         public float mMuzzleVelocity = -1;
         private Vector2 mDirection = new Vector2(0, -1);
-        private float mAngle = Utility.UtilityFunctions.RadiansFromDegrees(270);
+        private float mAngle = LorlaRix.UtilityFunctions.RadiansFromDegrees(270);
         private Vector3 mTargetPoint = Vector3.Zero;
         #endregion
         #region Geometry For Collision
@@ -37,7 +37,7 @@ namespace SwarmClasses
         public Laser mLaser = null;
         protected float mReloadTime = 1.0f;
        
-        private GameGlobals.ProjectileClass mProjectileClass = GameGlobals.ProjectileClass.MachineGun;
+        private GameGlobals.ProjectileClass mProjectileClass = GameGlobals.ProjectileClass.Base;
         public GameGlobals.ProjectileClass ProjectileClass
         {
             get { return mProjectileClass; }
@@ -125,11 +125,11 @@ namespace SwarmClasses
                 // mAngle is kept 90 degrees ahead of the value exposed here; Angle and its setter
                 // convert between the two, and Draw uses the exposed form for the model's Z
                 // rotation.
-                return mAngle - Utility.UtilityFunctions.RadiansFromDegrees(90);
+                return mAngle - LorlaRix.UtilityFunctions.RadiansFromDegrees(90);
             }
             set
             {
-                mAngle = value + Utility.UtilityFunctions.RadiansFromDegrees(90); 
+                mAngle = value + LorlaRix.UtilityFunctions.RadiansFromDegrees(90); 
                 LorlaRix.UtilityFunctions.GetVectorOfAngle(mAngle, ref mDirection);
                 UpdateAimingLine();
             }
@@ -322,7 +322,7 @@ namespace SwarmClasses
                     (newProjectile as EMP).mEnergy += (((newProjectile as EMP).mEnergy) * mProjectileDamageBonusPercentage);
                     GameGlobals.Sounds.PlayCue(@"Weapon_EMP_Fire");
                 }
-                else if(newProjectile.ProjectileClass == ProjectileClass.MachineGun)
+                else if(newProjectile.ProjectileClass == ProjectileClass.Base)
                 {
                     GameGlobals.Sounds.PlayCue(@"Weapon_MG_Fire");
                 }

@@ -45,18 +45,17 @@ namespace SwarmClasses
             {
                 if (mLastCollidedObject != null)
                 {
-                    // After 0.5 seconds on the same target the bonus is capped at 2.0, whoever
-                    // owns the laser.
+                    // After 0.5 seconds on the same target the bonus stays at its cap: 2.0 for
+                    // the player, 0.75 for an enemy.
                     if (mTimeSinceLastObjectHit > 0.5f)
                     {
-                        return 2.0f;
+                        return (mObjectOwner == ObjectOwner.Player ? 2.0f : .75f);
                     }
                     else
                     {
                         // It ramps up linearly over 0.5 seconds. For example, 0.25 s on a target
                         // gives 0.5 * 2.0 = 1.0 for the player and 0.5 * 0.75 = 0.375 for an
-                        // enemy. The enemy ramp stops at 0.75 and then jumps to 2.0 once 0.5 s has
-                        // passed.
+                        // enemy.
                         return mTimeSinceLastObjectHit / 0.50f * (mObjectOwner == ObjectOwner.Player ? 2.0f : .75f);
                     }
                 }
