@@ -9,13 +9,10 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Storage;
 using LorlaRix;
-using LorlaRix.Input;
 using LorlaRix.Graphics;
-using LorlaRix.Audio;
 using LorlaRix.GUI;
 using SwarmClasses;
 
@@ -392,7 +389,7 @@ namespace Swarm
             mSpecialLabelTargetAlpha = mSpecialLabelCurrentAlpha = 75.0f;
 
             mLblSpecial2.BackColor = new Color(255, 255, 255, 75);
-            mLblSpecial2.ForeColor = new Color(255, 255, 255, 75);
+            mLblSpecial2Text.ForeColor = new Color(255, 255, 255, 75);
             mSpecialLabelTargetAlpha2 = mSpecialLabelCurrentAlpha2 = 75.0f;
 
             mPlayerHealthTrackingBar.Opacity = 0.0f;

@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using LorlaRix;
 using LorlaRix.Graphics;
-using LorlaRix.Math;
 using CoreClasses;
 using GameGlobals;
 using SwarmClasses;

@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
 using GameGlobals;
-using Locale;
 
 using LorlaRix;
 using LorlaRix.Sensor;
@@ -201,7 +200,7 @@ namespace Swarm
 
             // Only one burn flash is drawn per frame; player 1 wins if both players used Fire
             // within the last 2 seconds.
-            if (Globals.mPlayer.mLastSpecialUsed == PlayerSpecial.Fire && Globals.mPlayer.mTimeSinceLastSpecialUsed < 2.0f)
+            if (Globals.mPlayer.mLastSpecialUsed == PlayerSpecial.KillAllEnemies && Globals.mPlayer.mTimeSinceLastSpecialUsed < 2.0f)
             {
                 // Player 1 is burning
                 float fBurnRatio = 1 - Globals.mPlayer.mTimeSinceLastSpecialUsed / 2.0f;
@@ -221,7 +220,7 @@ namespace Swarm
                 GameCore.mSpriteBatch.Draw(Globals.mWhiteTexture,
                 new Rectangle(0, 0, 1280, 720), mBurnColor);
             }
-            else if (Globals.mPlayer2 != null && Globals.mPlayer2.mLastSpecialUsed == PlayerSpecial.Fire &&
+            else if (Globals.mPlayer2 != null && Globals.mPlayer2.mLastSpecialUsed == PlayerSpecial.KillAllEnemies &&
                 Globals.mPlayer2.mTimeSinceLastSpecialUsed < 2.0f)
             {
                 // Player 2 is burning

@@ -160,30 +160,30 @@ namespace Swarm
                 }
 
                 // Text is only assigned when it differs, so the label isn't rewritten each frame.
-                if (GameGlobals.Globals.mPlayer.mSelectedSpecial == GameGlobals.PlayerSpecial.Nuke && mLblSpecialText.Text != "Nuke")
+                if (GameGlobals.Globals.mPlayer.mSelectedSpecial == GameGlobals.PlayerSpecial.KillAllEnemies && mLblSpecialText.Text != "Nuke")
                 {
                     mLblSpecialText.Text = "Nuke";
                 }
-                else if (GameGlobals.Globals.mPlayer.mSelectedSpecial == GameGlobals.PlayerSpecial.Repair && mLblSpecialText.Text != "Repair")
+                else if (GameGlobals.Globals.mPlayer.mSelectedSpecial == GameGlobals.PlayerSpecial.RegenAllTowers && mLblSpecialText.Text != "Repair")
                 {
                     mLblSpecialText.Text = "Repair";
                 }
-                else if (GameGlobals.Globals.mPlayer.mSelectedSpecial == GameGlobals.PlayerSpecial.Shield && mLblSpecialText.Text != "Shield")
+                else if (GameGlobals.Globals.mPlayer.mSelectedSpecial == GameGlobals.PlayerSpecial.ShieldAll && mLblSpecialText.Text != "Shield")
                 {
                     mLblSpecialText.Text = "Shield";
                 }
 
                 if (GameGlobals.Globals.mPlayer2 != null)
                 {
-                    if (GameGlobals.Globals.mPlayer2.mSelectedSpecial == GameGlobals.PlayerSpecial.Nuke && mLblSpecial2Text.Text != "Nuke")
+                    if (GameGlobals.Globals.mPlayer2.mSelectedSpecial == GameGlobals.PlayerSpecial.KillAllEnemies && mLblSpecial2Text.Text != "Nuke")
                     {
                         mLblSpecial2Text.Text = "Nuke";
                     }
-                    else if (GameGlobals.Globals.mPlayer2.mSelectedSpecial == GameGlobals.PlayerSpecial.Repair && mLblSpecial2Text.Text != "Repair")
+                    else if (GameGlobals.Globals.mPlayer2.mSelectedSpecial == GameGlobals.PlayerSpecial.RegenAllTowers && mLblSpecial2Text.Text != "Repair")
                     {
                         mLblSpecial2Text.Text = "Repair";
                     }
-                    else if (GameGlobals.Globals.mPlayer2.mSelectedSpecial == GameGlobals.PlayerSpecial.Shield && mLblSpecial2Text.Text != "Shield")
+                    else if (GameGlobals.Globals.mPlayer2.mSelectedSpecial == GameGlobals.PlayerSpecial.ShieldAll && mLblSpecial2Text.Text != "Shield")
                     {
                         mLblSpecial2Text.Text = "Shield";
                     }
@@ -754,7 +754,7 @@ namespace Swarm
                     #region Update Radial Menu Buttons To Show Affordability
 
                     // Selected menu items are coloured by whether they can be bought now.
-                    // Resources must be strictly greater than the cost, and the current wave must
+                    // Resources must be at least the cost, and the current wave must
                     // reach the item's required wave.
                     if (mTier1RadialMenu.IsOpened && mTier1RadialMenu.SelectedIndex != -1)
                     {
@@ -803,7 +803,7 @@ namespace Swarm
 
                         // A game started in trial mode treats items needing waves 1 to 4 as
                         // unlocked regardless of the current wave.
-                        if (fCost < GameGlobals.Globals.mResources && ((bStartedInTrialMode && nRequiredWave <= 4) || EnemyManager.WaveNumber >= nRequiredWave))
+                        if (fCost <= GameGlobals.Globals.mResources && ((bStartedInTrialMode && nRequiredWave <= 4) || EnemyManager.WaveNumber >= nRequiredWave))
                         {
                             uiMenuElement.mBriefDescriptionColor = GameGlobals.Settings.ValidCostColor;
                         }
@@ -849,7 +849,7 @@ namespace Swarm
                             fCost = float.PositiveInfinity;
                         }
 
-                        if (fCost < GameGlobals.Globals.mResources && EnemyManager.WaveNumber >= nRequiredWave)
+                        if (fCost <= GameGlobals.Globals.mResources && EnemyManager.WaveNumber >= nRequiredWave)
                         {
                             uiMenuElement.mBriefDescriptionColor = GameGlobals.Settings.ValidCostColor;
                         }
@@ -903,7 +903,7 @@ namespace Swarm
                                 nRequiredWave = 5;
                             }
 
-                            if (fCost < GameGlobals.Globals.mResources2 && ((Guide.IsTrialMode && nRequiredWave <= 4) || EnemyManager.WaveNumber >= nRequiredWave))
+                            if (fCost <= GameGlobals.Globals.mResources2 && ((Guide.IsTrialMode && nRequiredWave <= 4) || EnemyManager.WaveNumber >= nRequiredWave))
                             {
                                 uiMenuElement.mBriefDescriptionColor = GameGlobals.Settings.ValidCostColor;
                             }
@@ -945,7 +945,7 @@ namespace Swarm
                                 fCost = float.PositiveInfinity;
                             }
 
-                            if (fCost < GameGlobals.Globals.mResources2 && EnemyManager.WaveNumber >= nRequiredWave)
+                            if (fCost <= GameGlobals.Globals.mResources2 && EnemyManager.WaveNumber >= nRequiredWave)
                             {
                                 uiMenuElement.mBriefDescriptionColor = GameGlobals.Settings.ValidCostColor;
                             }
@@ -1368,6 +1368,7 @@ namespace Swarm
                 mPlayer2RepairParticleSystem.Update(gameTime);
                 ShockwaveManager.UpdateShockwaves(gameTime);
 
+                mPlayerHealthTrackingBar.Max = GameGlobals.Globals.mPlayer.mMaxHealth;
                 mPlayerHealthTrackingBar.Current = GameGlobals.Globals.mPlayer.Health;
                 mPlayerHealthTrackingBar.Update(gameTime);
                 mPlayerEnergyTrackingBar.Current = GameGlobals.Globals.mPlayer.mEnergy;
@@ -1375,6 +1376,7 @@ namespace Swarm
 
                 if (GameGlobals.Globals.mPlayer2 != null)
                 {
+                    mPlayer2HealthTrackingBar.Max = GameGlobals.Globals.mPlayer2.mMaxHealth;
                     mPlayer2HealthTrackingBar.Current = GameGlobals.Globals.mPlayer2.Health;
                     mPlayer2HealthTrackingBar.Update(gameTime);
                     mPlayer2EnergyTrackingBar.Current = GameGlobals.Globals.mPlayer2.mEnergy;
@@ -1472,6 +1474,7 @@ namespace Swarm
 
                             // This is where the score is added on the manual-entry path.
                             GameGlobals.Globals.mHighScores.AddScore((int)GameGlobals.Globals.mScore, mTxtHighScoreName.Text);
+                            bHighScoresSaveNeeded = true;
 
                             (mLblAcceptLetter.ControlAnimator as ControlFader).FadeOut();
                             (mLblAcceptName.ControlAnimator as ControlFader).FadeOut();

@@ -133,12 +133,12 @@ namespace Swarm
 					{
 						// build first tier tower if not already on a slot
 						if (GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot] == null ||
-							GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].mTechLevel == TowerBase.TechLevel.TierA)
+							GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].mTechLevel == TowerBase.TechLevel.Level1)
 						{
 							mTier1RadialMenu.Open();
 						}
 						// we are already on a slot, so build second upgrade level
-						else if (GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].mTechLevel == TowerBase.TechLevel.TierB)
+						else if (GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].mTechLevel == TowerBase.TechLevel.Level2)
 						{
 							mTier2RadialMenu.Open();
 						}
@@ -169,12 +169,12 @@ namespace Swarm
 					{
 						// build first tier tower if not already on a slot
 						if (GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] == null ||
-							GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].mTechLevel == TowerBase.TechLevel.TierA)
+							GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].mTechLevel == TowerBase.TechLevel.Level1)
 						{
 							mTier1RadialMenu2.Open();
 						}
 						// we are already on a slot, so build second upgrade level
-						else if (GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].mTechLevel == TowerBase.TechLevel.TierB)
+						else if (GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].mTechLevel == TowerBase.TechLevel.Level2)
 						{
 							mTier2RadialMenu2.Open();
 						}

@@ -1,12 +1,10 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using ParticleEffects;
 using LorlaRix;
 using LorlaRix.Sensor;
 using LorlaRix.Graphics;
 using LorlaRix.GUI;
-using LorlaRix.Collision;
 using SwarmClasses;
 
 using Microsoft.Xna.Framework.GamerServices;
@@ -41,7 +39,7 @@ namespace Swarm
             // rather than to one fixed object.
             mPopUpTipManager.AddEntry(new PopUpTipEntry("Towers", "\tThis is a tower. Towers are the key to success in Endless Swarm. You can aim a tower by moving your Constructor over it and pressing the direction you wish it to aim using " + '\x88' + " (Right Stick). You can also use " + '\x8B' + " and " + '\x8C' + " to aim. You can repair towers by placing your Constructor over a tower and holding " + '\x81' + ".", 2.5f, PopUpType.Tower, 3.0f, null, typeof(SwarmClasses.TowerBase), null));
             // The focus object is the radial build menu, and the delay is zero.
-            mPopUpTipManager.AddEntry(new PopUpTipEntry("Building Towers", "\tThis is the tower build menu.  To select a tower to build, use " + '\x88' + " (Right Stick) to press direction of the tower you wish to build.  When selected, the name and cost of the tower will be displayed.  Press " + '\x7F' + " to build the selected tower. You can also press " + '\x80' + " to close the menu.", 6.0f, PopUpType.BuildMenu, 0, mTier1RadialMenu, null, null));
+            mPopUpTipManager.AddEntry(new PopUpTipEntry("Building Towers", "\tThis is the tower build menu.  To select a tower to build, use " + '\x87' + " (Left Stick) to press direction of the tower you wish to build.  When selected, the name and cost of the tower will be displayed.  Press " + '\x7F' + " to build the selected tower. You can also press " + '\x80' + " to close the menu.", 6.0f, PopUpType.BuildMenu, 0, mTier1RadialMenu, null, null));
             // Random.Next(8) yields 0 to 7, so mBuildSlots needs at least eight entries. The last
             // argument makes this tip require wave 2.
             mPopUpTipManager.AddEntry(new PopUpTipEntry("Build Sites", "\tThis is a build site. Towers must be built on these locations.  Towers can be built on top of existing towers to replace them. Try building a tower now by moving your Constructor over a build site and pressing " + '\x7F' + ".", 3.0f, PopUpType.Main, 1.0f, GameGlobals.Globals.mBuildSlots[GameCore.mRandom.Next(8)], null, null, 2));
@@ -66,11 +64,10 @@ namespace Swarm
                 mPopUpTipManager.AddEntry(new PopUpTipEntry("Missile Tower", "\tThis tower is equipped with a basic missile launcher. It is effective at doing moderate damage to a single enemy.", 2.5f, PopUpType.Tower, 0.25f, null, typeof(SwarmClasses.MissileTowerA), null));
                 mPopUpTipManager.AddEntry(new PopUpTipEntry("Laser Tower", "\tThis tower is equipped with a high energy output laser weapon system. It is effective at doing a good amount of concentrated damage to a single enemy.", 2.5f, PopUpType.Tower, 0.25f, null, typeof(SwarmClasses.LaserTower), null));
                 mPopUpTipManager.AddEntry(new PopUpTipEntry("Flak Tower", "\tThis tower fires charges of flak up into the air which will then burst into tons of shrapnel, damaging any nearby enemies. It is effective at doing damage to a group of enemies all at once.", 2.5f, PopUpType.Tower, 0.25f, null, typeof(SwarmClasses.FlakTower), null));
-                mPopUpTipManager.AddEntry(new PopUpTipEntry("Flak Tower", "\tThis tower fires charges of flak up into the air which will then burst into tons of shrapnel, damaging any nearby enemies. It is effective at doing damage to a group of enemies all at once.", 2.5f, PopUpType.Tower, 0.25f, null, typeof(SwarmClasses.FlakTower), null));
                 mPopUpTipManager.AddEntry(new PopUpTipEntry("Spread Tower", "\tThis tower fires a spread of bolts that will impale anything in their way. It is effective at doing damage to any enemies in a cone above it.", 2.5f, PopUpType.Tower, 0.25f, null, typeof(SwarmClasses.SpreadTower), null));
                 mPopUpTipManager.AddEntry(new PopUpTipEntry("Homing Missile Tower", "\tThis tower is equiped with a missile launcher that fires homing missiles. The homing missles will lock onto the nearest enemy and guide themselves to the enemy.  This tower is very effective against single enemies.", 2.5f, PopUpType.Tower, 0.25f, null, typeof(SwarmClasses.HomingTower), null));
                 mPopUpTipManager.AddEntry(new PopUpTipEntry("EMP Tower", "\tThis tower has a weapon that will shoot spheres of electro-magnetic radiation. Any enemies near the spheres will be drained of energy and eventually become disabled and fall to the ground. This tower is effective at disabling groups of enemies.", 2.5f, PopUpType.Tower, 0.25f, null, typeof(SwarmClasses.EMPTower), null));
-                mPopUpTipManager.AddEntry(new PopUpTipEntry("Plague Tower", "\tThis tower is equiped with a plague cannon, which will shoot a mass of poison that will explode into a cloud. Any enemies that pass through the cloud will be infected with a plague that damages them over time. This tower is very effect at damaging groups of enemies.", 2.5f, PopUpType.Tower, 0.25f, null, typeof(SwarmClasses.EMPTower), null));
+                mPopUpTipManager.AddEntry(new PopUpTipEntry("Plague Tower", "\tThis tower is equiped with a plague cannon, which will shoot a mass of poison that will explode into a cloud. Any enemies that pass through the cloud will be infected with a plague that damages them over time. This tower is very effect at damaging groups of enemies.", 2.5f, PopUpType.Tower, 0.25f, null, typeof(SwarmClasses.PlagueTower), null));
             }
         }
 

@@ -10,12 +10,9 @@ using Microsoft.Xna.Framework.Media;
 using LorlaRix;
 using LorlaRix.GUI;
 using LorlaRix.Sensor;
-using Swarm.Sensors;
 using Microsoft.Xna.Framework.Storage;
 using SwarmClasses;
 using LorlaRix.Graphics;
-using LorlaRix.Graphics.PostProcessEffects.DiscreteDownSample;
-using LorlaRix.Graphics.PostProcessEffects.DiscreteUpSample;
 using GameGlobals;
 
 namespace Swarm

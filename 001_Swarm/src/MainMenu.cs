@@ -512,6 +512,10 @@ namespace Swarm
 
             if (sender == mBtnOptions && controlEvent == ControlEvents.Click)
             {
+                if (Globals.mGameConfig == null)
+                {
+                    Globals.mGameConfig = new GameConfig();
+                }
                 if( Globals.mGameConfig != null)
                 {
                     mTrkOptionsSoundVolume.Value = Globals.mGameConfig.SoundVolume;

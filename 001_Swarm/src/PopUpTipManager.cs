@@ -9,6 +9,20 @@ using SwarmClasses;
 
 namespace Swarm
 {
+    /// <summary>
+    /// The manager's names for its lists. Entries carry a PopUpType, so each value is the
+    /// PopUpType that files an entry into that list.
+    /// </summary>
+    public enum PopUpTipType
+    {
+        Tutorial = (int)PopUpType.Main,
+        TowerDestroyed = (int)PopUpType.Tower,
+        FactoryVulnerableBig = (int)PopUpType.FirstFactoryDead,
+        FactoryDormant = (int)PopUpType.SecondFactoryDead,
+        PlayerDead = (int)PopUpType.PlayerDead,
+        TutorialTowerUpgrades = (int)PopUpType.BuildMenu
+    }
+
     public class PopUpTipManager
     {
         /// <summary>
