@@ -86,7 +86,8 @@ namespace Tests
         /// <summary>Loads, passes the splash screen and stops on the Join frame.</summary>
         public Swarm.MainMenu ToJoinFrame()
         {
-            Until(() => Game.mMainMenuScreen != null && Game.mCurrentScreen == Game.mMainMenuScreen && Game.mMainMenuScreen.mFrmJoin.Controls[0].Opacity >= 1f, 6000);
+            Until(() => Game.mMainMenuScreen != null && Game.mCurrentScreen == Game.mMainMenuScreen && Game.mMainMenuScreen.ScreenState == LorlaRix.ScreenState.Active
+                && Swarm.Swarm.ms_oMainStorageDevice != null && Game.mMainMenuScreen.mFrmJoin.Controls[0].Opacity >= 1f, 6000);
             return Game.mMainMenuScreen;
         }
 
@@ -95,7 +96,7 @@ namespace Tests
         {
             Swarm.MainMenu menu = ToJoinFrame();
             Press(Buttons.A);
-            Until(() => menu.mBtnNewGame.IsVisible && menu.mBtnNewGame.Opacity >= 1f);
+            Until(() => Microsoft.Xna.Framework.Graphics.SpriteBatch.DrawnStrings.Contains("New Game") && menu.mBtnNewGame.Opacity >= 1f);
             return menu;
         }
 
