@@ -42,20 +42,5 @@ namespace Microsoft.Xna.Framework
         {
             return radians * (180f / Pi);
         }
-
-        /// <summary>Brings an angle into (-Pi, Pi].</summary>
-        public static float WrapAngle(float angle)
-        {
-            angle = (float)Math.IEEERemainder(angle, Math.PI * 2.0);
-            if (angle <= -Pi)
-            {
-                angle += TwoPi;
-            }
-            else if (angle > Pi)
-            {
-                angle -= TwoPi;
-            }
-            return angle;
-        }
     }
 }
