@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
+using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 
@@ -59,6 +60,20 @@ namespace Tests
                 Game.Tick();
             if (!condition())
                 throw new TimeoutException("condition not met in " + maxFrames + " frames");
+        }
+
+        /// <summary>Ticks until done, skipping tutorial tips with B when they show; fails after maxFrames.</summary>
+        public void Play(Func<bool> done, int maxFrames = 3000)
+        {
+            for (int i = 0; i < maxFrames && !done(); i++)
+            {
+                if (SpriteBatch.DrawnStrings.Exists(s => s.Contains("Skip All")))
+                    Press(Buttons.B);
+                else
+                    Game.Tick();
+            }
+            if (!done())
+                throw new TimeoutException("not done in " + maxFrames + " frames");
         }
 
         /// <summary>Holds the state for a few frames, then releases it for a few.</summary>

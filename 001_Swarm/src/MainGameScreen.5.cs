@@ -643,7 +643,9 @@ namespace Swarm
                                 // then edits the name letter by letter.
                                 mTxtHighScoreName.Text = "";
                                 mTxtHighScoreName.IsFocusable = true;
-                                mTxtHighScoreName.IsFocused = true;
+                                // Through the frame, so its input reaches the box again after an
+                                // earlier entry left the frame with nothing focused.
+                                mFrmGameOverFrame.FocusControl(mTxtHighScoreName);
                                 mTxtHighScoreName.IsEditing = true;
 
                                 mLblHighScoreEnterName.Text = "Please enter your name...";
