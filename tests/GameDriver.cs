@@ -1,5 +1,8 @@
 using System;
 using System.IO;
+using System.Reflection;
+using LorlaRix.Sensor;
+using SwarmClasses;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
@@ -33,6 +36,12 @@ namespace Tests
             Swarm.Swarm.ms_bStorageDeviceSelectionActive = false;
             Swarm.Swarm.ms_bSimulateDeviceNotObtained = false;
             Swarm.Swarm.bGamerServicesCreated = false;
+            // Every game subscribes to these static events and never leaves them: a test's game
+            // must not share them with the games of the tests before it.
+            foreach (Type type in new Type[] { typeof(SensorXNAKeyboard), typeof(SensorXNAMouse), typeof(SensorXNAGamePad), typeof(EnemyManager) })
+                foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+                    if (typeof(Delegate).IsAssignableFrom(field.FieldType))
+                        field.SetValue(null, null);
             Game = new Swarm.Swarm();
         }
 
@@ -102,7 +111,7 @@ namespace Tests
         public Swarm.MainMenu ToJoinFrame()
         {
             Until(() => Game.mMainMenuScreen != null && Game.mCurrentScreen == Game.mMainMenuScreen && Game.mMainMenuScreen.ScreenState == LorlaRix.ScreenState.Active
-                && Swarm.Swarm.ms_oMainStorageDevice != null && Game.mMainMenuScreen.mFrmJoin.Controls[0].Opacity >= 1f, 6000);
+                && (Swarm.Swarm.ms_oMainStorageDevice != null || Game.mSavePrompt.Visible), 6000);
             return Game.mMainMenuScreen;
         }
 

@@ -96,6 +96,7 @@ namespace Swarm
             GameCore.mGraphics.PreferMultiSampling = false;
             this.IsMouseVisible = true;
             UseDrawScaling = true;
+            CanToggleFullScreen = false;    // ProcessKeyboard handles Alt+Enter itself
 
             GameCore.mGraphics.PreparingDeviceSettings += new EventHandler<PreparingDeviceSettingsEventArgs>(PreparingDeviceSettings);
         }
@@ -470,6 +471,7 @@ namespace Swarm
                 // declined.
                 if (mSavePrompt.PromptJustClosed == true)
                 {
+                    mSavePrompt.PromptJustClosed = false;
                     if (mSavePrompt.Result == true)
                     {
                         // Don't ask anymore; just go ahead and assume we're playing without saving

@@ -39,6 +39,9 @@ namespace Microsoft.Xna.Framework
 
         #endregion
 
+        /// <summary>Raised when the game exits, here by Exit().</summary>
+        public event EventHandler Exiting;
+
         public Game()
         {
             mServices = new GameServiceContainer();
@@ -144,10 +147,12 @@ namespace Microsoft.Xna.Framework
             TickCore();
         }
 
-        /// <summary>Ends Run() after the current frame.</summary>
+        /// <summary>Ends Run() after the current frame and raises Exiting.</summary>
         public void Exit()
         {
             mExitRequested = true;
+            if (Exiting != null)
+                Exiting(this, EventArgs.Empty);
         }
 
         private void EnsureInitialized()
