@@ -42,6 +42,7 @@ namespace Tests
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
                     if (typeof(Delegate).IsAssignableFrom(field.FieldType))
                         field.SetValue(null, null);
+            TowerRank.TowerRanks.Clear();
             Game = new Swarm.Swarm();
         }
 
