@@ -11,11 +11,10 @@ namespace LorlaRix.Graphics
 
     /// <summary>
     /// What particle positions mean: World positions are mapped to the screen through
-    /// GameCore.mCamera; Screen positions are pixels of the fixed drawing area.
+    /// GameCore.mCamera.
     /// </summary>
     public enum ParticleSystemCoordinateSystem
     {
-        World,
-        Screen
+        World
     }
 }

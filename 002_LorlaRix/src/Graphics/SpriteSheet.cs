@@ -25,15 +25,6 @@ namespace LorlaRix.Graphics
             get { return mNumSprites; }
         }
 
-        public SpriteSheet(Texture2D texture, int spriteWidth, int spriteHeight)
-        {
-            mTexture = texture;
-            mSpriteWidth = spriteWidth;
-            mSpriteHeight = spriteHeight;
-            mColumns = texture.Width / spriteWidth;
-            mNumSprites = mColumns * (texture.Height / spriteHeight);
-        }
-
         /// <summary>
         /// Where sprite index lies in the texture; e.g. with 4 columns of 32x32, index 5 is at
         /// (32, 32).

@@ -18,11 +18,6 @@ namespace Microsoft.Xna.Framework.Audio
             mName = name;
         }
 
-        public string Name
-        {
-            get { return mName; }
-        }
-
         public void SetVolume(float volume)
         {
             if (volume < 0f)

@@ -4,7 +4,6 @@ namespace Microsoft.Xna.Framework.Audio
 {
     public enum AudioStopOptions
     {
-        AsAuthored = 0,
         Immediate = 1
     }
 }

@@ -9,19 +9,12 @@ namespace Microsoft.Xna.Framework.Audio
     /// </summary>
     public class Cue : IDisposable
     {
-        private string mName;
         private bool mPlayed;
         private bool mPaused;
         private bool mStopped;
 
         internal Cue(string name)
         {
-            mName = name;
-        }
-
-        public string Name
-        {
-            get { return mName; }
         }
 
         public bool IsPlaying

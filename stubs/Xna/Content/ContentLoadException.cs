@@ -6,17 +6,8 @@ namespace Microsoft.Xna.Framework.Content
     /// <summary>Thrown by ContentManager.Load when an asset cannot be found or made.</summary>
     public class ContentLoadException : Exception
     {
-        public ContentLoadException()
-        {
-        }
-
         public ContentLoadException(string message)
             : base(message)
-        {
-        }
-
-        public ContentLoadException(string message, Exception innerException)
-            : base(message, innerException)
         {
         }
     }

@@ -38,22 +38,6 @@ namespace Microsoft.Xna.Framework.Content
             mRootDirectory = rootDirectory;
         }
 
-        public IServiceProvider ServiceProvider
-        {
-            get { return mServiceProvider; }
-        }
-
-        public string RootDirectory
-        {
-            get { return mRootDirectory; }
-            set
-            {
-                if (value == null)
-                    throw new ArgumentNullException("value");
-                mRootDirectory = value;
-            }
-        }
-
         /// <summary>The same name (in any case or separator) gives the same instance until Unload.</summary>
         public virtual T Load<T>(string assetName)
         {

@@ -6,16 +6,9 @@ namespace Microsoft.Xna.Framework.Content
     /// <summary>Base of every content type reader.</summary>
     public abstract class ContentTypeReader
     {
-        private Type mTargetType;
 
         protected ContentTypeReader(Type targetType)
         {
-            mTargetType = targetType;
-        }
-
-        public Type TargetType
-        {
-            get { return mTargetType; }
         }
     }
 

@@ -1,5 +1,4 @@
 // Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework.DrawableGameComponent), written from the game's callers.
-using Microsoft.Xna.Framework.Graphics;
 
 namespace Microsoft.Xna.Framework
 {
@@ -16,11 +15,6 @@ namespace Microsoft.Xna.Framework
         public DrawableGameComponent(Game game)
             : base(game)
         {
-        }
-
-        public GraphicsDevice GraphicsDevice
-        {
-            get { return Game == null ? null : Game.GraphicsDevice; }
         }
 
         public bool Visible
@@ -50,10 +44,6 @@ namespace Microsoft.Xna.Framework
         }
 
         protected virtual void LoadContent()
-        {
-        }
-
-        protected virtual void UnloadContent()
         {
         }
     }

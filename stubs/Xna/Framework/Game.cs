@@ -63,11 +63,6 @@ namespace Microsoft.Xna.Framework
             get { return mComponents; }
         }
 
-        public GameServiceContainer Services
-        {
-            get { return mServices; }
-        }
-
         public ContentManager Content
         {
             get { return mContent; }
@@ -76,17 +71,6 @@ namespace Microsoft.Xna.Framework
                 if (value == null)
                     throw new ArgumentNullException("value");
                 mContent = value;
-            }
-        }
-
-        public TimeSpan TargetElapsedTime
-        {
-            get { return mTargetElapsedTime; }
-            set
-            {
-                if (value <= TimeSpan.Zero)
-                    throw new ArgumentOutOfRangeException("value");
-                mTargetElapsedTime = value;
             }
         }
 
@@ -202,7 +186,7 @@ namespace Microsoft.Xna.Framework
             lastPrinted.AddRange(drawn);
             try
             {
-                Console.WriteLine(string.Join(" | ", drawn));
+                Console.WriteLine(string.Join(" | ", drawn).Replace('\n', ' '));   // one line a frame
             }
             catch (Exception)
             {

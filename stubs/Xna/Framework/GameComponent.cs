@@ -5,18 +5,11 @@ namespace Microsoft.Xna.Framework
     /// <summary>Base of updateable components; enabled by default.</summary>
     public class GameComponent : IGameComponent, IUpdateable
     {
-        private Game mGame;
         private bool mEnabled = true;
         private int mUpdateOrder;
 
         public GameComponent(Game game)
         {
-            mGame = game;
-        }
-
-        public Game Game
-        {
-            get { return mGame; }
         }
 
         public bool Enabled

@@ -6,26 +6,15 @@ namespace Microsoft.Xna.Framework
     /// <summary>Real and game time of one frame, with XNA 3.1's constructor order.</summary>
     public class GameTime
     {
-        private TimeSpan mTotalRealTime;
         private TimeSpan mElapsedRealTime;
         private TimeSpan mTotalGameTime;
         private TimeSpan mElapsedGameTime;
 
-        public GameTime()
-        {
-        }
-
         public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime)
         {
-            mTotalRealTime = totalRealTime;
             mElapsedRealTime = elapsedRealTime;
             mTotalGameTime = totalGameTime;
             mElapsedGameTime = elapsedGameTime;
-        }
-
-        public TimeSpan TotalRealTime
-        {
-            get { return mTotalRealTime; }
         }
 
         public TimeSpan ElapsedRealTime

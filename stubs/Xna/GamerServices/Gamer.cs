@@ -10,11 +10,6 @@ namespace Microsoft.Xna.Framework.GamerServices
 
         private string mGamertag;
 
-        internal Gamer(string gamertag)
-        {
-            mGamertag = gamertag;
-        }
-
         public static SignedInGamerCollection SignedInGamers
         {
             get { return msSignedInGamers; }

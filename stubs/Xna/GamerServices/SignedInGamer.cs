@@ -9,12 +9,6 @@ namespace Microsoft.Xna.Framework.GamerServices
         private GamerPresence mPresence = new GamerPresence();
         private GamerPrivileges mPrivileges = new GamerPrivileges();
 
-        internal SignedInGamer(string gamertag, PlayerIndex playerIndex)
-            : base(gamertag)
-        {
-            mPlayerIndex = playerIndex;
-        }
-
         public PlayerIndex PlayerIndex
         {
             get { return mPlayerIndex; }

@@ -59,7 +59,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public class EffectParameter
     {
         private string mName;
-        private object mValue;
 
         internal EffectParameter(string name)
         {
@@ -71,19 +70,12 @@ namespace Microsoft.Xna.Framework.Graphics
             get { return mName; }
         }
 
-        public void SetValue(float value) { mValue = value; }
-        public void SetValue(Vector2 value) { mValue = value; }
-        public void SetValue(Vector3 value) { mValue = value; }
-        public void SetValue(Vector4 value) { mValue = value; }
-        public void SetValue(Matrix value) { mValue = value; }
-        public void SetValue(Texture value) { mValue = value; }
-
-        public float GetValueSingle() { return mValue is float ? (float)mValue : 0.0f; }
-        public Vector2 GetValueVector2() { return mValue is Vector2 ? (Vector2)mValue : new Vector2(); }
-        public Vector3 GetValueVector3() { return mValue is Vector3 ? (Vector3)mValue : new Vector3(); }
-        public Vector4 GetValueVector4() { return mValue is Vector4 ? (Vector4)mValue : new Vector4(); }
-        public Matrix GetValueMatrix() { return mValue is Matrix ? (Matrix)mValue : new Matrix(); }
-        public Texture2D GetValueTexture2D() { return mValue as Texture2D; }
+        public void SetValue(float value) { }
+        public void SetValue(Vector2 value) { }
+        public void SetValue(Vector3 value) { }
+        public void SetValue(Vector4 value) { }
+        public void SetValue(Matrix value) { }
+        public void SetValue(Texture value) { }
     }
 
     /// <summary>
@@ -96,11 +88,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         internal EffectParameterCollection()
         {
-        }
-
-        public int Count
-        {
-            get { return mParameters.Count; }
         }
 
         public EffectParameter this[string name]
@@ -160,11 +147,6 @@ namespace Microsoft.Xna.Framework.Graphics
         {
         }
 
-        public int Count
-        {
-            get { return mTechniques.Count; }
-        }
-
         public EffectTechnique this[int index]
         {
             get
@@ -205,16 +187,9 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class EffectPass
     {
-        private string mName;
 
         internal EffectPass(string name)
         {
-            mName = name;
-        }
-
-        public string Name
-        {
-            get { return mName; }
         }
 
         public void Begin()
@@ -283,9 +258,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public Vector3 SpecularColor { get; set; }
         public bool LightingEnabled { get; set; }
         public bool PreferPerPixelLighting { get; set; }
-        public bool TextureEnabled { get; set; }
-        public Texture2D Texture { get; set; }
-        public bool VertexColorEnabled { get; set; }
         public Matrix World { get; set; }
         public Matrix View { get; set; }
         public Matrix Projection { get; set; }

@@ -9,7 +9,6 @@ namespace Microsoft.Xna.Framework.Graphics
     public abstract class GraphicsResource : IDisposable
     {
         private GraphicsDevice mGraphicsDevice;
-        private bool mIsDisposed;
 
         internal GraphicsResource(GraphicsDevice graphicsDevice)
         {
@@ -21,14 +20,8 @@ namespace Microsoft.Xna.Framework.Graphics
             get { return mGraphicsDevice; }
         }
 
-        public bool IsDisposed
-        {
-            get { return mIsDisposed; }
-        }
-
         public void Dispose()
         {
-            mIsDisposed = true;
         }
     }
 
@@ -40,7 +33,6 @@ namespace Microsoft.Xna.Framework.Graphics
     {
         private PresentationParameters mPresentationParameters;
         private GraphicsDeviceCreationParameters mCreationParameters = new GraphicsDeviceCreationParameters();
-        private Viewport mViewport;
         private RenderState mRenderState = new RenderState();
         private SamplerStateCollection mSamplerStates = new SamplerStateCollection();
         private VertexStreamCollection mVertices = new VertexStreamCollection();
@@ -55,8 +47,7 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// Takes new parameters, as a device reset does: a new automatic depth buffer when asked
-        /// for, and the viewport over the bound target or the back buffer.
+        /// Takes new parameters, as a device reset does: a new automatic depth buffer when asked for.
         /// </summary>
         internal void Reset(PresentationParameters presentationParameters)
         {
@@ -65,16 +56,6 @@ namespace Microsoft.Xna.Framework.Graphics
                 ? new DepthStencilBuffer(this, presentationParameters.BackBufferWidth, presentationParameters.BackBufferHeight,
                     presentationParameters.AutoDepthStencilFormat, presentationParameters.MultiSampleType, presentationParameters.MultiSampleQuality)
                 : null;
-            ResetViewport();
-        }
-
-        private void ResetViewport()
-        {
-            Viewport viewport = new Viewport();
-            viewport.Width = mRenderTargets[0] != null ? mRenderTargets[0].Width : mPresentationParameters.BackBufferWidth;
-            viewport.Height = mRenderTargets[0] != null ? mRenderTargets[0].Height : mPresentationParameters.BackBufferHeight;
-            viewport.MaxDepth = 1.0f;
-            mViewport = viewport;
         }
 
         #region Properties
@@ -87,12 +68,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public GraphicsDeviceCreationParameters CreationParameters
         {
             get { return mCreationParameters; }
-        }
-
-        public Viewport Viewport
-        {
-            get { return mViewport; }
-            set { mViewport = value; }
         }
 
         public RenderState RenderState
@@ -141,23 +116,17 @@ namespace Microsoft.Xna.Framework.Graphics
         }
 
         /// <summary>
-        /// Binds the target (null gives the back buffer back) and sets the viewport over it.
+        /// Binds the target (null gives the back buffer back).
         /// </summary>
         public void SetRenderTarget(int renderTargetIndex, RenderTarget2D renderTarget)
         {
             mRenderTargets[renderTargetIndex] = renderTarget;
-            if (renderTargetIndex == 0)
-                ResetViewport();
         }
 
         public void ResolveBackBuffer(ResolveTexture2D resolveTarget)
         {
             if (resolveTarget == null)
                 throw new ArgumentNullException("resolveTarget");
-        }
-
-        public void DrawPrimitives(PrimitiveType primitiveType, int startVertex, int primitiveCount)
-        {
         }
 
         public void DrawIndexedPrimitives(PrimitiveType primitiveType, int baseVertex, int minVertexIndex, int numVertices, int startIndex, int primitiveCount)
@@ -180,21 +149,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public DepthFormat AutoDepthStencilFormat { get; set; }
         public MultiSampleType MultiSampleType { get; set; }
         public int MultiSampleQuality { get; set; }
-    }
-
-    public struct Viewport
-    {
-        public int X { get; set; }
-        public int Y { get; set; }
-        public int Width { get; set; }
-        public int Height { get; set; }
-        public float MinDepth { get; set; }
-        public float MaxDepth { get; set; }
-
-        public float AspectRatio
-        {
-            get { return Height == 0 ? 0.0f : (float)Width / Height; }
-        }
     }
 
     /// <summary>Only kept; callers only set these.</summary>
@@ -262,20 +216,13 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class VertexStream
     {
-        private VertexBuffer mVertexBuffer;
 
         internal VertexStream()
         {
         }
 
-        public VertexBuffer VertexBuffer
-        {
-            get { return mVertexBuffer; }
-        }
-
         public void SetSource(VertexBuffer vb, int offsetInBytes, int vertexStride)
         {
-            mVertexBuffer = vb;
         }
     }
 
@@ -300,32 +247,11 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class DepthStencilBuffer
     {
-        private int mWidth;
-        private int mHeight;
-        private DepthFormat mFormat;
 
         public DepthStencilBuffer(GraphicsDevice graphicsDevice, int width, int height, DepthFormat format, MultiSampleType multiSampleType, int multiSampleQuality)
         {
             if (graphicsDevice == null)
                 throw new ArgumentNullException("graphicsDevice");
-            mWidth = width;
-            mHeight = height;
-            mFormat = format;
-        }
-
-        public int Width
-        {
-            get { return mWidth; }
-        }
-
-        public int Height
-        {
-            get { return mHeight; }
-        }
-
-        public DepthFormat Format
-        {
-            get { return mFormat; }
         }
     }
 

@@ -13,11 +13,7 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public enum SpriteSortMode
     {
-        Deferred = 0,
-        Immediate = 1,
-        Texture = 2,
-        BackToFront = 3,
-        FrontToBack = 4
+        Deferred = 0
     }
 
     public enum SaveStateMode
@@ -29,63 +25,43 @@ namespace Microsoft.Xna.Framework.Graphics
     [Flags]
     public enum SpriteEffects
     {
-        None = 0,
-        FlipHorizontally = 1,
-        FlipVertically = 256
+        None = 0
     }
 
     [Flags]
     public enum ClearOptions
     {
         Target = 1,
-        DepthBuffer = 2,
-        Stencil = 4
+        DepthBuffer = 2
     }
 
     public enum SurfaceFormat
     {
-        Unknown = -1,
         Color = 1
     }
 
     public enum DepthFormat
     {
-        Unknown = -1,
-        Depth16 = 80,
-        Depth24 = 77,
-        Depth24Stencil8 = 75,
-        Depth32 = 71
+        Depth24 = 77
     }
 
     public enum MultiSampleType
     {
-        None = 0,
-        NonMaskable = 1,
-        TwoSamples = 2,
-        FourSamples = 4
+        None = 0
     }
 
     public enum RenderTargetUsage
     {
-        DiscardContents = 0,
-        PreserveContents = 1,
-        PlatformContents = 2
+        PreserveContents = 1
     }
 
     public enum TextureAddressMode
     {
-        Wrap = 1,
-        Mirror = 2,
-        Clamp = 3
+        Wrap = 1
     }
 
     public enum PrimitiveType
     {
-        PointList = 1,
-        LineList = 2,
-        LineStrip = 3,
-        TriangleList = 4,
-        TriangleStrip = 5,
-        TriangleFan = 6
+        TriangleList = 4
     }
 }

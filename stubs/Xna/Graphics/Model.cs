@@ -1,5 +1,4 @@
 // Stand-in for XNA Framework 3.1, written from the game's callers: models, their bones, meshes and buffers.
-using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 
@@ -33,51 +32,21 @@ namespace Microsoft.Xna.Framework.Graphics
         {
             get { return mMeshes; }
         }
-
-        /// <summary>Each bone's transform times its parent's absolute transform, by bone index.</summary>
-        public void CopyAbsoluteBoneTransformsTo(Matrix[] destinationBoneTransforms)
-        {
-            if (destinationBoneTransforms == null)
-                throw new ArgumentNullException("destinationBoneTransforms");
-            if (destinationBoneTransforms.Length < mBones.Count)
-                throw new ArgumentOutOfRangeException("destinationBoneTransforms");
-            for (int i = 0; i < mBones.Count; i++)
-            {
-                ModelBone bone = mBones[i];
-                destinationBoneTransforms[i] = bone.Parent == null
-                    ? bone.Transform
-                    : bone.Transform * destinationBoneTransforms[bone.Parent.Index];
-            }
-        }
     }
 
     public class ModelBone
     {
         private string mName;
-        private int mIndex;
-        private ModelBone mParent;
         private Matrix mTransform = Matrix.Identity;
 
         internal ModelBone(string name, int index, ModelBone parent)
         {
             mName = name;
-            mIndex = index;
-            mParent = parent;
         }
 
         public string Name
         {
             get { return mName; }
-        }
-
-        public int Index
-        {
-            get { return mIndex; }
-        }
-
-        public ModelBone Parent
-        {
-            get { return mParent; }
         }
 
         public Matrix Transform
@@ -116,7 +85,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class ModelMesh
     {
-        private string mName;
         private ModelBone mParentBone;
         private BoundingSphere mBoundingSphere;
         private VertexBuffer mVertexBuffer;
@@ -127,7 +95,6 @@ namespace Microsoft.Xna.Framework.Graphics
         internal ModelMesh(string name, ModelBone parentBone, BoundingSphere boundingSphere, VertexBuffer vertexBuffer,
             IndexBuffer indexBuffer, List<ModelMeshPart> meshParts)
         {
-            mName = name;
             mParentBone = parentBone;
             mBoundingSphere = boundingSphere;
             mVertexBuffer = vertexBuffer;
@@ -140,11 +107,6 @@ namespace Microsoft.Xna.Framework.Graphics
                     effects.Add(part.Effect);
             }
             mEffects = new ModelEffectCollection(effects);
-        }
-
-        public string Name
-        {
-            get { return mName; }
         }
 
         public ModelBone ParentBone

@@ -70,16 +70,6 @@ namespace Microsoft.Xna.Framework.Graphics
             CheckDraw(texture);
         }
 
-        public void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color)
-        {
-            CheckDraw(texture);
-        }
-
-        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color)
-        {
-            CheckDraw(texture);
-        }
-
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color,
             float rotation, Vector2 origin, SpriteEffects effects, float layerDepth)
         {
@@ -88,12 +78,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color,
             float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
-        {
-            CheckDraw(texture);
-        }
-
-        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color,
-            float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth)
         {
             CheckDraw(texture);
         }
@@ -111,29 +95,6 @@ namespace Microsoft.Xna.Framework.Graphics
             float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
         {
             RecordString(spriteFont, text);
-        }
-
-        public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color,
-            float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth)
-        {
-            RecordString(spriteFont, text);
-        }
-
-        public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color)
-        {
-            RecordString(spriteFont, text == null ? null : text.ToString());
-        }
-
-        public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color,
-            float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth)
-        {
-            RecordString(spriteFont, text == null ? null : text.ToString());
-        }
-
-        public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color,
-            float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth)
-        {
-            RecordString(spriteFont, text == null ? null : text.ToString());
         }
 
         #endregion
@@ -170,12 +131,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
         internal SpriteFont()
         {
-        }
-
-        public int LineSpacing
-        {
-            get { return mLineSpacing; }
-            set { mLineSpacing = value; }
         }
 
         public Vector2 MeasureString(string text)

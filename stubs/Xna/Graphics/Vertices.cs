@@ -66,16 +66,9 @@ namespace Microsoft.Xna.Framework.Graphics
     /// <summary>Only where an element starts in its vertex.</summary>
     public struct VertexElement
     {
-        private short mOffset;
 
         internal VertexElement(short offset)
         {
-            mOffset = offset;
-        }
-
-        public short Offset
-        {
-            get { return mOffset; }
         }
     }
 

@@ -17,7 +17,6 @@ namespace Microsoft.Xna.Framework.Input
         RightStick = 128,
         LeftShoulder = 256,
         RightShoulder = 512,
-        BigButton = 2048,
         A = 4096,
         B = 8192,
         X = 16384,

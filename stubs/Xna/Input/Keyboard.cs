@@ -12,11 +12,6 @@ namespace Microsoft.Xna.Framework.Input
             return msState;
         }
 
-        public static KeyboardState GetState(PlayerIndex playerIndex)
-        {
-            return msState;
-        }
-
         /// <summary>Stand-in only: what GetState returns from now on.</summary>
         public static void SetState(KeyboardState state)
         {

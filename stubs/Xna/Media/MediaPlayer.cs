@@ -7,7 +7,6 @@ namespace Microsoft.Xna.Framework.Media
     public static class MediaPlayer
     {
         private static MediaState msState = MediaState.Stopped;
-        private static Song msSong;
         private static float msVolume = 1.0f;
         private static bool msIsShuffled;
 
@@ -38,7 +37,6 @@ namespace Microsoft.Xna.Framework.Media
         {
             if (song == null)
                 throw new ArgumentNullException("song");
-            msSong = song;
             msState = MediaState.Playing;
         }
 

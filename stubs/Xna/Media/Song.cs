@@ -5,16 +5,9 @@ namespace Microsoft.Xna.Framework.Media
     /// <summary>An empty song; ContentManager.Load&lt;Song&gt; makes one without opening a file.</summary>
     public sealed class Song
     {
-        private string mName;
 
         internal Song(string name)
         {
-            mName = name;
-        }
-
-        public string Name
-        {
-            get { return mName; }
         }
     }
 }

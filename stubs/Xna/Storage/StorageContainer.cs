@@ -10,31 +10,17 @@ namespace Microsoft.Xna.Framework.Storage
     /// </summary>
     public class StorageContainer : IDisposable
     {
-        private StorageDevice mStorageDevice;
-        private string mTitleName;
         private string mPath;
         private bool mIsDisposed;
 
         internal StorageContainer(StorageDevice device, string titleName)
         {
-            mStorageDevice = device;
-            mTitleName = titleName;
 
             string home = Environment.GetEnvironmentVariable("HOME");
             if (string.IsNullOrEmpty(home))
                 home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
             mPath = System.IO.Path.Combine(home, "SavedGames", titleName);
             Directory.CreateDirectory(mPath);
-        }
-
-        public StorageDevice StorageDevice
-        {
-            get { return mStorageDevice; }
-        }
-
-        public string TitleName
-        {
-            get { return mTitleName; }
         }
 
         public string Path

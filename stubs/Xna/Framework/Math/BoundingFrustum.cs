@@ -9,8 +9,6 @@ namespace Microsoft.Xna.Framework
     /// </summary>
     public class BoundingFrustum : IEquatable<BoundingFrustum>
     {
-        public const int CornerCount = 8;
-
         private Matrix mMatrix;
         private readonly System.Numerics.Plane[] mPlanes = new System.Numerics.Plane[6];
 
@@ -46,33 +44,6 @@ namespace Microsoft.Xna.Framework
             return System.Numerics.Plane.DotCoordinate(mPlanes[plane], point.ToNumerics());
         }
 
-        /// <summary>Near face then far face, each top-left, top-right, bottom-right, bottom-left.</summary>
-        public Vector3[] GetCorners()
-        {
-            Matrix inverse = Matrix.Invert(mMatrix);
-            float[] xs = { -1f, 1f, 1f, -1f };
-            float[] ys = { 1f, 1f, -1f, -1f };
-            Vector3[] corners = new Vector3[CornerCount];
-            for (int i = 0; i < CornerCount; i++)
-            {
-                Vector4 p = Vector4.Transform(new Vector3(xs[i % 4], ys[i % 4], i < 4 ? 0f : 1f), inverse);
-                corners[i] = new Vector3(p.X / p.W, p.Y / p.W, p.Z / p.W);
-            }
-            return corners;
-        }
-
-        public ContainmentType Contains(Vector3 point)
-        {
-            for (int i = 0; i < mPlanes.Length; i++)
-            {
-                if (SignedDistance(i, point) < 0f)
-                {
-                    return ContainmentType.Disjoint;
-                }
-            }
-            return ContainmentType.Contains;
-        }
-
         public ContainmentType Contains(BoundingSphere sphere)
         {
             bool crossing = false;
@@ -89,37 +60,6 @@ namespace Microsoft.Xna.Framework
                 }
             }
             return crossing ? ContainmentType.Intersects : ContainmentType.Contains;
-        }
-
-        public ContainmentType Contains(BoundingBox box)
-        {
-            bool crossing = false;
-            for (int i = 0; i < mPlanes.Length; i++)
-            {
-                System.Numerics.Vector3 n = mPlanes[i].Normal;
-                // The corner farthest along the inward normal, and the one farthest against it.
-                Vector3 inner = new Vector3(n.X >= 0f ? box.Max.X : box.Min.X, n.Y >= 0f ? box.Max.Y : box.Min.Y, n.Z >= 0f ? box.Max.Z : box.Min.Z);
-                Vector3 outer = new Vector3(n.X >= 0f ? box.Min.X : box.Max.X, n.Y >= 0f ? box.Min.Y : box.Max.Y, n.Z >= 0f ? box.Min.Z : box.Max.Z);
-                if (SignedDistance(i, inner) < 0f)
-                {
-                    return ContainmentType.Disjoint;
-                }
-                if (SignedDistance(i, outer) < 0f)
-                {
-                    crossing = true;
-                }
-            }
-            return crossing ? ContainmentType.Intersects : ContainmentType.Contains;
-        }
-
-        public bool Intersects(BoundingSphere sphere)
-        {
-            return Contains(sphere) != ContainmentType.Disjoint;
-        }
-
-        public bool Intersects(BoundingBox box)
-        {
-            return Contains(box) != ContainmentType.Disjoint;
         }
 
         public bool Equals(BoundingFrustum other)

@@ -1,6 +1,5 @@
 // Stand-in for XNA Framework 3.1 (Microsoft.Xna.Framework.BoundingSphere), written from the game's callers.
 using System;
-using System.Collections.Generic;
 
 namespace Microsoft.Xna.Framework
 {
@@ -42,61 +41,6 @@ namespace Microsoft.Xna.Framework
             float far = Math.Max(original.Radius, distance + additional.Radius);
             float radius = (far - near) * 0.5f;
             return new BoundingSphere(original.Center + direction * (near + radius), radius);
-        }
-
-        /// <summary>Centre of the points' bounding box, radius to the farthest point.</summary>
-        public static BoundingSphere CreateFromPoints(IEnumerable<Vector3> points)
-        {
-            List<Vector3> list = new List<Vector3>(points);
-            if (list.Count == 0)
-            {
-                throw new ArgumentException("points is empty", "points");
-            }
-            BoundingBox box = BoundingBox.CreateFromPoints(list);
-            Vector3 center = (box.Min + box.Max) * 0.5f;
-            float radiusSquared = 0f;
-            foreach (Vector3 p in list)
-            {
-                radiusSquared = Math.Max(radiusSquared, Vector3.DistanceSquared(center, p));
-            }
-            return new BoundingSphere(center, (float)Math.Sqrt(radiusSquared));
-        }
-
-        public ContainmentType Contains(Vector3 point)
-        {
-            return Vector3.DistanceSquared(point, Center) <= Radius * Radius ? ContainmentType.Contains : ContainmentType.Disjoint;
-        }
-
-        public ContainmentType Contains(BoundingSphere sphere)
-        {
-            float distance = Vector3.Distance(Center, sphere.Center);
-            if (distance > Radius + sphere.Radius)
-            {
-                return ContainmentType.Disjoint;
-            }
-            if (distance <= Radius - sphere.Radius)
-            {
-                return ContainmentType.Contains;
-            }
-            return ContainmentType.Intersects;
-        }
-
-        public bool Intersects(BoundingSphere sphere)
-        {
-            float r = Radius + sphere.Radius;
-            return Vector3.DistanceSquared(Center, sphere.Center) <= r * r;
-        }
-
-        public bool Intersects(BoundingBox box)
-        {
-            return box.Intersects(this);
-        }
-
-        /// <summary>Centre transformed; radius scaled by the largest row length.</summary>
-        public BoundingSphere Transform(Matrix matrix)
-        {
-            float scale = Math.Max(matrix.Right.LengthSquared(), Math.Max(matrix.Up.LengthSquared(), matrix.Backward.LengthSquared()));
-            return new BoundingSphere(Vector3.Transform(Center, matrix), Radius * (float)Math.Sqrt(scale));
         }
 
         public static bool operator ==(BoundingSphere a, BoundingSphere b)

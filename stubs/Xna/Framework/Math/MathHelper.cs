@@ -28,11 +28,6 @@ namespace Microsoft.Xna.Framework
             return Math.Max(value1, value2);
         }
 
-        public static float Min(float value1, float value2)
-        {
-            return Math.Min(value1, value2);
-        }
-
         public static float ToRadians(float degrees)
         {
             return degrees * (Pi / 180f);

@@ -47,22 +47,10 @@ namespace Microsoft.Xna.Framework
             set { M11 = value.X; M12 = value.Y; M13 = value.Z; }
         }
 
-        public Vector3 Left
-        {
-            get { return new Vector3(-M11, -M12, -M13); }
-            set { M11 = -value.X; M12 = -value.Y; M13 = -value.Z; }
-        }
-
         public Vector3 Up
         {
             get { return new Vector3(M21, M22, M23); }
             set { M21 = value.X; M22 = value.Y; M23 = value.Z; }
-        }
-
-        public Vector3 Down
-        {
-            get { return new Vector3(-M21, -M22, -M23); }
-            set { M21 = -value.X; M22 = -value.Y; M23 = -value.Z; }
         }
 
         public Vector3 Forward
@@ -104,11 +92,6 @@ namespace Microsoft.Xna.Framework
         public static Matrix CreateScale(float scale)
         {
             return CreateScale(scale, scale, scale);
-        }
-
-        public static Matrix CreateScale(Vector3 scales)
-        {
-            return CreateScale(scales.X, scales.Y, scales.Z);
         }
 
         public static Matrix CreateScale(float xScale, float yScale, float zScale)
@@ -154,16 +137,6 @@ namespace Microsoft.Xna.Framework
             m.M21 = -s;
             m.M22 = c;
             return m;
-        }
-
-        public static Matrix CreateFromQuaternion(Quaternion quaternion)
-        {
-            return FromNumerics(System.Numerics.Matrix4x4.CreateFromQuaternion(quaternion.ToNumerics()));
-        }
-
-        public static Matrix CreateFromYawPitchRoll(float yaw, float pitch, float roll)
-        {
-            return FromNumerics(System.Numerics.Matrix4x4.CreateFromYawPitchRoll(yaw, pitch, roll));
         }
 
         public static Matrix CreateFromAxisAngle(Vector3 axis, float angle)
@@ -220,14 +193,6 @@ namespace Microsoft.Xna.Framework
             return FromNumerics(result);
         }
 
-        public static Matrix Transpose(Matrix matrix)
-        {
-            return new Matrix(matrix.M11, matrix.M21, matrix.M31, matrix.M41,
-                              matrix.M12, matrix.M22, matrix.M32, matrix.M42,
-                              matrix.M13, matrix.M23, matrix.M33, matrix.M43,
-                              matrix.M14, matrix.M24, matrix.M34, matrix.M44);
-        }
-
         public float Determinant()
         {
             return ToNumerics().GetDeterminant();
@@ -253,11 +218,6 @@ namespace Microsoft.Xna.Framework
             r.Backward = Backward / scale.Z;
             rotation = Quaternion.CreateFromRotationMatrix(r);
             return true;
-        }
-
-        public static Matrix Multiply(Matrix matrix1, Matrix matrix2)
-        {
-            return matrix1 * matrix2;
         }
 
         public static Matrix operator *(Matrix a, Matrix b)

@@ -25,25 +25,9 @@ namespace Microsoft.Xna.Framework
             get { return new Quaternion(0f, 0f, 0f, 1f); }
         }
 
-        /// <summary>Yaw about Y, pitch about X, roll about Z, applied roll first.</summary>
-        public static Quaternion CreateFromYawPitchRoll(float yaw, float pitch, float roll)
-        {
-            return FromNumerics(System.Numerics.Quaternion.CreateFromYawPitchRoll(yaw, pitch, roll));
-        }
-
-        public static Quaternion CreateFromAxisAngle(Vector3 axis, float angle)
-        {
-            return FromNumerics(System.Numerics.Quaternion.CreateFromAxisAngle(axis.ToNumerics(), angle));
-        }
-
         public static Quaternion CreateFromRotationMatrix(Matrix matrix)
         {
             return FromNumerics(System.Numerics.Quaternion.CreateFromRotationMatrix(matrix.ToNumerics()));
-        }
-
-        internal System.Numerics.Quaternion ToNumerics()
-        {
-            return new System.Numerics.Quaternion(X, Y, Z, W);
         }
 
         internal static Quaternion FromNumerics(System.Numerics.Quaternion q)

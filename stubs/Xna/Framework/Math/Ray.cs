@@ -10,12 +10,6 @@ namespace Microsoft.Xna.Framework
         public Vector3 Position;
         public Vector3 Direction;
 
-        public Ray(Vector3 position, Vector3 direction)
-        {
-            Position = position;
-            Direction = direction;
-        }
-
         /// <summary>
         /// Distance along the ray to the sphere (in units of a unit Direction): 0 when the origin is
         /// inside, null when the sphere is behind or missed.

@@ -44,27 +44,10 @@ namespace Microsoft.Xna.Framework
             get { return Y + Height; }
         }
 
-        public Point Location
-        {
-            get { return new Point(X, Y); }
-            set { X = value.X; Y = value.Y; }
-        }
-
         /// <summary>Half-open: the right and bottom edges are outside.</summary>
         public bool Contains(int x, int y)
         {
             return X <= x && x < X + Width && Y <= y && y < Y + Height;
-        }
-
-        public bool Contains(Point value)
-        {
-            return Contains(value.X, value.Y);
-        }
-
-        public bool Intersects(Rectangle value)
-        {
-            return value.X < X + Width && X < value.X + value.Width &&
-                   value.Y < Y + Height && Y < value.Y + value.Height;
         }
 
         public static bool operator ==(Rectangle a, Rectangle b)

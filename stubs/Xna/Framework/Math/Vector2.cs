@@ -17,12 +17,6 @@ namespace Microsoft.Xna.Framework
             Y = y;
         }
 
-        public Vector2(float value)
-        {
-            X = value;
-            Y = value;
-        }
-
         #region Constants
 
         public static Vector2 Zero
@@ -33,16 +27,6 @@ namespace Microsoft.Xna.Framework
         public static Vector2 One
         {
             get { return new Vector2(1f, 1f); }
-        }
-
-        public static Vector2 UnitX
-        {
-            get { return new Vector2(1f, 0f); }
-        }
-
-        public static Vector2 UnitY
-        {
-            get { return new Vector2(0f, 1f); }
         }
 
         #endregion
@@ -71,20 +55,9 @@ namespace Microsoft.Xna.Framework
 
         #region Static methods
 
-        public static Vector2 Normalize(Vector2 value)
-        {
-            value.Normalize();
-            return value;
-        }
-
         public static Vector2 Negate(Vector2 value)
         {
             return new Vector2(-value.X, -value.Y);
-        }
-
-        public static float Dot(Vector2 value1, Vector2 value2)
-        {
-            return value1.X * value2.X + value1.Y * value2.Y;
         }
 
         public static float Distance(Vector2 value1, Vector2 value2)
@@ -92,29 +65,11 @@ namespace Microsoft.Xna.Framework
             return (value1 - value2).Length();
         }
 
-        public static float DistanceSquared(Vector2 value1, Vector2 value2)
-        {
-            return (value1 - value2).LengthSquared();
-        }
-
-        public static Vector2 Lerp(Vector2 value1, Vector2 value2, float amount)
-        {
-            return new Vector2(value1.X + (value2.X - value1.X) * amount,
-                               value1.Y + (value2.Y - value1.Y) * amount);
-        }
-
         /// <summary>Row vector (x, y, 0, 1) times the matrix.</summary>
         public static Vector2 Transform(Vector2 position, Matrix matrix)
         {
             return new Vector2(position.X * matrix.M11 + position.Y * matrix.M21 + matrix.M41,
                                position.X * matrix.M12 + position.Y * matrix.M22 + matrix.M42);
-        }
-
-        /// <summary>Row vector (x, y, 0, 0) times the matrix (no translation).</summary>
-        public static Vector2 TransformNormal(Vector2 normal, Matrix matrix)
-        {
-            return new Vector2(normal.X * matrix.M11 + normal.Y * matrix.M21,
-                               normal.X * matrix.M12 + normal.Y * matrix.M22);
         }
 
         #endregion
@@ -134,11 +89,6 @@ namespace Microsoft.Xna.Framework
         public static Vector2 operator -(Vector2 value)
         {
             return new Vector2(-value.X, -value.Y);
-        }
-
-        public static Vector2 operator *(Vector2 a, Vector2 b)
-        {
-            return new Vector2(a.X * b.X, a.Y * b.Y);
         }
 
         public static Vector2 operator *(Vector2 value, float scale)

@@ -19,13 +19,6 @@ namespace Microsoft.Xna.Framework
             Z = z;
         }
 
-        public Vector3(float value)
-        {
-            X = value;
-            Y = value;
-            Z = value;
-        }
-
         public Vector3(Vector2 value, float z)
         {
             X = value.X;
@@ -43,52 +36,6 @@ namespace Microsoft.Xna.Framework
         public static Vector3 One
         {
             get { return new Vector3(1f, 1f, 1f); }
-        }
-
-        public static Vector3 UnitX
-        {
-            get { return new Vector3(1f, 0f, 0f); }
-        }
-
-        public static Vector3 UnitY
-        {
-            get { return new Vector3(0f, 1f, 0f); }
-        }
-
-        public static Vector3 UnitZ
-        {
-            get { return new Vector3(0f, 0f, 1f); }
-        }
-
-        public static Vector3 Up
-        {
-            get { return new Vector3(0f, 1f, 0f); }
-        }
-
-        public static Vector3 Down
-        {
-            get { return new Vector3(0f, -1f, 0f); }
-        }
-
-        public static Vector3 Right
-        {
-            get { return new Vector3(1f, 0f, 0f); }
-        }
-
-        public static Vector3 Left
-        {
-            get { return new Vector3(-1f, 0f, 0f); }
-        }
-
-        /// <summary>Right-handed: forward is -Z.</summary>
-        public static Vector3 Forward
-        {
-            get { return new Vector3(0f, 0f, -1f); }
-        }
-
-        public static Vector3 Backward
-        {
-            get { return new Vector3(0f, 0f, 1f); }
         }
 
         #endregion
@@ -118,27 +65,9 @@ namespace Microsoft.Xna.Framework
 
         #region Static methods
 
-        public static Vector3 Normalize(Vector3 value)
-        {
-            value.Normalize();
-            return value;
-        }
-
-        public static Vector3 Negate(Vector3 value)
-        {
-            return new Vector3(-value.X, -value.Y, -value.Z);
-        }
-
         public static float Dot(Vector3 vector1, Vector3 vector2)
         {
             return vector1.X * vector2.X + vector1.Y * vector2.Y + vector1.Z * vector2.Z;
-        }
-
-        public static Vector3 Cross(Vector3 vector1, Vector3 vector2)
-        {
-            return new Vector3(vector1.Y * vector2.Z - vector1.Z * vector2.Y,
-                               vector1.Z * vector2.X - vector1.X * vector2.Z,
-                               vector1.X * vector2.Y - vector1.Y * vector2.X);
         }
 
         public static float Distance(Vector3 value1, Vector3 value2)
@@ -156,16 +85,6 @@ namespace Microsoft.Xna.Framework
             return new Vector3(value1.X + (value2.X - value1.X) * amount,
                                value1.Y + (value2.Y - value1.Y) * amount,
                                value1.Z + (value2.Z - value1.Z) * amount);
-        }
-
-        public static Vector3 Min(Vector3 value1, Vector3 value2)
-        {
-            return new Vector3(Math.Min(value1.X, value2.X), Math.Min(value1.Y, value2.Y), Math.Min(value1.Z, value2.Z));
-        }
-
-        public static Vector3 Max(Vector3 value1, Vector3 value2)
-        {
-            return new Vector3(Math.Max(value1.X, value2.X), Math.Max(value1.Y, value2.Y), Math.Max(value1.Z, value2.Z));
         }
 
         /// <summary>Row vector (x, y, z, 1) times the matrix; no divide by w.</summary>
@@ -198,22 +117,7 @@ namespace Microsoft.Xna.Framework
             return new Vector3(a.X - b.X, a.Y - b.Y, a.Z - b.Z);
         }
 
-        public static Vector3 operator -(Vector3 value)
-        {
-            return new Vector3(-value.X, -value.Y, -value.Z);
-        }
-
-        public static Vector3 operator *(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.X * b.X, a.Y * b.Y, a.Z * b.Z);
-        }
-
         public static Vector3 operator *(Vector3 value, float scale)
-        {
-            return new Vector3(value.X * scale, value.Y * scale, value.Z * scale);
-        }
-
-        public static Vector3 operator *(float scale, Vector3 value)
         {
             return new Vector3(value.X * scale, value.Y * scale, value.Z * scale);
         }
@@ -238,11 +142,6 @@ namespace Microsoft.Xna.Framework
         internal System.Numerics.Vector3 ToNumerics()
         {
             return new System.Numerics.Vector3(X, Y, Z);
-        }
-
-        internal static Vector3 FromNumerics(System.Numerics.Vector3 v)
-        {
-            return new Vector3(v.X, v.Y, v.Z);
         }
 
         public bool Equals(Vector3 other)

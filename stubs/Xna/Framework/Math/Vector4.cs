@@ -28,16 +28,6 @@ namespace Microsoft.Xna.Framework
             W = w;
         }
 
-        public static Vector4 Zero
-        {
-            get { return new Vector4(); }
-        }
-
-        public static Vector4 One
-        {
-            get { return new Vector4(1f, 1f, 1f, 1f); }
-        }
-
         /// <summary>Row vector (x, y, z, 1) times the matrix, w included (no divide).</summary>
         public static Vector4 Transform(Vector3 position, Matrix matrix)
         {
