@@ -131,7 +131,7 @@ namespace LorlaRix.Graphics
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
                 mEffect.CurrentTechnique.Passes[i].Begin();
-                GameCore.mSpriteBatch.Draw(texture, position, color);
+                GameCore.mSpriteBatch.Draw(texture, position, Color.White);
 
                 mEffect.CurrentTechnique.Passes[i].End();
             }
@@ -145,7 +145,7 @@ namespace LorlaRix.Graphics
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
                 mEffect.CurrentTechnique.Passes[i].Begin();
-                GameCore.mSpriteBatch.Draw(texture, region, color);
+                GameCore.mSpriteBatch.Draw(texture, region, Color.White);
 
                 mEffect.CurrentTechnique.Passes[i].End();
             }
