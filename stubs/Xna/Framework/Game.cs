@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Linq;
 using System.Threading;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
@@ -222,16 +223,8 @@ namespace Microsoft.Xna.Framework
         /// <summary>Updates the enabled components in UpdateOrder.</summary>
         protected virtual void Update(GameTime gameTime)
         {
-            List<IUpdateable> updateables = new List<IUpdateable>();
-            foreach (IGameComponent component in mComponents)
-            {
-                IUpdateable updateable = component as IUpdateable;
-                if (updateable != null)
-                    updateables.Add(updateable);
-            }
-            // List.Sort is not stable; order by (UpdateOrder, position) instead.
-            updateables = StableSort(updateables, delegate(IUpdateable u) { return u.UpdateOrder; });
-
+            // OrderBy is stable: equal UpdateOrder keeps the order of adding.
+            List<IUpdateable> updateables = mComponents.OfType<IUpdateable>().OrderBy(u => u.UpdateOrder).ToList();
             foreach (IUpdateable updateable in updateables)
             {
                 if (updateable.Enabled)
@@ -242,15 +235,7 @@ namespace Microsoft.Xna.Framework
         /// <summary>Draws the visible components in DrawOrder.</summary>
         protected virtual void Draw(GameTime gameTime)
         {
-            List<IDrawable> drawables = new List<IDrawable>();
-            foreach (IGameComponent component in mComponents)
-            {
-                IDrawable drawable = component as IDrawable;
-                if (drawable != null)
-                    drawables.Add(drawable);
-            }
-            drawables = StableSort(drawables, delegate(IDrawable d) { return d.DrawOrder; });
-
+            List<IDrawable> drawables = mComponents.OfType<IDrawable>().OrderBy(d => d.DrawOrder).ToList();
             foreach (IDrawable drawable in drawables)
             {
                 if (drawable.Visible)
@@ -281,23 +266,6 @@ namespace Microsoft.Xna.Framework
                 component.Initialize();
             else
                 mNotYetInitialized.Add(component);
-        }
-
-        private static List<T> StableSort<T>(List<T> items, Func<T, int> key)
-        {
-            List<KeyValuePair<int, T>> indexed = new List<KeyValuePair<int, T>>(items.Count);
-            for (int i = 0; i < items.Count; i++)
-                indexed.Add(new KeyValuePair<int, T>(i, items[i]));
-            indexed.Sort(delegate(KeyValuePair<int, T> a, KeyValuePair<int, T> b)
-            {
-                int c = key(a.Value).CompareTo(key(b.Value));
-                return c != 0 ? c : a.Key.CompareTo(b.Key);
-            });
-
-            List<T> sorted = new List<T>(items.Count);
-            foreach (KeyValuePair<int, T> pair in indexed)
-                sorted.Add(pair.Value);
-            return sorted;
         }
 
         #endregion
