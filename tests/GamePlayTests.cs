@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using System.Reflection;
 using GameGlobals;
 using LorlaRix;
 using Microsoft.Xna.Framework;
@@ -304,6 +305,32 @@ namespace Tests
                 d.Press(Buttons.A);
                 d.Hold(One, Pad(Left), 30);
                 Assert.True(Drawn("Machine Gun") && !Drawn("Building Towers"));
+            }
+        }
+
+        [Fact]
+        public void FullGameTowerTipsFollowTheTowerBuilt()
+        {
+            using (GameDriver d = new GameDriver(trial: false))
+            {
+                Swarm.MainGameScreen game = NewGame(d, false);
+                // A Plague Tower is built as the tier-2 menu does from wave 8; its own tip shows.
+                typeof(EnemyManager).GetField("mWaveNumber", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 8);
+                Globals.mResources = 600f;
+                Globals.mActiveBuildSlot = 5;
+                game.BuildTier2Tower(1, 0f);
+                Assert.IsType<PlagueTower>(Globals.mTowers[5]);
+                d.Until(() =>
+                {
+                    if (Drawn("Plague Tower"))
+                        return true;
+                    if (SpriteBatch.DrawnStrings.Exists(s => s.Contains("Skip All")))
+                    {
+                        d.Tick(31);
+                        d.Press(Buttons.A);
+                    }
+                    return false;
+                }, 3000);
             }
         }
 
