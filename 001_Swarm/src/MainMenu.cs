@@ -724,7 +724,7 @@ namespace Swarm
             {
                 for (int iIndex = 0; iIndex < Gamer.SignedInGamers.Count; iIndex++)
                 {
-                    Gamer.SignedInGamers[iIndex].Presence.PresenceMode = GamerPresenceMode.SurvivalMode;
+                    Gamer.SignedInGamers[iIndex].Presence.PresenceMode = GamerPresenceMode.AtMenu;
                 }
             }
         }

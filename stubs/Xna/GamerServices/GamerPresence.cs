@@ -29,12 +29,12 @@ namespace Microsoft.Xna.Framework.GamerServices
     public enum GamerPresenceMode
     {
         None = 0,
+        AtMenu,
         BattlingBoss,
         GameOver,
         Paused,
         Stage,
         StartingGame,
-        SurvivalMode,
         TutorialMode
     }
 }
