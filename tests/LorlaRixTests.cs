@@ -186,6 +186,17 @@ namespace Tests
         }
 
         [Fact]
+        public void ColorSelectorValueFollowsTheSetColour()
+        {
+            ColorSelector selector = new ColorSelector(0, 0, 400, 50);
+            selector.SelectedColor = Color.White;
+            Assert.Equal(selector.Maximum, selector.Value);
+            // Normalised to (0, 191, 255): from blue towards cyan.
+            selector.SelectedColor = new Color((byte)100, (byte)150, (byte)200);
+            Assert.Equal(3f + 191f / 255f, selector.Value, 3);
+        }
+
+        [Fact]
         public void CameraMapsWorldToScreenAndBack()
         {
             using (TestGame game = new TestGame())

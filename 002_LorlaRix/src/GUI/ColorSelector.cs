@@ -60,7 +60,7 @@ namespace LorlaRix.GUI
                 Color tmpColor = value;
                 tmpColor.A = 255;
                 //See if it is a set value
-                for (int iColorIndex = 0; iColorIndex < ms_oBlendColors.Count - 1; ++iColorIndex)
+                for (int iColorIndex = 0; iColorIndex < ms_oBlendColors.Count; ++iColorIndex)
                 {
                     if (tmpColor == ms_oBlendColors[iColorIndex])
                     {
@@ -154,18 +154,18 @@ namespace LorlaRix.GUI
                     bool greenInside = false;
                     bool blueInside = false;
 
-                    if ((left.R >= value.R && value.R >= right.R) ||
-                        (left.R <= value.R && value.R <= right.R))
+                    if ((left.R >= tmpColor.R && tmpColor.R >= right.R) ||
+                        (left.R <= tmpColor.R && tmpColor.R <= right.R))
                     {
                         redInside = true;
                     }
-                    if ((left.G >= value.G && value.G >= right.G) ||
-                        (left.G <= value.G && value.G <= right.G))
+                    if ((left.G >= tmpColor.G && tmpColor.G >= right.G) ||
+                        (left.G <= tmpColor.G && tmpColor.G <= right.G))
                     {
                         greenInside = true;
                     }
-                    if ((left.B >= value.B && value.B >= right.B) ||
-                        (left.B <= value.B && value.B <= right.B))
+                    if ((left.B >= tmpColor.B && tmpColor.B >= right.B) ||
+                        (left.B <= tmpColor.B && tmpColor.B <= right.B))
                     {
                         blueInside = true;
                     }
