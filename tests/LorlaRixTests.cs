@@ -197,6 +197,26 @@ namespace Tests
         }
 
         [Fact]
+        public void LabelTakesTextAfterNullDropsItsAnimatorAndWrapsWordsWithTabs()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.Tick();
+                Label label = new Label(0, 0, 100, 50);
+                label.Text = null;
+                label.Text = "Hi";
+                Assert.Equal("Hi", label.Text);
+                label.ControlAnimator = null;
+                Assert.Null(label.ControlAnimator);
+
+                // Six 16-pixel characters fit in 100; the tab counts as four spaces.
+                label.Text = "abc d\te";
+                label.NewLineMode = NewLineMode.Auto;
+                Assert.Equal(new[] { "abc", "d    e" }, label.TextLines);
+            }
+        }
+
+        [Fact]
         public void CameraMapsWorldToScreenAndBack()
         {
             using (TestGame game = new TestGame())

@@ -240,7 +240,7 @@ namespace LorlaRix.GUI
         /// <summary>
         /// The object that is watching and handling this control's animation and/or opacity.
         /// </summary>
-        public ControlAnimator ControlAnimator { get { return this.mControlAnimator; } set { this.mControlAnimator = value; this.mControlAnimator.AnimatedControl = this; } }
+        public ControlAnimator ControlAnimator { get { return this.mControlAnimator; } set { this.mControlAnimator = value; if (value != null) this.mControlAnimator.AnimatedControl = this; } }
         /// <summary>
         /// The opacity of this control, as a fraction (between 0.0f and 1.0f).
         /// </summary>

@@ -78,9 +78,8 @@ namespace LorlaRix.GUI
             get { return mText; }
             set
             {
-                // The check is on the old text, not on the new value, so a null can be stored
-                // once; UpdateTextLines then yields no lines.
-                if (mText != null)
+                // Only a changed text rebuilds the lines; a null text yields no lines.
+                if (mText != value)
                 {
                     mText = value;
                     UpdateTextLines();
@@ -270,7 +269,10 @@ namespace LorlaRix.GUI
                             {
                                 sbAllText = sbAllText.Append(" ");
                             }
-                            sbAllText = sbAllText.Append(strWords[index].Replace("\t", "    "));
+                            // Tabs inside a word are expanded in the word itself, so the width
+                            // checks and removals below use the length that was appended.
+                            strWords[index] = strWords[index].Replace("\t", "    ");
+                            sbAllText = sbAllText.Append(strWords[index]);
                             Vector2 v2Check = Font.MeasureString(sbAllText);
                             v2Check *= TextScale;
 
@@ -288,9 +290,10 @@ namespace LorlaRix.GUI
                                     {
                                         sbAllText.Remove(sbAllText.Length - 1, 1);
                                     }
-                                    // When the wide word is the first on a line, this adds an
-                                    // empty line before it.
-                                    mTextLines.Add(sbAllText.ToString());
+                                    // When the wide word is the first on a line, there is no
+                                    // line before it to store.
+                                    if (sbAllText.ToString() != "")
+                                        mTextLines.Add(sbAllText.ToString());
                                     sbAllText.Remove(0, sbAllText.Length);
                                     wordIndex = 0;
                                     mTextLines.Add(strWords[index]);
