@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework.Input;
 using LorlaRix;
 using LorlaRix.GUI;
 using LorlaRix.Graphics;
+using LorlaRix.Sensor;
 using Xunit;
 
 namespace Tests
@@ -182,6 +183,24 @@ namespace Tests
                 game.Hold(60, Keys.Left);
                 Assert.Equal(0f, bar.Value);
                 Assert.Same(bar, frame.FocusedControl);
+            }
+        }
+
+        [Fact]
+        public void TrackBarDraggedWithTheMouseFollowsItsFillDirection()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.Tick();
+                Frame frame = new Frame(5, 5, 1270, 710);
+                TrackBar bar = new TrackBar(100, 100, 50, 200, frame);
+                bar.FillDirection = TrackBarFillDirection.BottomToTop;
+                // A quarter of the way down the bar is three quarters up from where it fills.
+                Mouse.SetState(new MouseState(130, 155, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+                game.Tick();
+                frame.ProcessMouse(MouseEvent.MouseDragged, MouseButtons.LeftButton);
+                Mouse.SetState(new MouseState());
+                Assert.Equal(0.75f, bar.Value, 3);
             }
         }
 

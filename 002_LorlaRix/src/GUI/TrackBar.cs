@@ -318,18 +318,20 @@ namespace LorlaRix.GUI
                 // so the click that gives focus may not move the value until a later event.
                 if (mouseButton == MouseButtons.Left && IsFocused)
                 {
-                    // Figure out what percentage of the trackbar bar we're at, by getting the difference from the left mouse button and the left edge, then dividing that by the width
-                    if (SensorXNAMouse.MouseXPosition < FinalBounds.Left)
+                    // Figure out what percentage of the trackbar bar we're at, by getting the difference from the mouse and the edge the fill grows from, then dividing that by the length along the fill
+                    // For example, with Left 100, Width 200 and the mouse at 150, the result is
+                    // 0.25, or 0.75 for a RightToLeft bar.
+                    float fCalculatedPercent = ((float)SensorXNAMouse.MouseXPosition - (float)FinalBounds.Left) / (float)FinalBounds.Width;
+                    if (m_eFillDirection == TrackBarFillDirection.TopToBottom || m_eFillDirection == TrackBarFillDirection.BottomToTop)
+                        fCalculatedPercent = ((float)SensorXNAMouse.MouseYPosition - (float)FinalBounds.Top) / (float)FinalBounds.Height;
+                    if (m_eFillDirection == TrackBarFillDirection.RightToLeft || m_eFillDirection == TrackBarFillDirection.BottomToTop)
+                        fCalculatedPercent = 1.0f - fCalculatedPercent;
+                    if (fCalculatedPercent < 0.0f)
                         Value = Minimum;
-                    else if (SensorXNAMouse.MouseXPosition > FinalBounds.Right)
+                    else if (fCalculatedPercent > 1.0f)
                         Value = Maximum;
                     else
                     {
-                        // The mouse is always mapped horizontally, whatever FillDirection is, and
-                        // Minimum sits at the left edge; for vertical or RightToLeft bars this
-                        // does not follow the drawn fill. For example, with Left 100, Width 200
-                        // and the mouse at 150, the result is 0.25.
-                        float fCalculatedPercent = ((float)SensorXNAMouse.MouseXPosition - (float)FinalBounds.Left) / (float)FinalBounds.Width;
                         Value = Minimum + (Maximum - Minimum) * fCalculatedPercent;
                     }
                 }
