@@ -318,6 +318,10 @@ namespace Tests
                     game.Tick();
                 Assert.Equal(0, system.ActiveParticleCount);
                 Assert.Equal(20 * 4, system.FreeParticleCount);
+
+                system.AddParticles(new Vector2(10, 20));
+                system.FreeAllParticles();
+                Assert.Equal(20 * 4, system.FreeParticleCount);
             }
         }
     }

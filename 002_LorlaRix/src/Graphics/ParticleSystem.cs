@@ -318,11 +318,11 @@ namespace LorlaRix.Graphics
         }
 
         /// <summary>
-        /// Enqueues every particle, including ones already free, so calling this while some are
-        /// free places those particles in the queue twice.
+        /// Empties the free queue and enqueues every particle once, including ones already free.
         /// </summary>
         public void FreeAllParticles()
         {
+            mFreeParticles.Clear();
             for( int i = 0; i < mParticles.Length; ++i )
             {
                 mParticles[ i ].FreeParticle();
@@ -335,16 +335,14 @@ namespace LorlaRix.Graphics
         #region Code for Loading/Drawing
 
         /// <summary>
-        /// Same load as LoadContent but disposes the previous texture first; any failure leaves the
-        /// texture null instead of throwing.
+        /// Same load as LoadContent; any failure leaves the texture null instead of throwing. The
+        /// previous texture is not disposed: the content manager owns it and hands the same one
+        /// back for the same name.
         /// </summary>
         public void ReloadTexture( bool bFromFile )
         {
             try
             {
-                if( mTexture != null )
-                    mTexture.Dispose();
-
                 mTexture = null;
 
                 string filenameToLoad = mTextureFilename;
