@@ -456,9 +456,10 @@ namespace LorlaRix.GUI
                 if (ms_oColorBarAlphaParam != null)
                     ms_oColorBarAlphaParam.SetValue(Opacity);
 
-                // The sprite batch is begun before the effect so that the pass is active when End
-                // flushes the sprites. The pass is only ended after the batch has ended.
-                GameCore.mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                // The sprite batch is begun in immediate mode before the effect, so Begin applies
+                // the sprite states and the pass then sets its shader; the pass is active when End
+                // flushes the sprites, and is only ended after the batch has ended.
+                GameCore.mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
                 ms_oColorBarEffect.Begin();
                 ms_oColorBarEffect.CurrentTechnique.Passes[0].Begin();
                 Rectangle colorBarInner = new Rectangle(FinalBounds.X + ms_nControlBoundsBuffer, FinalBounds.Y + ms_nControlBoundsBuffer,

@@ -13,7 +13,8 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public enum SpriteSortMode
     {
-        Deferred = 0
+        Deferred = 0,
+        Immediate = 1
     }
 
     public enum SaveStateMode
