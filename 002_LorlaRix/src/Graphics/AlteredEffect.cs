@@ -208,9 +208,11 @@ namespace LorlaRix.Graphics
 
                 // Transform between model space and world space
                 mWorldParam.SetValue(mesh.ParentBone.Transform * mWorld);
+                mWorldViewParam.SetValue(mesh.ParentBone.Transform * mWorld * mView);
+                mWorldViewProjectionParam.SetValue(mesh.ParentBone.Transform * mWorld * mView * mProjection);
 
                 // In XNA 3.x, parameters must be set before Begin or committed inside a pass.
-                // Setting World first lets this part's transform take effect.
+                // Setting the world matrices first lets this part's transform take effect.
                 mEffect.Begin();
                 for (int k = 0; k < mEffect.CurrentTechnique.Passes.Count; k++)
                 {

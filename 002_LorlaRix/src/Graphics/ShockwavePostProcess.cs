@@ -106,7 +106,9 @@ namespace LorlaRix.Graphics
                     else
                     {
                         // The colored technique is only chosen when the colour is not white. White
-                        // uses the plain technique, and the tint is treated as a no-op.
+                        // uses the plain technique, and the tint is treated as a no-op. The colour
+                        // is uploaded here, since it may have been set while ViewDirection was on.
+                        m_oWaveColorParam.SetValue(WaveColor.ToVector4());
                         if (WaveColor == Color.White)
                             mEffect.CurrentTechnique = mEffect.Techniques["Shockwave"];
                         else
@@ -162,8 +164,8 @@ namespace LorlaRix.Graphics
             {
                 // While ViewDirection is on, the technique is left alone and the colour parameter
                 // is not sent to the shader. Only the field is stored, and the ViewDirection
-                // setter picks the technique from it later. Turning ViewDirection off does not
-                // upload the colour, so a colour set during that time never reaches the shader.
+                // setter picks the technique from it and uploads it when ViewDirection is turned
+                // off.
                 if (!m_bViewDireciton && m_oWaveColor != value)
                 {
                     if (value == Color.White)
