@@ -117,6 +117,10 @@ namespace LorlaRix
 
         protected override void UnloadContent()
         {
+            if (mDrawBuffer != null)
+                mDrawBuffer.Dispose();
+            if (mDrawDepthBuffer != null)
+                mDrawDepthBuffer.Dispose();
             GameCore.UnloadContent();
 
             base.UnloadContent();

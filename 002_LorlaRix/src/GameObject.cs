@@ -228,6 +228,7 @@ namespace LorlaRix
                     // and capped at the full sprite size.
                     m_oSpriteBoundingBoxPercentage.X = MathHelper.Clamp(m_oSpriteBoundingBoxPercentage.X, 0.0001f, 1.0f);
                     m_oSpriteBoundingBoxPercentage.Y = MathHelper.Clamp(m_oSpriteBoundingBoxPercentage.Y, 0.0001f, 1.0f);
+                    UpdateBoundingSphere();
                 }
             }
         }

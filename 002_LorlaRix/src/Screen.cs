@@ -66,7 +66,7 @@ namespace LorlaRix
             get
             {
                 int count = 0;
-                Screen parent = this;
+                Screen parent = this.mParentScreen;
                 while (parent != null)
                 {
                     parent = parent.mParentScreen;
@@ -157,7 +157,11 @@ namespace LorlaRix
                 if (this.mScreenState == ScreenState.Opening)
                     returnState = UpdateOpening(gameTime);
             if (mOverlay != null)
-                return mOverlay.Update(gameTime);
+            {
+                GameStateSwitch overlayState = mOverlay.Update(gameTime);
+                if (returnState == GameStateSwitch.None)
+                    returnState = overlayState;
+            }
             return returnState;
         }
         public void BeginRender()

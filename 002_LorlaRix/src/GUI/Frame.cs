@@ -368,6 +368,8 @@ namespace LorlaRix.GUI
                             {
                                 FocusControl(mFocusedControl.AdjacentControls[2]);
                             }
+                            else
+                                return true;
                         }
                         else
                         {
@@ -395,6 +397,8 @@ namespace LorlaRix.GUI
                             {
                                 FocusControl(mFocusedControl.AdjacentControls[3]);
                             }
+                            else
+                                return true;
                         }
                         else
                         {

@@ -245,13 +245,17 @@ namespace Microsoft.Xna.Framework.Graphics
         }
     }
 
-    public class DepthStencilBuffer
+    public class DepthStencilBuffer : IDisposable
     {
 
         public DepthStencilBuffer(GraphicsDevice graphicsDevice, int width, int height, DepthFormat format, MultiSampleType multiSampleType, int multiSampleQuality)
         {
             if (graphicsDevice == null)
                 throw new ArgumentNullException("graphicsDevice");
+        }
+
+        public void Dispose()
+        {
         }
     }
 
