@@ -213,6 +213,9 @@ namespace Tests
             // Normalised to (0, 191, 255): from blue towards cyan.
             selector.SelectedColor = new Color((byte)100, (byte)150, (byte)200);
             Assert.Equal(3f + 191f / 255f, selector.Value, 3);
+            // Orange lies from yellow to red, not on the last stretch from red to white.
+            selector.SelectedColor = new Color((byte)255, (byte)128, (byte)0);
+            Assert.Equal(7f - 128f / 255f, selector.Value, 3);
         }
 
         [Fact]

@@ -235,6 +235,9 @@ namespace LorlaRix.GUI
                                 Value = iColorIndex;
                             }
                         }
+                        // The first segment that holds the colour is its own; the last one, red
+                        // to white, would also hold any colour with full red.
+                        return;
                     }
                 }
             }
