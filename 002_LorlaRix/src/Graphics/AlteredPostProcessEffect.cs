@@ -53,17 +53,16 @@ namespace LorlaRix.Graphics
                 GameCore.mSpriteBatch.Draw(mBackBufferTexture, Vector2.Zero, Color.White);
                 GameCore.mSpriteBatch.End();
             }
-            // Each pass gets its own immediate batch: Begin applies the sprite states, the pass
-            // then sets its shader, and End draws the sprite while the pass is still active.
+            GameCore.mSpriteBatch.Begin(mBlendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             mEffect.Begin();
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
-                GameCore.mSpriteBatch.Begin(mBlendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
                 mEffect.CurrentTechnique.Passes[i].Begin();
                 GameCore.mSpriteBatch.Draw(mBackBufferTexture, Vector2.Zero, Color.White);
-                GameCore.mSpriteBatch.End();
+
                 mEffect.CurrentTechnique.Passes[i].End();
             }
+            GameCore.mSpriteBatch.End();
             mEffect.End();
         }
         /// <summary>
@@ -81,15 +80,16 @@ namespace LorlaRix.Graphics
             // target is bound.
             Texture2D textureOrg = RenderTargetManager.PopRenderTarget();
             RenderTargetManager.PushRenderTarget(renderTarget);
+            GameCore.mSpriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             mEffect.Begin();
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
-                GameCore.mSpriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
                 mEffect.CurrentTechnique.Passes[i].Begin();
                 GameCore.mSpriteBatch.Draw(textureOrg, new Rectangle(0, 0, renderTarget.Width, renderTarget.Height), Color.White);
-                GameCore.mSpriteBatch.End();
+
                 mEffect.CurrentTechnique.Passes[i].End();
             }
+            GameCore.mSpriteBatch.End();
             mEffect.End();
             // renderTarget is popped again, leaving the stack the same depth as on entry.
             Texture2D textureRet = RenderTargetManager.PopRenderTarget();
@@ -111,42 +111,45 @@ namespace LorlaRix.Graphics
                 GameCore.GraphicsDevice.Clear(ClearOptions.Target, Color.TransparentBlack, 1.0f, 0);
                 GameCore.GraphicsDevice.Clear(ClearOptions.DepthBuffer, Color.TransparentBlack, 1.0f, 0);
             }
+            GameCore.mSpriteBatch.Begin(eBlendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             mEffect.Begin();
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
-                GameCore.mSpriteBatch.Begin(eBlendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
                 mEffect.CurrentTechnique.Passes[i].Begin();
                 GameCore.mSpriteBatch.Draw(texture, Vector2.Zero, Color.White);
-                GameCore.mSpriteBatch.End();
+
                 mEffect.CurrentTechnique.Passes[i].End();
             }
+            GameCore.mSpriteBatch.End();
             mEffect.End();
             return RenderTargetManager.PopRenderTarget();
         }
         public void RenderTextureToScreen(Texture2D texture, Vector2 position, Color color, SpriteBlendMode blendMode)
         {
+            GameCore.mSpriteBatch.Begin(blendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             mEffect.Begin();
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
-                GameCore.mSpriteBatch.Begin(blendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
                 mEffect.CurrentTechnique.Passes[i].Begin();
                 GameCore.mSpriteBatch.Draw(texture, position, color);
-                GameCore.mSpriteBatch.End();
+
                 mEffect.CurrentTechnique.Passes[i].End();
             }
+            GameCore.mSpriteBatch.End();
             mEffect.End();
         }
         public void RenderTextureToScreen(Texture2D texture, Rectangle region, Color color, SpriteBlendMode blendMode)
         {
+            GameCore.mSpriteBatch.Begin(blendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             mEffect.Begin();
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
-                GameCore.mSpriteBatch.Begin(blendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
                 mEffect.CurrentTechnique.Passes[i].Begin();
                 GameCore.mSpriteBatch.Draw(texture, region, color);
-                GameCore.mSpriteBatch.End();
+
                 mEffect.CurrentTechnique.Passes[i].End();
             }
+            GameCore.mSpriteBatch.End();
             mEffect.End();
         }
     }
