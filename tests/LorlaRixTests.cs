@@ -6,6 +6,7 @@ using Microsoft.Xna.Framework.Input;
 using LorlaRix;
 using LorlaRix.GUI;
 using LorlaRix.Graphics;
+using LorlaRix.Sensor;
 using Xunit;
 
 namespace Tests
@@ -186,6 +187,58 @@ namespace Tests
         }
 
         [Fact]
+        public void TrackBarDraggedWithTheMouseFollowsItsFillDirection()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.Tick();
+                Frame frame = new Frame(5, 5, 1270, 710);
+                TrackBar bar = new TrackBar(100, 100, 50, 200, frame);
+                bar.FillDirection = TrackBarFillDirection.BottomToTop;
+                // A quarter of the way down the bar is three quarters up from where it fills.
+                Mouse.SetState(new MouseState(130, 155, 0, ButtonState.Pressed, ButtonState.Released, ButtonState.Released, ButtonState.Released, ButtonState.Released));
+                game.Tick();
+                frame.ProcessMouse(MouseEvent.MouseDragged, MouseButtons.LeftButton);
+                Mouse.SetState(new MouseState());
+                Assert.Equal(0.75f, bar.Value, 3);
+            }
+        }
+
+        [Fact]
+        public void ColorSelectorValueFollowsTheSetColour()
+        {
+            ColorSelector selector = new ColorSelector(0, 0, 400, 50);
+            selector.SelectedColor = Color.White;
+            Assert.Equal(selector.Maximum, selector.Value);
+            // Normalised to (0, 191, 255): from blue towards cyan.
+            selector.SelectedColor = new Color((byte)100, (byte)150, (byte)200);
+            Assert.Equal(3f + 191f / 255f, selector.Value, 3);
+            // Orange lies from yellow to red, not on the last stretch from red to white.
+            selector.SelectedColor = new Color((byte)255, (byte)128, (byte)0);
+            Assert.Equal(7f - 128f / 255f, selector.Value, 3);
+        }
+
+        [Fact]
+        public void LabelTakesTextAfterNullDropsItsAnimatorAndWrapsWordsWithTabs()
+        {
+            using (TestGame game = new TestGame())
+            {
+                game.Tick();
+                Label label = new Label(0, 0, 100, 50);
+                label.Text = null;
+                label.Text = "Hi";
+                Assert.Equal("Hi", label.Text);
+                label.ControlAnimator = null;
+                Assert.Null(label.ControlAnimator);
+
+                // Six 16-pixel characters fit in 100; the tab counts as four spaces.
+                label.Text = "abc d\te";
+                label.NewLineMode = NewLineMode.Auto;
+                Assert.Equal(new[] { "abc", "d    e" }, label.TextLines);
+            }
+        }
+
+        [Fact]
         public void CameraMapsWorldToScreenAndBack()
         {
             using (TestGame game = new TestGame())
@@ -267,6 +320,10 @@ namespace Tests
                 for (int i = 0; i < 14; i++)
                     game.Tick();
                 Assert.Equal(0, system.ActiveParticleCount);
+                Assert.Equal(20 * 4, system.FreeParticleCount);
+
+                system.AddParticles(new Vector2(10, 20));
+                system.FreeAllParticles();
                 Assert.Equal(20 * 4, system.FreeParticleCount);
             }
         }

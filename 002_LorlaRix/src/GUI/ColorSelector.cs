@@ -60,7 +60,7 @@ namespace LorlaRix.GUI
                 Color tmpColor = value;
                 tmpColor.A = 255;
                 //See if it is a set value
-                for (int iColorIndex = 0; iColorIndex < ms_oBlendColors.Count - 1; ++iColorIndex)
+                for (int iColorIndex = 0; iColorIndex < ms_oBlendColors.Count; ++iColorIndex)
                 {
                     if (tmpColor == ms_oBlendColors[iColorIndex])
                     {
@@ -154,18 +154,18 @@ namespace LorlaRix.GUI
                     bool greenInside = false;
                     bool blueInside = false;
 
-                    if ((left.R >= value.R && value.R >= right.R) ||
-                        (left.R <= value.R && value.R <= right.R))
+                    if ((left.R >= tmpColor.R && tmpColor.R >= right.R) ||
+                        (left.R <= tmpColor.R && tmpColor.R <= right.R))
                     {
                         redInside = true;
                     }
-                    if ((left.G >= value.G && value.G >= right.G) ||
-                        (left.G <= value.G && value.G <= right.G))
+                    if ((left.G >= tmpColor.G && tmpColor.G >= right.G) ||
+                        (left.G <= tmpColor.G && tmpColor.G <= right.G))
                     {
                         greenInside = true;
                     }
-                    if ((left.B >= value.B && value.B >= right.B) ||
-                        (left.B <= value.B && value.B <= right.B))
+                    if ((left.B >= tmpColor.B && tmpColor.B >= right.B) ||
+                        (left.B <= tmpColor.B && tmpColor.B <= right.B))
                     {
                         blueInside = true;
                     }
@@ -235,6 +235,9 @@ namespace LorlaRix.GUI
                                 Value = iColorIndex;
                             }
                         }
+                        // The first segment that holds the colour is its own; the last one, red
+                        // to white, would also hold any colour with full red.
+                        return;
                     }
                 }
             }
@@ -456,9 +459,10 @@ namespace LorlaRix.GUI
                 if (ms_oColorBarAlphaParam != null)
                     ms_oColorBarAlphaParam.SetValue(Opacity);
 
-                // The sprite batch is begun before the effect so that the pass is active when End
-                // flushes the sprites. The pass is only ended after the batch has ended.
-                GameCore.mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
+                // The sprite batch is begun in immediate mode before the effect, so Begin applies
+                // the sprite states and the pass then sets its shader; the pass is active when End
+                // flushes the sprites, and is only ended after the batch has ended.
+                GameCore.mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Immediate, SaveStateMode.None);
                 ms_oColorBarEffect.Begin();
                 ms_oColorBarEffect.CurrentTechnique.Passes[0].Begin();
                 Rectangle colorBarInner = new Rectangle(FinalBounds.X + ms_nControlBoundsBuffer, FinalBounds.Y + ms_nControlBoundsBuffer,

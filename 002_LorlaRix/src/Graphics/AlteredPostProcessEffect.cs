@@ -53,7 +53,7 @@ namespace LorlaRix.Graphics
                 GameCore.mSpriteBatch.Draw(mBackBufferTexture, Vector2.Zero, Color.White);
                 GameCore.mSpriteBatch.End();
             }
-            GameCore.mSpriteBatch.Begin(mBlendMode, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            GameCore.mSpriteBatch.Begin(mBlendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             mEffect.Begin();
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
@@ -80,7 +80,7 @@ namespace LorlaRix.Graphics
             // target is bound.
             Texture2D textureOrg = RenderTargetManager.PopRenderTarget();
             RenderTargetManager.PushRenderTarget(renderTarget);
-            GameCore.mSpriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            GameCore.mSpriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             mEffect.Begin();
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
@@ -111,7 +111,7 @@ namespace LorlaRix.Graphics
                 GameCore.GraphicsDevice.Clear(ClearOptions.Target, Color.TransparentBlack, 1.0f, 0);
                 GameCore.GraphicsDevice.Clear(ClearOptions.DepthBuffer, Color.TransparentBlack, 1.0f, 0);
             }
-            GameCore.mSpriteBatch.Begin(eBlendMode, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            GameCore.mSpriteBatch.Begin(eBlendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             mEffect.Begin();
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
@@ -126,12 +126,12 @@ namespace LorlaRix.Graphics
         }
         public void RenderTextureToScreen(Texture2D texture, Vector2 position, Color color, SpriteBlendMode blendMode)
         {
-            GameCore.mSpriteBatch.Begin(blendMode, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            GameCore.mSpriteBatch.Begin(blendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             mEffect.Begin();
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
                 mEffect.CurrentTechnique.Passes[i].Begin();
-                GameCore.mSpriteBatch.Draw(texture, position, Color.White);
+                GameCore.mSpriteBatch.Draw(texture, position, color);
 
                 mEffect.CurrentTechnique.Passes[i].End();
             }
@@ -140,12 +140,12 @@ namespace LorlaRix.Graphics
         }
         public void RenderTextureToScreen(Texture2D texture, Rectangle region, Color color, SpriteBlendMode blendMode)
         {
-            GameCore.mSpriteBatch.Begin(blendMode, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            GameCore.mSpriteBatch.Begin(blendMode, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             mEffect.Begin();
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
                 mEffect.CurrentTechnique.Passes[i].Begin();
-                GameCore.mSpriteBatch.Draw(texture, region, Color.White);
+                GameCore.mSpriteBatch.Draw(texture, region, color);
 
                 mEffect.CurrentTechnique.Passes[i].End();
             }
