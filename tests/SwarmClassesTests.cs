@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -271,6 +272,22 @@ namespace Tests
 
                 Pads(driver, lb, GameDriver.Pad());
                 Assert.Equal(PlayerSpecial.KillAllEnemies, player.mSelectedSpecial);
+            }
+        }
+
+        private static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0), TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0));
+
+        [Fact]
+        public void RadialMenuAtAScreenPointUpdatesAndOpensInstantly()
+        {
+            using (GameDriver driver = StartGame())
+            {
+                RadialMenu menu = new RadialMenu(400f, 300f, 65f);
+                menu.Update(Frame);
+                menu.OpenInstantly();
+                float distance = 65f + 65f / (float)(Math.PI / 2.0);
+                Assert.Equal(new Vector2(400f + distance, 300f), menu.MenuElements[0].Position);
+                Assert.Equal(400f - distance, menu.MenuElements[4].Position.X, 3);
             }
         }
 

@@ -207,6 +207,15 @@ namespace SwarmClasses
                 bIsOpened = true;
 
                 mRadiusPercentage = 1;
+
+                // Slots take full alpha, which a closing fade may have lowered, and their open
+                // offsets at once.
+                for (int i = 0; i < mMenuElements.Length; i++)
+                {
+                    mMenuElements[i].SetColorsAlpha(mRadiusPercentage);
+                }
+
+                CalculateRadii();
             }
         }
 
@@ -265,10 +274,15 @@ namespace SwarmClasses
                 bIsClosed = true;
             }
 
-            // These menu-level colours are not the ones the elements draw with, so slot alpha
-            // stays as last set by ProcessOpening.
+            // These menu-level colours are not the ones the elements draw with, so the slots'
+            // alpha is set as well, fading them out as they collapse.
             mColor = new Color(255, 255, 255, (byte)(255 * mRadiusPercentage));
             mSelectedColor = new Color(0, 255, 0, (byte)(255 * mRadiusPercentage));
+
+            for (int i = 0; i < mMenuElements.Length; i++)
+            {
+                mMenuElements[i].SetColorsAlpha(mRadiusPercentage);
+            }
 
             CalculateRadii();
         }
@@ -276,14 +290,14 @@ namespace SwarmClasses
         public void Update(GameTime gameTime)
         {
             PlayerIndex mIndex = Globals.mPlayer.mPlayerIndex;
-            if (Globals.mPlayer2 == mParentObject)
+            if (Globals.mPlayer2 != null && Globals.mPlayer2 == mParentObject)
                 mIndex = Globals.mPlayer2.mPlayerIndex;
 
             // Outside the band -85..85 on X the offset pulls the menu back to the band's edge,
-            // e.g. a parent at X = 100 gets offset -15.
-            if (mParentObject.mPosition.X < -85f)
+            // e.g. a parent at X = 100 gets offset -15. A menu without a parent keeps offset 0.
+            if (mParentObject != null && mParentObject.mPosition.X < -85f)
                 mPositionOffset.X = -(mParentObject.mPosition.X + 85f);
-            else if (mParentObject.mPosition.X > 85f)
+            else if (mParentObject != null && mParentObject.mPosition.X > 85f)
                 mPositionOffset.X = -(mParentObject.mPosition.X - 85f);
             else
                 mPositionOffset.X = 0f;
