@@ -278,6 +278,18 @@ namespace Tests
         private static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0), TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0));
 
         [Fact]
+        public void FormationWithoutAPathIsAddedAndItsShipsKeepAFacing()
+        {
+            using (GameDriver driver = StartGame())
+            {
+                EnemyFormation formation = EnemyManager.AddFormation(@"Content\Formations\V5", @"Content\Enemies\Drone");
+                Assert.Contains(formation, EnemyManager.mFormations);
+                driver.Tick(5);
+                Assert.All(formation.Ships, ship => Assert.False(float.IsNaN(ship.mRotation.Z)));
+            }
+        }
+
+        [Fact]
         public void RadialMenuAtAScreenPointUpdatesAndOpensInstantly()
         {
             using (GameDriver driver = StartGame())

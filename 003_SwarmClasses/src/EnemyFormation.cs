@@ -376,19 +376,25 @@ namespace SwarmClasses
 					else
 					{
 						// A ship that did not move, or a simulation ship with zero velocity, gives
-						// a zero vector here before it is normalized.
+						// a zero vector here, which is left unnormalized so it adds no direction.
 						Vector3 moveVector = mShips[c].mPosition - oldPosition;
-						moveVector.Normalize();
+						if (moveVector != Vector3.Zero)
+							moveVector.Normalize();
 
 						Vector3 velocityVector = mSimulationShip.mVelocity;
-						velocityVector.Normalize();
+						if (velocityVector != Vector3.Zero)
+							velocityVector.Normalize();
 
 						// Adding the two unit vectors gives the direction halfway between them, so
 						// each ship faces between its own movement and the formation's heading.
+						// With no direction at all the ship keeps its facing.
 						Vector3 lerpedVector = moveVector + velocityVector;
-						lerpedVector.Normalize();
+						if (lerpedVector != Vector3.Zero)
+						{
+							lerpedVector.Normalize();
 
-						mShips[c].mRotation.Z = UtilityFunctions.GetAngleOfVector(UtilityFunctions.Vector3ToVector2(lerpedVector));
+							mShips[c].mRotation.Z = UtilityFunctions.GetAngleOfVector(UtilityFunctions.Vector3ToVector2(lerpedVector));
+						}
 					}
 				}
 			}

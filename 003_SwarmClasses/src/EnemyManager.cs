@@ -326,13 +326,13 @@ namespace SwarmClasses
         public static EnemyFormation AddFormation(EnemyFormationData data, EnemyConfig config, EnemyPath path)
         {
             EnemyFormation formation = null;
-            // Returns null when path is null, even though the three-argument overload passes null.
-            // Those formations are never created.
-            if (data != null && path != null)
+            // Returns null only when data is null. Without a path the formation is made with none,
+            // as the overloads without a path ask.
+            if (data != null)
             {
                 //create an instance of the formation, then add it to the list
                 //for this enemymanager
-                formation = new EnemyFormation(data.Clone(), config, path.Clone());
+                formation = new EnemyFormation(data.Clone(), config, path != null ? path.Clone() : null);
                 mFormations.Add(formation);
             }
 
