@@ -278,6 +278,33 @@ namespace Tests
         private static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0), TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0));
 
         [Fact]
+        public void PooledEmpAndNapalmBombStartAfreshWhenTakenAgain()
+        {
+            using (GameDriver driver = StartGame())
+            {
+                EnemyShip ship = AddDrone(0f, 60f);
+                EMP emp = (EMP)ProjectileManager.AddProjectile(ProjectileClass.EMP, ObjectOwner.Player, Globals.mPlayer);
+                emp.HitDamageableObject(ship);
+                emp.DestroyProjectile();
+                driver.Tick();
+                emp.ActivateProjectile();
+                float health = ship.Health;
+                emp.Update(Frame);
+                Assert.Equal(health, ship.Health);
+                Assert.Equal(200f, emp.mEnergy);
+
+                // A bomb that hit an undamageable target spawns no fire, but its next shot does.
+                NapalmBomb bomb = (NapalmBomb)ProjectileManager.AddProjectile(ProjectileClass.NapalmBomb, ObjectOwner.Enemy, ship);
+                Globals.mPlayer.bIsDamageable = false;
+                bomb.HitDamageableObject(Globals.mPlayer);
+                Assert.DoesNotContain(ProjectileManager.mEnemyProjectilesToActivate, p => p is NapalmFire);
+                bomb.ActivateProjectile();
+                bomb.DestroyProjectile();
+                Assert.Contains(ProjectileManager.mEnemyProjectilesToActivate, p => p is NapalmFire);
+            }
+        }
+
+        [Fact]
         public void FormationWithoutAPathIsAddedAndItsShipsKeepAFacing()
         {
             using (GameDriver driver = StartGame())

@@ -94,6 +94,12 @@ namespace SwarmClasses
 
             mEnergy = 200f;
             ObjectScale = 0.035f;
+
+            // A pooled EMP may come back still linked to the targets of its last shot.
+            for (int i = 0; i < mLinks.Length; i++)
+            {
+                mLinks[i].LinkedObject = null;
+            }
         }
 
         public override void Update(GameTime gameTime)

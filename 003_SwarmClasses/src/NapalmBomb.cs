@@ -42,8 +42,10 @@ namespace SwarmClasses
 
         public override void ActivateProjectile()
         {
-            // Falls under its own downward acceleration.
+            // Falls under its own downward acceleration. A pooled bomb spawns fire again, whatever
+            // its last shot hit.
             mAcceleration.Y = -50;
+            bSpawnFire = true;
             base.ActivateProjectile(DefaultDamage);
         }
 
