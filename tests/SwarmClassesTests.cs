@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -313,6 +314,26 @@ namespace Tests
                 Assert.Contains(formation, EnemyManager.mFormations);
                 driver.Tick(5);
                 Assert.All(formation.Ships, ship => Assert.False(float.IsNaN(ship.mRotation.Z)));
+            }
+        }
+
+        [Fact]
+        public void EnemyCustomParametersReadTheInvariantFormInAnyCulture()
+        {
+            string xml = "<EnemyConfig><mParametersNameList><EnemyCustomParameter>LaserSize</EnemyCustomParameter>" +
+                "<EnemyCustomParameter>SuiciderStartPosition</EnemyCustomParameter></mParametersNameList>" +
+                "<mParametersValueList><string>1.5</string><string>vector(-150.5,15,0)</string></mParametersValueList></EnemyConfig>";
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                EnemyConfig config = EnemyConfig.LoadFromStream(new MemoryStream(Encoding.UTF8.GetBytes(xml)));
+                Assert.Equal(1.5f, config.GetFloatFromDictionary(EnemyCustomParameter.LaserSize));
+                Assert.Equal(new Vector3(-150.5f, 15f, 0f), config.GetObjectFromDictionary(EnemyCustomParameter.SuiciderStartPosition));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
             }
         }
 

@@ -12,6 +12,7 @@ using LorlaRix.GUI;
 using System.Xml;
 using System.Xml.Serialization;
 using System.IO;
+using System.Globalization;
 
 namespace SwarmClasses
 {
@@ -147,8 +148,9 @@ namespace SwarmClasses
                 try
                 {
                     // A value that does not parse is left out of the float map without any error,
-                    // so callers should check IsFloatInDictionary first.
-                    float floatValue = float.Parse(mCustomParameters[key]);
+                    // so callers should check IsFloatInDictionary first. Numbers are read in the
+                    // invariant form, as the rest of the data is.
+                    float floatValue = float.Parse(mCustomParameters[key], CultureInfo.InvariantCulture);
                     mCustomParametersAsFloat.Add(key, floatValue);
                 }
                 catch
@@ -195,23 +197,23 @@ namespace SwarmClasses
                     {
                         if (valueSplit.Length == 2)
                         {
-                            float x = float.Parse(valueSplit[0]);
-                            float y = float.Parse(valueSplit[1]);
+                            float x = float.Parse(valueSplit[0], CultureInfo.InvariantCulture);
+                            float y = float.Parse(valueSplit[1], CultureInfo.InvariantCulture);
                             mCustomParamestersAsObject.Add(key, new Vector2(x, y));
                         }
                         else if(valueSplit.Length == 3)
                         {
-                            float x = float.Parse(valueSplit[0]);
-                            float y = float.Parse(valueSplit[1]);
-                            float z = float.Parse(valueSplit[2]);
+                            float x = float.Parse(valueSplit[0], CultureInfo.InvariantCulture);
+                            float y = float.Parse(valueSplit[1], CultureInfo.InvariantCulture);
+                            float z = float.Parse(valueSplit[2], CultureInfo.InvariantCulture);
                             mCustomParamestersAsObject.Add(key, new Vector3(x, y, z));
                         }
                         else if(valueSplit.Length == 4)
                         {
-                            float x = float.Parse(valueSplit[0]);
-                            float y = float.Parse(valueSplit[1]);
-                            float z = float.Parse(valueSplit[2]);
-                            float w = float.Parse(valueSplit[3]);
+                            float x = float.Parse(valueSplit[0], CultureInfo.InvariantCulture);
+                            float y = float.Parse(valueSplit[1], CultureInfo.InvariantCulture);
+                            float z = float.Parse(valueSplit[2], CultureInfo.InvariantCulture);
+                            float w = float.Parse(valueSplit[3], CultureInfo.InvariantCulture);
                             mCustomParamestersAsObject.Add(key, new Vector4(x, y, z, w));
                         }
                     }
