@@ -37,6 +37,10 @@ namespace SwarmClasses
 
 		//The angle from the simulation ship at which the formation is being rotated
 		private float mCurrentAngle;
+
+		// Built on the first save and kept: the framework does not cache a serializer made with
+		// extra types, and each new one loads an assembly that is never unloaded.
+		private static XmlSerializer msSaveSerializer;
 		
 		public float FormationForwardAngle
 		{
@@ -123,19 +127,22 @@ namespace SwarmClasses
 		/// <returns>True if the saving was successfull</returns>
 		public bool SaveToFile(string filename)
 		{
+			Stream stream = null;
 			try
 			{
-				// If serializing throws, the method returns false without reaching Close.
-				Stream stream = File.Create(filename);
+				// If serializing throws, the stream is closed in the catch and false is returned.
+				stream = File.Create(filename);
 				// Vector2 is passed as an extra known type for the serializer; the load methods do
 				// not pass it.
-				XmlSerializer saver = new XmlSerializer(typeof(EnemyFormationData), new Type[] { typeof(Vector2) });
+				XmlSerializer saver = msSaveSerializer ?? (msSaveSerializer = new XmlSerializer(typeof(EnemyFormationData), new Type[] { typeof(Vector2) }));
 				saver.Serialize(stream, this);
 				stream.Close();
 				return true;
 			}
 			catch
 			{
+				if (stream != null)
+					stream.Close();
 				return false;
 			}
 		}
@@ -149,7 +156,7 @@ namespace SwarmClasses
 		{
 			try
 			{
-				XmlSerializer saver = new XmlSerializer(typeof(EnemyFormationData), new Type[] { typeof(Vector2) });
+				XmlSerializer saver = msSaveSerializer ?? (msSaveSerializer = new XmlSerializer(typeof(EnemyFormationData), new Type[] { typeof(Vector2) }));
 				saver.Serialize(stream, this);
 				return true;
 			}
@@ -166,9 +173,10 @@ namespace SwarmClasses
 		/// <returns>An EnemyFormationData instance loaded from the file</returns>
 		public static EnemyFormationData LoadFromFile(string filename)
 		{
+			Stream stream = null;
 			try
 			{
-				Stream stream = File.OpenRead(filename);
+				stream = File.OpenRead(filename);
 				XmlSerializer loader = new XmlSerializer(typeof(EnemyFormationData));
 				EnemyFormationData instance = (EnemyFormationData)loader.Deserialize(stream);
 				stream.Close();
@@ -176,6 +184,8 @@ namespace SwarmClasses
 			}
 			catch
 			{
+				if (stream != null)
+					stream.Close();
 				return null;
 			}
 		}
@@ -210,8 +220,10 @@ namespace SwarmClasses
             if (GameCore.mContent != null)
             {
                 // The content manager caches loaded assets, so the result is cloned to let callers
-                // change and rotate their own copy without changing the shared one.
-                return GameCore.mContent.Load<EnemyFormationData>(pathName).Clone();
+                // change and rotate their own copy without changing the shared one. A file the
+                // reader could not parse gives null.
+                EnemyFormationData data = GameCore.mContent.Load<EnemyFormationData>(pathName);
+                return data != null ? data.Clone() : null;
             }
 
             return null;

@@ -51,6 +51,9 @@ namespace SwarmClasses
         /// a static dictionary of all the loaded path
         /// </summary>
         private static Dictionary<string, EnemyPath> PathDictionary = new Dictionary<string, EnemyPath>();
+        // Built on the first save and kept: the framework does not cache a serializer made with
+        // extra types, and each new one loads an assembly that is never unloaded.
+        private static XmlSerializer msSaveSerializer;
         /// <summary>
         /// Iterate through every .path file located at the given path directory and import it into the static PathDictionary so that
         /// it may later be retrieved by name
@@ -297,20 +300,23 @@ namespace SwarmClasses
         /// <returns>true if filewrite was a success, else false</returns>
         public bool SaveToFile(string filename)
         {
+            Stream quickSaveFileStream = null;
             try
             {
-                // The stream is closed only on success. If Serialize throws, the file may be left
-                // open and partly written.
-                Stream quickSaveFileStream = File.Create(filename);
+                // If Serialize throws, the stream is closed in the catch, and the file may be left
+                // partly written.
+                quickSaveFileStream = File.Create(filename);
                 Type[] types = new Type[1];
                 types[0] = typeof(EnemyPathNode);
-                XmlSerializer thisTowerSerializer = new XmlSerializer(typeof(EnemyPath), types);
+                XmlSerializer thisTowerSerializer = msSaveSerializer ?? (msSaveSerializer = new XmlSerializer(typeof(EnemyPath), types));
                 thisTowerSerializer.Serialize(quickSaveFileStream, this);
                 quickSaveFileStream.Close();
                 return true;
             }
             catch
             {
+                if (quickSaveFileStream != null)
+                    quickSaveFileStream.Close();
                 return false;
             }
         }
@@ -321,7 +327,7 @@ namespace SwarmClasses
             {
                 Type[] types = new Type[1];
                 types[0] = typeof(EnemyPathNode);
-                XmlSerializer tileSerializer = new XmlSerializer(typeof(EnemyPath), types);
+                XmlSerializer tileSerializer = msSaveSerializer ?? (msSaveSerializer = new XmlSerializer(typeof(EnemyPath), types));
 
                 tileSerializer.Serialize(stream, this);
 
@@ -335,9 +341,10 @@ namespace SwarmClasses
 
         public static EnemyPath LoadFromFile(string filename)
         {
+            Stream visualTileFileStream = null;
             try
             {
-                Stream visualTileFileStream = File.OpenRead(filename);
+                visualTileFileStream = File.OpenRead(filename);
 
                 // No extra types are passed here, unlike when saving. EnemyPathNode is found
                 // through the EnemyPath members.
@@ -350,6 +357,8 @@ namespace SwarmClasses
             }
             catch
             {
+                if (visualTileFileStream != null)
+                    visualTileFileStream.Close();
                 return null;
             }
         }
@@ -374,8 +383,9 @@ namespace SwarmClasses
             if (GameCore.mContent != null)
             {
                 // Cloned so the instance cached by the content manager is never changed by an
-                // enemy walking the path.
-                return GameCore.mContent.Load<EnemyPath>(pathName).Clone();
+                // enemy walking the path. A file the reader could not parse gives null.
+                EnemyPath path = GameCore.mContent.Load<EnemyPath>(pathName);
+                return path != null ? path.Clone() : null;
             }
 
             return null;

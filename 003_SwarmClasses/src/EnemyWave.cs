@@ -136,9 +136,9 @@ namespace SwarmClasses
         {
             mWaveCurrentTime = waveCurrentTime;
             // Catches up on every tick that is due, so a long frame spawns several groups at once
-            // rather than dropping them. A zero mFrequency makes NextTickTime stop advancing, and
-            // this loop then never ends.
-            while (NextTickTime < mWaveCurrentTime)
+            // rather than dropping them, but never more than MaxTicks, the ticks up to the event's
+            // end.
+            while (NextTickTime < mWaveCurrentTime && mNumTicks < MaxTicks)
             {
                 Tick();
             }
@@ -203,6 +203,10 @@ namespace SwarmClasses
 
         public float mWaveDuration = 150.0f;
 
+        // Built on the first save and kept: the framework does not cache a serializer made with
+        // extra types, and each new one loads an assembly that is never unloaded.
+        private static XmlSerializer msSaveSerializer;
+
         [XmlIgnore]
         public int NumShipsSpawned 
         { 
@@ -252,12 +256,12 @@ namespace SwarmClasses
             try
             {
                 stream = File.Create(filename);
-                // Each save builds a new serializer.
+                // The serializer is built on the first save and reused.
                 Type[] TypeArray = new Type[1];
                 TypeArray[0] = typeof(EnemyWaveEvent);
                 // Passes EnemyWaveEvent as an extra type so the serializer knows the type of the
                 // list elements.
-                XmlSerializer serializer = new XmlSerializer(typeof(EnemyWave),TypeArray);
+                XmlSerializer serializer = msSaveSerializer ?? (msSaveSerializer = new XmlSerializer(typeof(EnemyWave),TypeArray));
                 serializer.Serialize(stream,this);
                 stream.Close();
                 return true;
@@ -276,7 +280,7 @@ namespace SwarmClasses
             {
                 Type[] TypeArray = new Type[1];
                 TypeArray[0] = typeof(EnemyWaveEvent);
-                XmlSerializer serializer = new XmlSerializer(typeof(EnemyWave),TypeArray);
+                XmlSerializer serializer = msSaveSerializer ?? (msSaveSerializer = new XmlSerializer(typeof(EnemyWave),TypeArray));
                 serializer.Serialize(stream,this);
                 return true;
             }
