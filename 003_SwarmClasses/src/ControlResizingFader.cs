@@ -35,18 +35,20 @@ namespace SwarmClasses
             if (mFadeDirection == FadeDirection.None)
                 return;
 
+            // The base resets the direction to None on the last frame, so it is read first.
+            FadeDirection direction = mFadeDirection;
             base.Animate(gameTime);
             
             // The animated control must be a Label; any other control leaves lab null.
             Label lab = AnimatedControl as Label;
 
-            if (mFadeDirection == FadeDirection.Out)
+            if (direction == FadeDirection.Out)
             {
                 // For example, with scales 1 and 1.25 at 40% faded, the text scale is 1 + 0.25 ×
                 // 0.4 = 1.1.
                 lab.TextScale = mMinScale + mScaleDifference * PercentFaded;
             }
-            else if (mFadeDirection == FadeDirection.In)
+            else if (direction == FadeDirection.In)
             {
                 lab.TextScale = mMinScale + mScaleDifference * (1 - PercentFaded);
             }

@@ -159,8 +159,9 @@ namespace SwarmClasses
         // the explosion smoke system.
         public override float GetParticleScale(ParticleOld p, float normalizedLifetime)
         {
-            // Scale shrinks linearly from full size at normalizedLifetime 1 to half size at 0.
-            return p.Scale * (0.5f + 0.5f * (1.0f * normalizedLifetime));
+            // Scale shrinks linearly from full size at birth (normalizedLifetime 0) to half size at
+            // death (1).
+            return p.Scale * (0.5f + 0.5f * (1.0f - normalizedLifetime));
         }
 
 

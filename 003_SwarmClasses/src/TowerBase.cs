@@ -254,7 +254,7 @@ namespace SwarmClasses
                 // Only the first turret drives the bar, giving the fraction of its reload that has
                 // elapsed.
                 mReloadBar.Current = mTurrets[0].mTimeSinceLastShot / mTurrets[0].ReloadTime;
-                // The reload bar and the rank bar share the same position under the health bar.
+                // The reload bar sits under the health bar, and the rank bar under the reload bar.
                 mReloadBar.mPosition = new Point(mDamageBar.mPosition.X, mDamageBar.mPosition.Y + mDamageBar.mSize.Y);
                 mReloadBar.Update(gameTime);
             }
@@ -273,7 +273,7 @@ namespace SwarmClasses
                 {
                     mRankUpBar.Current = 1f;
                 }
-                mRankUpBar.mPosition = new Point(mDamageBar.mPosition.X, mDamageBar.mPosition.Y + mDamageBar.mSize.Y);
+                mRankUpBar.mPosition = new Point(mDamageBar.mPosition.X, mDamageBar.mPosition.Y + mDamageBar.mSize.Y + mReloadBar.mSize.Y);
                 mRankUpBar.Update(gameTime);
             }
             #endregion
