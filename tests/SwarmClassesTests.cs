@@ -1,4 +1,6 @@
+using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Text;
@@ -271,6 +273,81 @@ namespace Tests
 
                 Pads(driver, lb, GameDriver.Pad());
                 Assert.Equal(PlayerSpecial.KillAllEnemies, player.mSelectedSpecial);
+            }
+        }
+
+        private static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0), TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0));
+
+        [Fact]
+        public void PooledEmpAndNapalmBombStartAfreshWhenTakenAgain()
+        {
+            using (GameDriver driver = StartGame())
+            {
+                EnemyShip ship = AddDrone(0f, 60f);
+                EMP emp = (EMP)ProjectileManager.AddProjectile(ProjectileClass.EMP, ObjectOwner.Player, Globals.mPlayer);
+                emp.HitDamageableObject(ship);
+                emp.DestroyProjectile();
+                driver.Tick();
+                emp.ActivateProjectile();
+                float health = ship.Health;
+                emp.Update(Frame);
+                Assert.Equal(health, ship.Health);
+                Assert.Equal(200f, emp.mEnergy);
+
+                // A bomb that hit an undamageable target spawns no fire, but its next shot does.
+                NapalmBomb bomb = (NapalmBomb)ProjectileManager.AddProjectile(ProjectileClass.NapalmBomb, ObjectOwner.Enemy, ship);
+                Globals.mPlayer.bIsDamageable = false;
+                bomb.HitDamageableObject(Globals.mPlayer);
+                Assert.DoesNotContain(ProjectileManager.mEnemyProjectilesToActivate, p => p is NapalmFire);
+                bomb.ActivateProjectile();
+                bomb.DestroyProjectile();
+                Assert.Contains(ProjectileManager.mEnemyProjectilesToActivate, p => p is NapalmFire);
+            }
+        }
+
+        [Fact]
+        public void FormationWithoutAPathIsAddedAndItsShipsKeepAFacing()
+        {
+            using (GameDriver driver = StartGame())
+            {
+                EnemyFormation formation = EnemyManager.AddFormation(@"Content\Formations\V5", @"Content\Enemies\Drone");
+                Assert.Contains(formation, EnemyManager.mFormations);
+                driver.Tick(5);
+                Assert.All(formation.Ships, ship => Assert.False(float.IsNaN(ship.mRotation.Z)));
+            }
+        }
+
+        [Fact]
+        public void EnemyCustomParametersReadTheInvariantFormInAnyCulture()
+        {
+            string xml = "<EnemyConfig><mParametersNameList><EnemyCustomParameter>LaserSize</EnemyCustomParameter>" +
+                "<EnemyCustomParameter>SuiciderStartPosition</EnemyCustomParameter></mParametersNameList>" +
+                "<mParametersValueList><string>1.5</string><string>vector(-150.5,15,0)</string></mParametersValueList></EnemyConfig>";
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                EnemyConfig config = EnemyConfig.LoadFromStream(new MemoryStream(Encoding.UTF8.GetBytes(xml)));
+                Assert.Equal(1.5f, config.GetFloatFromDictionary(EnemyCustomParameter.LaserSize));
+                Assert.Equal(new Vector3(-150.5f, 15f, 0f), config.GetObjectFromDictionary(EnemyCustomParameter.SuiciderStartPosition));
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+
+        [Fact]
+        public void RadialMenuAtAScreenPointUpdatesAndOpensInstantly()
+        {
+            using (GameDriver driver = StartGame())
+            {
+                RadialMenu menu = new RadialMenu(400f, 300f, 65f);
+                menu.Update(Frame);
+                menu.OpenInstantly();
+                float distance = 65f + 65f / (float)(Math.PI / 2.0);
+                Assert.Equal(new Vector2(400f + distance, 300f), menu.MenuElements[0].Position);
+                Assert.Equal(400f - distance, menu.MenuElements[4].Position.X, 3);
             }
         }
 
