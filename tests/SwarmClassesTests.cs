@@ -14,7 +14,7 @@ using Xunit;
 
 namespace Tests
 {
-    /// <summary>The rules of 003_SwarmClasses, driven through a running game.</summary>
+    /// <summary>The rules of SwarmClasses, driven through a running game.</summary>
     public class SwarmClassesTests
     {
         /// <summary>Joins, picks New Game, and skips the tutorial tips with B.</summary>
