@@ -57,87 +57,87 @@ namespace LorlaRix.GUI
             {
                 // Alpha is forced to 255 because every entry in ms_oBlendColors is opaque, and a
                 // translucent input would otherwise never equal one of them.
-                Color tmpColor = value;
-                tmpColor.A = 255;
+                Color colorToFind = value;
+                colorToFind.A = 255;
                 //See if it is a set value
                 for (int iColorIndex = 0; iColorIndex < ms_oBlendColors.Count; ++iColorIndex)
                 {
-                    if (tmpColor == ms_oBlendColors[iColorIndex])
+                    if (colorToFind == ms_oBlendColors[iColorIndex])
                     {
                         Value = iColorIndex;
                         return;
                     }
                 }
                 //Filter out arbitrary colors
-                if (tmpColor.B <= tmpColor.R && tmpColor.B <= tmpColor.G)
+                if (colorToFind.B <= colorToFind.R && colorToFind.B <= colorToFind.G)
                 {
-                    if (tmpColor.R > tmpColor.G)
+                    if (colorToFind.R > colorToFind.G)
                     {
                         // When the two smaller channels are equal, the middle one is also zeroed,
                         // which leaves a pure primary. Grey falls into this branch, since blue is
                         // no greater than red or green, and with R not above G it ends up as pure
                         // green.
-                        if (tmpColor.B == tmpColor.G)
-                            tmpColor.G = 0;
-                        tmpColor.B = 0;
+                        if (colorToFind.B == colorToFind.G)
+                            colorToFind.G = 0;
+                        colorToFind.B = 0;
                         // This divides by R, which is larger than G here and so cannot be 0 in
                         // this branch.
-                        tmpColor.G = (byte)(tmpColor.G * (255f / tmpColor.R));
-                        tmpColor.R = 255;
+                        colorToFind.G = (byte)(colorToFind.G * (255f / colorToFind.R));
+                        colorToFind.R = 255;
                     }
                     else
                     {
-                        if (tmpColor.B == tmpColor.R)
-                            tmpColor.R = 0;
-                        tmpColor.B = 0;
+                        if (colorToFind.B == colorToFind.R)
+                            colorToFind.R = 0;
+                        colorToFind.B = 0;
                         // If R, G and B are all 0, the divisor G is 0 and the float division gives
                         // NaN or infinity before the byte cast.
-                        tmpColor.R = (byte)(tmpColor.R * (255f / tmpColor.G));
-                        tmpColor.G = 255;
+                        colorToFind.R = (byte)(colorToFind.R * (255f / colorToFind.G));
+                        colorToFind.G = 255;
                     }
                 }
-                else if (tmpColor.G <= tmpColor.R && tmpColor.G <= tmpColor.B)
+                else if (colorToFind.G <= colorToFind.R && colorToFind.G <= colorToFind.B)
                 {
-                    if (tmpColor.R > tmpColor.B)
+                    if (colorToFind.R > colorToFind.B)
                     {
-                        if (tmpColor.G == tmpColor.B)
-                            tmpColor.B = 0;
-                        tmpColor.G = 0;
-                        tmpColor.B = (byte)(tmpColor.B * (255f / tmpColor.R));
-                        tmpColor.R = 255;
+                        if (colorToFind.G == colorToFind.B)
+                            colorToFind.B = 0;
+                        colorToFind.G = 0;
+                        colorToFind.B = (byte)(colorToFind.B * (255f / colorToFind.R));
+                        colorToFind.R = 255;
                     }
                     else
                     {
-                        if (tmpColor.G == tmpColor.R)
-                            tmpColor.R = 0;
-                        tmpColor.G = 0;
-                        tmpColor.R = (byte)(tmpColor.R * (255f / tmpColor.B));
-                        tmpColor.B = 255;
+                        if (colorToFind.G == colorToFind.R)
+                            colorToFind.R = 0;
+                        colorToFind.G = 0;
+                        colorToFind.R = (byte)(colorToFind.R * (255f / colorToFind.B));
+                        colorToFind.B = 255;
                     }
                 }
-                else if (tmpColor.R <= tmpColor.G && tmpColor.R <= tmpColor.B)
+                else if (colorToFind.R <= colorToFind.G && colorToFind.R <= colorToFind.B)
                 {
-                    if (tmpColor.G > tmpColor.B)
+                    if (colorToFind.G > colorToFind.B)
                     {
-                        if (tmpColor.R == tmpColor.B)
-                            tmpColor.B = 0;
-                        tmpColor.R = 0;
-                        tmpColor.B = (byte)(tmpColor.B * (255f / tmpColor.G));
-                        tmpColor.G = 255;
+                        if (colorToFind.R == colorToFind.B)
+                            colorToFind.B = 0;
+                        colorToFind.R = 0;
+                        colorToFind.B = (byte)(colorToFind.B * (255f / colorToFind.G));
+                        colorToFind.G = 255;
                     }
                     else
                     {
-                        if (tmpColor.R == tmpColor.G)
-                            tmpColor.G = 0;
-                        tmpColor.R = 0;
-                        tmpColor.G = (byte)(tmpColor.G * (255f / tmpColor.B));
-                        tmpColor.B = 255;
+                        if (colorToFind.R == colorToFind.G)
+                            colorToFind.G = 0;
+                        colorToFind.R = 0;
+                        colorToFind.G = (byte)(colorToFind.G * (255f / colorToFind.B));
+                        colorToFind.B = 255;
                     }
                 }
                 //See if it is a set value
                 for (int iColorIndex = 0; iColorIndex < ms_oBlendColors.Count - 1; ++iColorIndex)
                 {
-                    if (tmpColor == ms_oBlendColors[iColorIndex])
+                    if (colorToFind == ms_oBlendColors[iColorIndex])
                     {
                         Value = iColorIndex;
                         return;
@@ -154,18 +154,18 @@ namespace LorlaRix.GUI
                     bool greenInside = false;
                     bool blueInside = false;
 
-                    if ((left.R >= tmpColor.R && tmpColor.R >= right.R) ||
-                        (left.R <= tmpColor.R && tmpColor.R <= right.R))
+                    if ((left.R >= colorToFind.R && colorToFind.R >= right.R) ||
+                        (left.R <= colorToFind.R && colorToFind.R <= right.R))
                     {
                         redInside = true;
                     }
-                    if ((left.G >= tmpColor.G && tmpColor.G >= right.G) ||
-                        (left.G <= tmpColor.G && tmpColor.G <= right.G))
+                    if ((left.G >= colorToFind.G && colorToFind.G >= right.G) ||
+                        (left.G <= colorToFind.G && colorToFind.G <= right.G))
                     {
                         greenInside = true;
                     }
-                    if ((left.B >= tmpColor.B && tmpColor.B >= right.B) ||
-                        (left.B <= tmpColor.B && tmpColor.B <= right.B))
+                    if ((left.B >= colorToFind.B && colorToFind.B >= right.B) ||
+                        (left.B <= colorToFind.B && colorToFind.B <= right.B))
                     {
                         blueInside = true;
                     }
@@ -175,7 +175,7 @@ namespace LorlaRix.GUI
                         // Only one channel changes between adjacent table entries. The first
                         // channel that is neither 0 nor 255 is taken as the moving one, and its
                         // position sets the fraction.
-                        if (tmpColor.R != 255 && tmpColor.R != 0)
+                        if (colorToFind.R != 255 && colorToFind.R != 0)
                         {
                             //red is changing
                             if (left.R < right.R)
@@ -183,12 +183,12 @@ namespace LorlaRix.GUI
                                 // For example, between (255,0,0) and (255,0,255), a blue of 128
                                 // gives 0.5. For red rising from 0 to 255, a red of 51 gives per =
                                 // 0.2.
-                                float per = (float)(tmpColor.R - left.R) / (right.R - left.R);
+                                float per = (float)(colorToFind.R - left.R) / (right.R - left.R);
                                 Value = iColorIndex + per;
                             }
                             else if (left.R > right.R)
                             {
-                                float per = (float)(tmpColor.R - right.R) / (left.R - right.R);
+                                float per = (float)(colorToFind.R - right.R) / (left.R - right.R);
                                 // When the channel falls across the segment, the fraction is
                                 // measured from the right end and then flipped. For example, red
                                 // falling from 255 to 0 with a red of 51 gives 1 - 0.2 = 0.8.
@@ -199,17 +199,17 @@ namespace LorlaRix.GUI
                                 Value = iColorIndex;
                             }
                         }
-                        else if (tmpColor.G != 255 && tmpColor.G != 0)
+                        else if (colorToFind.G != 255 && colorToFind.G != 0)
                         {
                             //green is changing
                             if (left.G < right.G)
                             {
-                                float per = (float)(tmpColor.G - left.G) / (right.G - left.G);
+                                float per = (float)(colorToFind.G - left.G) / (right.G - left.G);
                                 Value = iColorIndex + per;
                             }
                             else if (left.G > right.G)
                             {
-                                float per = (float)(tmpColor.G - right.G) / (left.G - right.G);
+                                float per = (float)(colorToFind.G - right.G) / (left.G - right.G);
                                 Value = iColorIndex + (1 - per);
                             }
                             else
@@ -217,17 +217,17 @@ namespace LorlaRix.GUI
                                 Value = iColorIndex;
                             }
                         }
-                        else if (tmpColor.B != 255 && tmpColor.B != 0)
+                        else if (colorToFind.B != 255 && colorToFind.B != 0)
                         {
                             //blue is changing
                             if (left.B < right.B)
                             {
-                                float per = (float)(tmpColor.B - left.B) / (right.B - left.B);
+                                float per = (float)(colorToFind.B - left.B) / (right.B - left.B);
                                 Value = iColorIndex + per;
                             }
                             else if (left.B > right.B)
                             {
-                                float per = (float)(tmpColor.B - right.B) / (left.B - right.B);
+                                float per = (float)(colorToFind.B - right.B) / (left.B - right.B);
                                 Value = iColorIndex + (1 - per);
                             }
                             else
@@ -328,20 +328,20 @@ namespace LorlaRix.GUI
             // The integer part of Value selects a segment and the fraction is the lerp weight. For
             // example, Value 2.25 gives 75% of stop 2 and 25% of stop 3. At exactly Maximum there
             // is no next stop, so the last colour is used directly.
-            int biggerColorIndex = (int)Value;
-            if (biggerColorIndex == ms_oBlendColors.Count - 1)
+            int lowerColorIndex = (int)Value;
+            if (lowerColorIndex == ms_oBlendColors.Count - 1)
             {
-                m_oSelectedColor = ms_oBlendColors[biggerColorIndex];
+                m_oSelectedColor = ms_oBlendColors[lowerColorIndex];
             }
             else
             {
-                Vector3 biggerColor;
-                Vector3 smallerColor;
-                Vector3 tmpColor;
-                biggerColor = ms_oBlendColors[biggerColorIndex].ToVector3();
-                smallerColor = ms_oBlendColors[biggerColorIndex + 1].ToVector3();
-                tmpColor = Vector3.Lerp(biggerColor, smallerColor, Value - biggerColorIndex);
-                m_oSelectedColor = new Color(tmpColor);
+                Vector3 lowerColor;
+                Vector3 upperColor;
+                Vector3 mixedColor;
+                lowerColor = ms_oBlendColors[lowerColorIndex].ToVector3();
+                upperColor = ms_oBlendColors[lowerColorIndex + 1].ToVector3();
+                mixedColor = Vector3.Lerp(lowerColor, upperColor, Value - lowerColorIndex);
+                m_oSelectedColor = new Color(mixedColor);
             }
             // A ColorWrapper in Tag receives the colour on every update, which lets callers bind
             // to it.
@@ -476,16 +476,16 @@ namespace LorlaRix.GUI
                 {
                     // Value / Maximum maps the value to the bar width. This assumes Minimum is 0
                     // and Maximum is not 0; a table of one colour would divide by zero here.
-                    int childX = colorBarInner.X + (int)((Value / Maximum) * colorBarInner.Width);
+                    int markerX = colorBarInner.X + (int)((Value / Maximum) * colorBarInner.Width);
                     int marginSize = ms_nWhiteBorderWidth * 2 + ms_nControlBoundsBuffer * 2;
                     int innerMarginSize = ms_nControlBoundsBuffer * 2;
                     // The squares are rotated by PiOver4 about the texture centre, which makes
                     // them diamonds. The outer one is two border widths larger than the inner
                     // coloured one, so it shows as an outline.
-                    Rectangle valueSquare = new Rectangle(childX, colorBarInner.Top - ms_nWhiteBorderWidth / 2, marginSize, marginSize);
-                    Rectangle valueSquareMiddle = new Rectangle(childX, colorBarInner.Top - ms_nWhiteBorderWidth / 2, innerMarginSize, innerMarginSize);
+                    Rectangle valueSquare = new Rectangle(markerX, colorBarInner.Top - ms_nWhiteBorderWidth / 2, marginSize, marginSize);
+                    Rectangle valueSquareMiddle = new Rectangle(markerX, colorBarInner.Top - ms_nWhiteBorderWidth / 2, innerMarginSize, innerMarginSize);
                     GameCore.mSpriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-                    GameCore.mSpriteBatch.Draw(Control.DefaultTexture, new Rectangle(childX - ms_nWhiteBorderWidth / 2,
+                    GameCore.mSpriteBatch.Draw(Control.DefaultTexture, new Rectangle(markerX - ms_nWhiteBorderWidth / 2,
                         colorBar.Top, ms_nWhiteBorderWidth, colorBar.Height), ApplyOpacityToColor(BackColor));//Black line
                     GameCore.mSpriteBatch.Draw(Control.DefaultTexture, valueSquare, null, ApplyOpacityToColor(BackColor), 
                         (float)Microsoft.Xna.Framework.MathHelper.PiOver4, new Vector2(DefaultTexture.Width / 2f, DefaultTexture.Height / 2f),
