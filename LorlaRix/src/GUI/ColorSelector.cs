@@ -345,9 +345,9 @@ namespace LorlaRix.GUI
             }
             // A ColorWrapper in Tag receives the colour on every update, which lets callers bind
             // to it.
-            if (this.Tag != null && this.Tag is ColorWrapper)
+            if (Tag != null && Tag is ColorWrapper)
             {
-                ((ColorWrapper)this.Tag).Value = SelectedColor;
+                ((ColorWrapper)Tag).Value = SelectedColor;
             }
             base.Update(gameTime);
         }
@@ -488,20 +488,20 @@ namespace LorlaRix.GUI
                     GameCore.mSpriteBatch.Draw(Control.DefaultTexture, new Rectangle(markerX - ms_nWhiteBorderWidth / 2,
                         colorBar.Top, ms_nWhiteBorderWidth, colorBar.Height), ApplyOpacityToColor(BackColor));//Black line
                     GameCore.mSpriteBatch.Draw(Control.DefaultTexture, valueSquare, null, ApplyOpacityToColor(BackColor), 
-                        (float)Microsoft.Xna.Framework.MathHelper.PiOver4, new Vector2(DefaultTexture.Width / 2f, DefaultTexture.Height / 2f),
+                        MathHelper.PiOver4, new Vector2(DefaultTexture.Width / 2f, DefaultTexture.Height / 2f),
                         SpriteEffects.None, 0.0f);//Outer Border
                     GameCore.mSpriteBatch.Draw(Control.DefaultTexture, valueSquareMiddle, null, ApplyOpacityToColor(SelectedColor),
-                        (float)Microsoft.Xna.Framework.MathHelper.PiOver4, new Vector2(DefaultTexture.Width / 2f, DefaultTexture.Height / 2f),
+                        MathHelper.PiOver4, new Vector2(DefaultTexture.Width / 2f, DefaultTexture.Height / 2f),
                         SpriteEffects.None, 0.0f);//Color
                     // These are copies of the markers, shifted down by the bar height plus the
                     // border, so a diamond appears on each edge of the bar.
                     GameCore.mSpriteBatch.Draw(Control.DefaultTexture, new Rectangle(valueSquare.X,
                         valueSquare.Y + colorBarInner.Height + ms_nWhiteBorderWidth, valueSquare.Width, valueSquare.Height), null, ApplyOpacityToColor(BackColor),
-                        (float)Microsoft.Xna.Framework.MathHelper.PiOver4, new Vector2(DefaultTexture.Width / 2f, DefaultTexture.Height / 2f),
+                        MathHelper.PiOver4, new Vector2(DefaultTexture.Width / 2f, DefaultTexture.Height / 2f),
                         SpriteEffects.None, 0.0f);//Dup Outer Border
                     GameCore.mSpriteBatch.Draw(Control.DefaultTexture, new Rectangle(valueSquareMiddle.X,
                         valueSquareMiddle.Y + colorBarInner.Height + ms_nWhiteBorderWidth, valueSquareMiddle.Width, valueSquareMiddle.Height), null, ApplyOpacityToColor(SelectedColor),
-                        (float)Microsoft.Xna.Framework.MathHelper.PiOver4, new Vector2(DefaultTexture.Width / 2f, DefaultTexture.Height / 2f),
+                        MathHelper.PiOver4, new Vector2(DefaultTexture.Width / 2f, DefaultTexture.Height / 2f),
                         SpriteEffects.None, 0.0f);//Dup Color
                     GameCore.mSpriteBatch.End();
 
