@@ -416,7 +416,7 @@ namespace LorlaRix
                         effect.Alpha = mAlpha;
                         // The effect may be shared with other instances of the same model, so the
                         // diffuse colour is restored after drawing to keep this tint from leaking.
-                        Vector3 oldVector = effect.DiffuseColor;
+                        Vector3 oldDiffuseColor = effect.DiffuseColor;
                         if (mColor.HasValue)
                         {
                             effect.DiffuseColor = mColor.Value;
@@ -425,13 +425,13 @@ namespace LorlaRix
                         effect.Projection = GameCore.mCamera.Projection;
                         effect.View = GameCore.mCamera.View;
                         mesh.Draw();
-                        effect.DiffuseColor = oldVector;
+                        effect.DiffuseColor = oldDiffuseColor;
                     }
                     else
                     {
                         for (int k = 0; k < mesh.Effects.Count; k++)
                         {
-                            Effect effect = (Effect)mesh.Effects[k];
+                            Effect effect = mesh.Effects[k];
                             Matrix modifiedBoneTransform = mesh.ParentBone.Transform * mTransformMatrix;
                             Matrix projection = GameCore.mCamera.Projection;
                             Matrix view = GameCore.mCamera.View;
@@ -505,7 +505,7 @@ namespace LorlaRix
             }
             else if(mSpriteTexture != null)
             {
-                BoundingBox OAABB = this.ObjectAlignedBoundingBox;
+                BoundingBox OAABB = ObjectAlignedBoundingBox;
                 mBoundingSphere.Center.X = FinalPosition.X;
                 mBoundingSphere.Center.Y = FinalPosition.Y;
                 mBoundingSphere.Center.Z = FinalPosition.Z;

@@ -481,7 +481,7 @@ namespace LorlaRix.GUI
             else
             {
                 // The cast truncates. Example: alpha 255 at opacity 0.5 gives 127.
-                return new Color(baseColor.R, baseColor.G, baseColor.B, (byte)((float)(baseColor.A) * Opacity));
+                return new Color(baseColor.R, baseColor.G, baseColor.B, (byte)(baseColor.A * Opacity));
             }
         }
 
