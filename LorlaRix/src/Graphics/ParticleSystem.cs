@@ -424,7 +424,7 @@ namespace LorlaRix.Graphics
         protected virtual void InitializeParticle( Particle p, Vector2 where )
         {
             // Get the random constants.
-            Vector2 direction = this.PickRandomDirection();
+            Vector2 direction = PickRandomDirection();
             float particleSpeed = mInitialSpeed.RandomValueInRange();
             float particleAcceleration = mAcceleration.RandomValueInRange();
             float particleLifetime = mLifetime.RandomValueInRange();
@@ -461,7 +461,7 @@ namespace LorlaRix.Graphics
             {
                 // Grab a particle from the freeParticles queue, and Initialize it.
                 Particle p = mFreeParticles.Dequeue();
-                this.InitializeParticle( p, where );
+                InitializeParticle( p, where );
             }
 
             // Reset the time since last add.

@@ -98,22 +98,22 @@ namespace LorlaRix.Graphics
 
         public Shockwave(Vector2 oWaveOrigin, float fInitialDist, float fVelocity, float fAcceleration, float fInitialHalfWidth, float fDecayTime)
         {
-            this.Set(oWaveOrigin, fInitialDist, fVelocity, fAcceleration, fInitialHalfWidth, fDecayTime, 0.25f, Color.White);
+            Set(oWaveOrigin, fInitialDist, fVelocity, fAcceleration, fInitialHalfWidth, fDecayTime, 0.25f, Color.White);
         }
 
         public Shockwave(Vector2 oWaveOrigin, float fInitialDist, float fVelocity, float fAcceleration, float fInitialHalfWidth, float fDecayTime, float fInitialDistortionPower)
         {
-            this.Set(oWaveOrigin, fInitialDist, fVelocity, fAcceleration, fInitialHalfWidth, fDecayTime, fInitialDistortionPower, Color.White);
+            Set(oWaveOrigin, fInitialDist, fVelocity, fAcceleration, fInitialHalfWidth, fDecayTime, fInitialDistortionPower, Color.White);
         }
 
         public Shockwave(Vector2 oWaveOrigin, float fInitialDist, float fVelocity, float fAcceleration, float fInitialHalfWidth, float fDecayTime, Color oWaveColor)
         {
-            this.Set(oWaveOrigin, fInitialDist, fVelocity, fAcceleration, fInitialHalfWidth, fDecayTime, 0.25f, oWaveColor);
+            Set(oWaveOrigin, fInitialDist, fVelocity, fAcceleration, fInitialHalfWidth, fDecayTime, 0.25f, oWaveColor);
         }
 
         public Shockwave(Vector2 oWaveOrigin, float fInitialDist, float fVelocity, float fAcceleration, float fInitialHalfWidth, float fDecayTime, float fInitialDistortionPower, Color oWaveColor)
         {
-            this.Set(oWaveOrigin, fInitialDist, fVelocity, fAcceleration, fInitialHalfWidth, fDecayTime, fInitialDistortionPower, oWaveColor);
+            Set(oWaveOrigin, fInitialDist, fVelocity, fAcceleration, fInitialHalfWidth, fDecayTime, fInitialDistortionPower, oWaveColor);
         }
 
         public void Set(Vector2 oWaveOrigin, float fInitialDist, float fVelocity, float fAcceleration, float fInitialHalfWidth, float fDecayTime)
