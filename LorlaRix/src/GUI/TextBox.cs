@@ -145,19 +145,19 @@ namespace LorlaRix.GUI
             Vector2 v2Size = Font.MeasureString(strChar);
             // An empty box's position is at the vertical middle, so the cursor is raised by half
             // its height to center it.
-            int nSpecialY = ((Text == null || Text == "") ? -(int)(v2Size.Y / 2.0f) : 0);
+            int nCursorOffsetY = ((Text == null || Text == "") ? -(int)(v2Size.Y / 2.0f) : 0);
             // The cursor uses the inverse of ForeColor, or red once the box is full, so the box's
             // own color makes it stand out. Text must not be null here.
-            Color c = new Color((byte)(this.Text.Length == this.MaxChars ? 255 : (255 - ForeColor.R)), (byte)(this.Text.Length == this.MaxChars ? 0 : (255 - ForeColor.G)), (byte)(this.Text.Length == this.MaxChars ? 0 : (255 - ForeColor.B)));
+            Color oCursorColor = new Color((byte)(this.Text.Length == this.MaxChars ? 255 : (255 - ForeColor.R)), (byte)(this.Text.Length == this.MaxChars ? 0 : (255 - ForeColor.G)), (byte)(this.Text.Length == this.MaxChars ? 0 : (255 - ForeColor.B)));
             float fOpacity = Opacity;
             // Opacity is halved only for the two cursor draws and restored afterwards.
             Opacity *= 0.5f;
 
             // Draw underlined character.
-            GameCore.mSpriteBatch.Draw(DefaultTexture, new Rectangle((int)mTextLastDrawnPosition.X + (int)mTextLastDrawnSize.X, (int)mTextLastDrawnPosition.Y + nSpecialY, (int)v2Size.X, (int)v2Size.Y), this.ApplyOpacityToColor((Math.Sin(GameCore.mGameTime.TotalGameTime.TotalSeconds * 5.0d) >= 0.0d) ? (c) : (ForeColor)));
+            GameCore.mSpriteBatch.Draw(DefaultTexture, new Rectangle((int)mTextLastDrawnPosition.X + (int)mTextLastDrawnSize.X, (int)mTextLastDrawnPosition.Y + nCursorOffsetY, (int)v2Size.X, (int)v2Size.Y), this.ApplyOpacityToColor((Math.Sin(GameCore.mGameTime.TotalGameTime.TotalSeconds * 5.0d) >= 0.0d) ? (oCursorColor) : (ForeColor)));
 
             // Draw decorated character.
-            GameCore.mSpriteBatch.DrawString(Font, strChar, mTextLastDrawnPosition + new Vector2((int)mTextLastDrawnSize.X, nSpecialY), this.ApplyOpacityToColor((Math.Sin(GameCore.mGameTime.TotalGameTime.TotalSeconds * 5.0d) >= 0.0d) ? (ForeColor) : (c)));
+            GameCore.mSpriteBatch.DrawString(Font, strChar, mTextLastDrawnPosition + new Vector2((int)mTextLastDrawnSize.X, nCursorOffsetY), this.ApplyOpacityToColor((Math.Sin(GameCore.mGameTime.TotalGameTime.TotalSeconds * 5.0d) >= 0.0d) ? (ForeColor) : (oCursorColor)));
 
             // Restores the opacity that was saved earlier, so the halving never carries over to
             // other draws.
