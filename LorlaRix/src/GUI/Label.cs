@@ -362,10 +362,10 @@ namespace LorlaRix.GUI
 
             // Total block height comes from the line height kept from the previous draw. On the
             // first draw this is zero, so the text starts out centered one frame later.
-            int nY = this.mTextLines.Count * (int)this.mTextLastDrawnSize.Y + ((this.mTextLines.Count - 1) * this.nNewLineSeparation);
+            int nTotalHeight = this.mTextLines.Count * (int)this.mTextLastDrawnSize.Y + ((this.mTextLines.Count - 1) * this.nNewLineSeparation);
             // Starts drawing half the block's height above the vertical center, which centers the
             // whole set of lines.
-            int nLastDrawnY = this.FinalBounds.Top + (int)(this.FinalBounds.Height / 2.0f) - (nY / 2);
+            int nLastDrawnY = this.FinalBounds.Top + (int)(this.FinalBounds.Height / 2.0f) - (nTotalHeight / 2);
 
             for (int index = 0; index < this.mTextLines.Count; ++index)
             {
