@@ -103,7 +103,7 @@ namespace LorlaRix.Graphics
         // Return true if the animation advanced at least one frame this update
         public bool Update(GameTime gameTime)
         {
-            bool bWrap = false;
+            bool bAdvanced = false;
 
             mTimeSinceLastChange += (float)gameTime.ElapsedGameTime.TotalSeconds;
             // A long update can advance several frames, and the remainder carries over. With a
@@ -113,7 +113,7 @@ namespace LorlaRix.Graphics
             {
                 mTimeSinceLastChange -= mFrameDelay;
                 ++mCurrentIndex;
-                bWrap = true;
+                bAdvanced = true;
                 // After the last frame the index goes back to 0. The frame count is the texture
                 // list size or the sheet's NumSprites.
                 if ((mTextures != null && mCurrentIndex >= mTextures.Count) ||
@@ -121,7 +121,7 @@ namespace LorlaRix.Graphics
                     mCurrentIndex = 0;
             }
 
-            return bWrap;
+            return bAdvanced;
         }
 
         #endregion
