@@ -83,7 +83,7 @@ namespace LorlaRix.Graphics
             }
         }
 
-        public float SpecularIntesnity
+        public float SpecularIntensity
         {
             get { return mSpecularIntensity; }
             set

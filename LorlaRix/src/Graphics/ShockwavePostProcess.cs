@@ -38,7 +38,7 @@ namespace LorlaRix.Graphics
         /// </summary>
         private float m_fMaxDist = new Vector2(1280, 720).Length();
 
-        private bool m_bViewDireciton = false;
+        private bool m_bViewDirection = false;
 
         private Vector2 m_oWaveOrigin = new Vector2(1280 / 2, 720 / 2);
         #endregion
@@ -95,13 +95,13 @@ namespace LorlaRix.Graphics
 
         public bool ViewDirection
         {
-            get { return m_bViewDireciton; }
+            get { return m_bViewDirection; }
             set
             {
-                if (m_bViewDireciton != value)
+                if (m_bViewDirection != value)
                 {
-                    m_bViewDireciton = value;
-                    if (m_bViewDireciton)
+                    m_bViewDirection = value;
+                    if (m_bViewDirection)
                         mEffect.CurrentTechnique = mEffect.Techniques["ShockwaveViewDirection"];
                     else
                     {
@@ -166,7 +166,7 @@ namespace LorlaRix.Graphics
                 // is not sent to the shader. Only the field is stored, and the ViewDirection
                 // setter picks the technique from it and uploads it when ViewDirection is turned
                 // off.
-                if (!m_bViewDireciton && m_oWaveColor != value)
+                if (!m_bViewDirection && m_oWaveColor != value)
                 {
                     if (value == Color.White)
                     {
