@@ -36,7 +36,7 @@ namespace LorlaRix.Graphics
         EffectParameter m_oLightViewProjParam;
 
         EffectParameter m_oLightDiffuseColorParam;
-        EffectParameter m_oLightSpecularIntensity;
+        EffectParameter m_oLightSpecularIntensityParam;
 
         EffectParameter m_oLightPositionParam;
         EffectParameter m_oLightDirectionParam;
@@ -117,7 +117,7 @@ namespace LorlaRix.Graphics
             m_oLightViewProjParam = Effect.Parameters["LightViewProj"];
 
             m_oLightDiffuseColorParam = Effect.Parameters["LightDiffuseColor"];
-            m_oLightSpecularIntensity = Effect.Parameters["LightSpecularIntensity"];
+            m_oLightSpecularIntensityParam = Effect.Parameters["LightSpecularIntensity"];
 
             m_oLightPositionParam = Effect.Parameters["LightPosition"];
             m_oLightDirectionParam = Effect.Parameters["LightDirection"];
