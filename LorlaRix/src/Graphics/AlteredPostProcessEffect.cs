@@ -78,24 +78,24 @@ namespace LorlaRix.Graphics
             RenderTarget2D topRenderTarget = RenderTargetManager.mRenderTargetStack.Peek();
             // Popping resolves the top target into a texture that can be sampled while another
             // target is bound.
-            Texture2D textureOrg = RenderTargetManager.PopRenderTarget();
+            Texture2D originalTexture = RenderTargetManager.PopRenderTarget();
             RenderTargetManager.PushRenderTarget(renderTarget);
             GameCore.mSpriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.SaveState);
             mEffect.Begin();
             for (int i = 0; i < mEffect.CurrentTechnique.Passes.Count; ++i)
             {
                 mEffect.CurrentTechnique.Passes[i].Begin();
-                GameCore.mSpriteBatch.Draw(textureOrg, new Rectangle(0, 0, renderTarget.Width, renderTarget.Height), Color.White);
+                GameCore.mSpriteBatch.Draw(originalTexture, new Rectangle(0, 0, renderTarget.Width, renderTarget.Height), Color.White);
 
                 mEffect.CurrentTechnique.Passes[i].End();
             }
             GameCore.mSpriteBatch.End();
             mEffect.End();
             // renderTarget is popped again, leaving the stack the same depth as on entry.
-            Texture2D textureRet = RenderTargetManager.PopRenderTarget();
+            Texture2D processedTexture = RenderTargetManager.PopRenderTarget();
             RenderTargetManager.PushRenderTarget(topRenderTarget);
             GameCore.mSpriteBatch.Begin(eBlendMode, SpriteSortMode.Deferred, SaveStateMode.SaveState);
-            GameCore.mSpriteBatch.Draw(textureRet, new Rectangle(0, 0, topRenderTarget.Width, topRenderTarget.Height), Color.White);
+            GameCore.mSpriteBatch.Draw(processedTexture, new Rectangle(0, 0, topRenderTarget.Width, topRenderTarget.Height), Color.White);
             GameCore.mSpriteBatch.End();
             return true;
         }
