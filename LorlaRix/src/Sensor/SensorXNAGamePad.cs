@@ -311,7 +311,7 @@ namespace LorlaRix.Sensor
         {
             // The index is mapped here and mapped again in the overload. Slot N holds PlayerIndex
             // N, so the second lookup leaves it unchanged.
-            PlayerIndex index = mActiveControllers.Count > 0 ? (PlayerIndex)(mActiveControllers.Count > 0 ? mActiveControllers[(int)playerIndex] : PlayerIndex.One) : PlayerIndex.One;
+            PlayerIndex index = mActiveControllers.Count > 0 ? mActiveControllers[(int)playerIndex] : PlayerIndex.One;
             // A time of 1000 seconds makes the fade barely noticeable. For example, 1.0 falls by
             // 0.001 per second, so the rumble stays close to constant until it is set again.
             SetVibration(index, leftMotorAmount, rightMotorAmount, 1000.0f);
