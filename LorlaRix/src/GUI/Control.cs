@@ -247,7 +247,7 @@ namespace LorlaRix.GUI
         public float Opacity { get { return mOpacity; } set { mOpacity = value; } }
         /// <summary>
         /// The adjacent controls this control choses to adjacentize to when the user presses a direction on the DPad (or W-A-S-D key).
-        /// Indexed by Direction (North, South, East, West).
+        /// Indexed 0 = left, 1 = right, 2 = up, 3 = down, as Frame reads them.
         /// </summary>
         public Control[] AdjacentControls
         {
