@@ -115,10 +115,10 @@ namespace Swarm
             }
 
             // Check for towers that are being aimed
-            GamePadThumbSticks mThumbSticks = SensorXNAGamePad.CurrentState[(int)Globals.mPlayer.mPlayerIndex].ThumbSticks;
+            GamePadThumbSticks oThumbSticks = SensorXNAGamePad.CurrentState[(int)Globals.mPlayer.mPlayerIndex].ThumbSticks;
             // 0.6 is a squared length, so the stick must be pushed past about 0.77 of its range.
             // The keyboard keys count only for player 1.
-            if (mThumbSticks.Right.LengthSquared() >= 0.6f || SensorXNAKeyboard.IsKeyDown(Keys.Q) || SensorXNAKeyboard.IsKeyDown(Keys.E) || 
+            if (oThumbSticks.Right.LengthSquared() >= 0.6f || SensorXNAKeyboard.IsKeyDown(Keys.Q) || SensorXNAKeyboard.IsKeyDown(Keys.E) || 
                 (SensorXNAGamePad.GetCurrentGamePadState(Globals.mPlayer.mPlayerIndex).DPad.Left == ButtonState.Pressed || 
                 SensorXNAGamePad.GetCurrentGamePadState(Globals.mPlayer.mPlayerIndex).DPad.Right == ButtonState.Pressed))
             {
@@ -173,27 +173,27 @@ namespace Swarm
                 // Shield effect lasts 15 seconds, so progress runs 0 to 1. Example: 3 seconds
                 // gives 0.2.
                 float fShieldProgress = (Player.mTimeSinceShieldSpecialActivated / 15.0f);
-                Color mColor = Color.White;
+                Color oShieldColor = Color.White;
 
                 // Alpha ramps over the first 5% (0.75 seconds): at progress 0.025 alpha is 127.
                 // From 0.75 on it pulses between 155 and 255 to warn that the shield is ending.
                 if (fShieldProgress < 0.05f)
                 {
                     // Fade in
-                    mColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * (fShieldProgress / 0.05f)));
+                    oShieldColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * (fShieldProgress / 0.05f)));
                 }
                 else if (fShieldProgress > 0.75f)
                 {
                     // Abs of sin at 10 radians per second peaks about 3.2 times a second, and the
                     // pulse stays in 0..1.
                     float fPulse = (float)Math.Abs(Math.Sin(GameCore.mGameTime.TotalGameTime.TotalSeconds * 10));
-                    mColor = new Color((byte)255, (byte)255, (byte)255, (byte)(155 + 100 * fPulse));
+                    oShieldColor = new Color((byte)255, (byte)255, (byte)255, (byte)(155 + 100 * fPulse));
                 }
 
                 // The shield texture covers a 1280x400 strip from y 390 to 790 on the 1280x720
                 // layout, so part of it runs below the screen.
                 GameCore.mSpriteBatch.Draw(mSpecialShieldTexture,
-                new Rectangle(0, 390, 1280, 400), mColor);
+                new Rectangle(0, 390, 1280, 400), oShieldColor);
             }
 
             RenderHudElements();
@@ -204,38 +204,38 @@ namespace Swarm
             {
                 // Player 1 is burning
                 float fBurnRatio = 1 - Globals.mPlayer.mTimeSinceLastSpecialUsed / 2.0f;
-                Color mBurnColor = Color.White;
+                Color oBurnColor = Color.White;
                 // Ratio runs 1 down to 0 over 2 seconds. From 1.0 to 0.5 alpha falls from 255 to
                 // about 191. Below 0.5 it is 382.5 times the ratio, so 0.5 gives about 191 from
                 // both branches and the fade has no jump.
                 if (fBurnRatio >= 0.5f)
                 {
-                    mBurnColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * fBurnRatio * 0.5f + 0.5f * 255));
+                    oBurnColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * fBurnRatio * 0.5f + 0.5f * 255));
                 }
                 else
                 {
                     // At ratio 0.25 this gives alpha 95; at 0 it gives 0.
-                    mBurnColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * fBurnRatio * 0.5f + 1.0f * 255 * fBurnRatio));
+                    oBurnColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * fBurnRatio * 0.5f + 1.0f * 255 * fBurnRatio));
                 }
                 GameCore.mSpriteBatch.Draw(Globals.mWhiteTexture,
-                new Rectangle(0, 0, 1280, 720), mBurnColor);
+                new Rectangle(0, 0, 1280, 720), oBurnColor);
             }
             else if (Globals.mPlayer2 != null && Globals.mPlayer2.mLastSpecialUsed == PlayerSpecial.KillAllEnemies &&
                 Globals.mPlayer2.mTimeSinceLastSpecialUsed < 2.0f)
             {
                 // Player 2 is burning
                 float fBurnRatio = 1 - Globals.mPlayer2.mTimeSinceLastSpecialUsed / 2.0f;
-                Color mBurnColor = Color.White;
+                Color oBurnColor = Color.White;
                 if (fBurnRatio >= 0.5f)
                 {
-                    mBurnColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * fBurnRatio * 0.5f + 0.5f * 255));
+                    oBurnColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * fBurnRatio * 0.5f + 0.5f * 255));
                 }
                 else
                 {
-                    mBurnColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * fBurnRatio * 0.5f + 1.0f * 255 * fBurnRatio));
+                    oBurnColor = new Color((byte)255, (byte)255, (byte)255, (byte)(255 * fBurnRatio * 0.5f + 1.0f * 255 * fBurnRatio));
                 }
                 GameCore.mSpriteBatch.Draw(Globals.mWhiteTexture,
-                new Rectangle(0, 0, 1280, 720), mBurnColor);
+                new Rectangle(0, 0, 1280, 720), oBurnColor);
             }
             mSpriteBatch.End();
 
@@ -258,9 +258,9 @@ namespace Swarm
             // Draw the bounding sphere of each game object
             for (int i = 0; i < Globals.mPlayerObjects.Count; i++)
             {
-                GameObject mObject = Globals.mPlayerObjects[i];
+                GameObject oObject = Globals.mPlayerObjects[i];
 
-                UtilityFunctions.Draw2dBoundingSphere(mObject.ObjectBoundingSphere, 0.3f, Color.White);
+                UtilityFunctions.Draw2dBoundingSphere(oObject.ObjectBoundingSphere, 0.3f, Color.White);
             }
             EnemyManager.DrawShips2dBoundingSpheres();
         }
