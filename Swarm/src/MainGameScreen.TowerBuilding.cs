@@ -26,8 +26,8 @@ namespace Swarm
             // means no build slot is selected, and using it would index outside mTowers.
             if (!mPopUpTip.Visible && !mUnlockRestartPopUp.Visible && GameGlobals.Globals.mActiveBuildSlot != -1)
             {
-                TowerBase tempTower = null;
-                float tempCost = 0;
+                TowerBase towerToBuild = null;
+                float fResourceCost = 0;
                 
                 // Item 0 does nothing on this menu. Nothing is charged or shown, and the menu
                 // stays open.
@@ -36,13 +36,13 @@ namespace Swarm
                     return;
                 }
                 if (SelectedIndex == 1)
-                {//Plagie Tower
+                {//Plague Tower
                     // Both tests use >=, so the exact price is enough. For example, 600 resources
                     // buys the Plague Tower and leaves 0.
                     if (GameGlobals.Globals.mResources >= 600 && EnemyManager.WaveNumber >= 8)
                     {
-                        tempTower = new PlagueTower();
-                        tempCost = 600f;
+                        towerToBuild = new PlagueTower();
+                        fResourceCost = 600f;
                     }
                     else if (EnemyManager.WaveNumber < 8)
                     {
@@ -72,8 +72,8 @@ namespace Swarm
                 {//EMP Tower
                     if (GameGlobals.Globals.mResources >= 550 && EnemyManager.WaveNumber >= 7)
                     {
-                        tempTower = new EMPTower();
-                        tempCost = 550f;
+                        towerToBuild = new EMPTower();
+                        fResourceCost = 550f;
                     }
                     else if (EnemyManager.WaveNumber < 7)
                     {
@@ -100,8 +100,8 @@ namespace Swarm
                 {//Homing Rocket Pod
                     if (GameGlobals.Globals.mResources >= 380 && EnemyManager.WaveNumber >= 6)
                     {
-                        tempTower = new HomingTower();
-                        tempCost = 380f;
+                        towerToBuild = new HomingTower();
+                        fResourceCost = 380f;
                     }
                     else if (EnemyManager.WaveNumber < 6)
                     {
@@ -128,8 +128,8 @@ namespace Swarm
                 {//Spread Beam
                     if (GameGlobals.Globals.mResources >= 300 && EnemyManager.WaveNumber >= 5)
                     {
-                        tempTower = new SpreadTower();
-                        tempCost = 300f;
+                        towerToBuild = new SpreadTower();
+                        fResourceCost = 300f;
                     }
                     else if (EnemyManager.WaveNumber < 5)
                     {
@@ -153,22 +153,22 @@ namespace Swarm
                     }
                 }
 
-                // This point is reached only when an item set tempTower. Every failing branch
+                // This point is reached only when an item set towerToBuild. Every failing branch
                 // above has already returned.
-                if (tempTower != null)
+                if (towerToBuild != null)
                 {
                     // Replacing a tower carries its rank over to the new one. The rank must be
                     // read before the slot is cleared, or it would be lost. No part of the old
                     // tower's cost is refunded.
                     if (GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot] != null)
                     {
-                        tempTower.Rank = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].Rank;
+                        towerToBuild.Rank = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].Rank;
                         GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot] = null;
                     }
                     // The full price is charged even when a tower is being replaced.
-                    GameGlobals.Globals.mResources -= tempCost;
+                    GameGlobals.Globals.mResources -= fResourceCost;
                     GameGlobals.Sounds.PlayCue("TowerBuild");
-                    GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot] = tempTower;
+                    GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot] = towerToBuild;
                     // LoadContent runs before the position and owner are set. Any content loading
                     // that depends on those fields would see the new tower's defaults.
                     GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].LoadContent();
@@ -197,8 +197,8 @@ namespace Swarm
             // it checks player two's slot.
             if (!mPopUpTip.Visible && !mUnlockRestartPopUp.Visible && GameGlobals.Globals.mActiveBuildSlot2 != -1)
             {
-                TowerBase tempTower = null;
-                float tempCost = 0;
+                TowerBase towerToBuild = null;
+                float fResourceCost = 0;
                 // Item 0 switches to the tier-2 menu instead of building anything.
                 if (SelectedIndex == 0)
                 {//Show Tech Tree
@@ -230,8 +230,8 @@ namespace Swarm
                     // the resource cost still applies.
                     if (GameGlobals.Globals.mResources2 >= 220 && (bStartedInTrialMode || EnemyManager.WaveNumber >= 4))
                     {
-                        tempTower = new FlakTower();
-                        tempCost = 220;
+                        towerToBuild = new FlakTower();
+                        fResourceCost = 220;
                     }
                     else if (!bStartedInTrialMode && EnemyManager.WaveNumber < 4)
                     {
@@ -260,8 +260,8 @@ namespace Swarm
                     // bypass as the Flak Tower.
                     if (GameGlobals.Globals.mResources2 >= 180 && (bStartedInTrialMode || EnemyManager.WaveNumber >= 3))
                     {
-                        tempTower = new LaserTower();
-                        tempCost = 180;
+                        towerToBuild = new LaserTower();
+                        fResourceCost = 180;
                     }
                     else if (!bStartedInTrialMode && EnemyManager.WaveNumber < 3)
                     {
@@ -290,8 +290,8 @@ namespace Swarm
                     // bypass.
                     if (GameGlobals.Globals.mResources2 >= 140 && (bStartedInTrialMode || EnemyManager.WaveNumber >= 2))
                     {
-                        tempTower = new MissileTowerA();
-                        tempCost = 140;
+                        towerToBuild = new MissileTowerA();
+                        fResourceCost = 140;
                     }
                     else if (!bStartedInTrialMode && EnemyManager.WaveNumber < 2)
                     {
@@ -319,8 +319,8 @@ namespace Swarm
                     // The Dual MG costs 100 and needs wave 1 or later.
                     if (GameGlobals.Globals.mResources2 >= 100 && EnemyManager.WaveNumber >= 1)
                     {
-                        tempTower = new DualMG();
-                        tempCost = 100;
+                        towerToBuild = new DualMG();
+                        fResourceCost = 100;
                     }
                     else if (!bStartedInTrialMode && EnemyManager.WaveNumber < 1)
                     {
@@ -345,20 +345,20 @@ namespace Swarm
                 }
                 // The commit step is the same as in the tier-2 handler, but the charge goes to
                 // mResources2 and the tower is owned by player two.
-                if (tempTower != null)
+                if (towerToBuild != null)
                 {
                     // The old tower's rank is copied before its slot is cleared, so the
                     // replacement keeps it.
                     if (GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] != null)
                     {
-                        tempTower.Rank = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].Rank;
+                        towerToBuild.Rank = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].Rank;
                         GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] = null;
                     }
                     // The full price is taken from player two's resources. Nothing is refunded for
                     // a tower being replaced.
-                    GameGlobals.Globals.mResources2 -= tempCost;
+                    GameGlobals.Globals.mResources2 -= fResourceCost;
                     GameGlobals.Sounds.PlayCue("TowerBuild");
-                    GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] = tempTower;
+                    GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] = towerToBuild;
                     GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].LoadContent();
                     GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].mPosition =
                         GameGlobals.Globals.mBuildSlots[GameGlobals.Globals.mActiveBuildSlot2].mPosition;
@@ -379,8 +379,8 @@ namespace Swarm
         {
             if (!mPopUpTip.Visible && !mUnlockRestartPopUp.Visible && GameGlobals.Globals.mActiveBuildSlot2 != -1)
             {
-                TowerBase tempTower = null;
-                float tempCost = 0;
+                TowerBase towerToBuild = null;
+                float fResourceCost = 0;
 
                 // Item 0 does nothing, as on player one's tier-2 menu.
                 if (SelectedIndex == 0)
@@ -388,13 +388,13 @@ namespace Swarm
                     return;
                 }
                 if (SelectedIndex == 1)
-                {//Plagie Tower
+                {//Plague Tower
                     // The Plague Tower costs 600 and unlocks at wave 8. There is no trial-mode
                     // bypass on tier 2.
                     if (GameGlobals.Globals.mResources2 >= 600 && EnemyManager.WaveNumber >= 8)
                     {
-                        tempTower = new PlagueTower();
-                        tempCost = 600f;
+                        towerToBuild = new PlagueTower();
+                        fResourceCost = 600f;
                     }
                     else if (EnemyManager.WaveNumber < 8)
                     {
@@ -422,8 +422,8 @@ namespace Swarm
                     // The EMP Tower costs 550 and unlocks at wave 7.
                     if (GameGlobals.Globals.mResources2 >= 550 && EnemyManager.WaveNumber >= 7)
                     {
-                        tempTower = new EMPTower();
-                        tempCost = 550f;
+                        towerToBuild = new EMPTower();
+                        fResourceCost = 550f;
                     }
                     else if (EnemyManager.WaveNumber < 7)
                     {
@@ -451,8 +451,8 @@ namespace Swarm
                     // The Homing Rocket Pod costs 380 and unlocks at wave 6.
                     if (GameGlobals.Globals.mResources2 >= 380 && EnemyManager.WaveNumber >= 6)
                     {
-                        tempTower = new HomingTower();
-                        tempCost = 380f;
+                        towerToBuild = new HomingTower();
+                        fResourceCost = 380f;
                     }
                     else if (EnemyManager.WaveNumber < 6)
                     {
@@ -481,8 +481,8 @@ namespace Swarm
                     // which the tier-2 menu opens, so it is the first tier-2 item available.
                     if (GameGlobals.Globals.mResources2 >= 300 && EnemyManager.WaveNumber >= 5)
                     {
-                        tempTower = new SpreadTower();
-                        tempCost = 300f;
+                        towerToBuild = new SpreadTower();
+                        fResourceCost = 300f;
                     }
                     else if (EnemyManager.WaveNumber < 5)
                     {
@@ -506,19 +506,19 @@ namespace Swarm
                     }
                 }
 
-                if (tempTower != null)
+                if (towerToBuild != null)
                 {
                     // The rank is kept across the replacement by reading it before the slot is
                     // nulled.
                     if (GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] != null)
                     {
-                        tempTower.Rank = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].Rank;
+                        towerToBuild.Rank = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].Rank;
                         GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] = null;
                     }
                     // The price is charged in full to player two's resources.
-                    GameGlobals.Globals.mResources2 -= tempCost;
+                    GameGlobals.Globals.mResources2 -= fResourceCost;
                     GameGlobals.Sounds.PlayCue("TowerBuild");
-                    GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] = tempTower;
+                    GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] = towerToBuild;
                     // Content is loaded before the position is copied from the matching build slot
                     // and before the owner is set.
                     GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].LoadContent();
