@@ -589,7 +589,7 @@ namespace Swarm
 			{
 				mTier1RadialMenu2 = new RadialMenu(Globals.mPlayer2, 65);
 				mTier1RadialMenu2.PositionOffset = new Vector3(0, 0, 0);
-				mTier1RadialMenu2.ButtonPressedEvent += new RadialMenuEventHandler(BuildTier1Tower2);
+				mTier1RadialMenu2.ButtonPressedEvent += new RadialMenuEventHandler(BuildTier1TowerForPlayer2);
 				// Unlike player 1's setup, player 2's menus also call LoadContent on the menu
 				// itself.
 				mTier1RadialMenu2.LoadContent();
@@ -599,7 +599,7 @@ namespace Swarm
 			{
 				mTier2RadialMenu2 = new RadialMenu(Globals.mPlayer2, 65);
 				mTier2RadialMenu2.PositionOffset = new Vector3(0, 0, 0);
-				mTier2RadialMenu2.ButtonPressedEvent += new RadialMenuEventHandler(BuildTier2Tower2);
+				mTier2RadialMenu2.ButtonPressedEvent += new RadialMenuEventHandler(BuildTier2TowerForPlayer2);
 				mTier2RadialMenu2.LoadContent();
 			}
 

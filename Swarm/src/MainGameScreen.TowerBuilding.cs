@@ -191,7 +191,7 @@ namespace Swarm
         /// (mResources2), build slot (mActiveBuildSlot2) and feedback fields. Towers still go into
         /// the shared mTowers array.
         /// </summary>
-        public void BuildTier1Tower2(int SelectedIndex, float Angle)
+        public void BuildTier1TowerForPlayer2(int SelectedIndex, float Angle)
         {
             // This has the same pop-up and "no slot selected" guard as the player-one menus, but
             // it checks player two's slot.
@@ -375,7 +375,7 @@ namespace Swarm
         /// as in player one's tier-2 handler, but it uses player two's resources, slot, notices and
         /// ownership.
         /// </summary>
-        public void BuildTier2Tower2(int SelectedIndex, float Angle)
+        public void BuildTier2TowerForPlayer2(int SelectedIndex, float Angle)
         {
             if (!mPopUpTip.Visible && !mUnlockRestartPopUp.Visible && GameGlobals.Globals.mActiveBuildSlot2 != -1)
             {
