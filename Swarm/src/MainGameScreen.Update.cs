@@ -358,8 +358,8 @@ namespace Swarm
                         nScoreLabelTargetX = mLblScore.Location.X - 150;
                         nEnemiesLabelTargetX = mLblEnemies.Location.X - 300;
 
-                        Vector2 f2ScreenPos = GameCore.mCamera.WorldToScreenLocation(GameGlobals.Globals.mPlayer2.mPosition);
-                        GameGlobals.Globals.mShockWaveParticleSystem.AddParticles(f2ScreenPos, GameGlobals.Globals.mPlayer2, 1.0f, 1.0f, new Color(25, 25, 160));
+                        Vector2 vPlayer2ScreenLocation = GameCore.mCamera.WorldToScreenLocation(GameGlobals.Globals.mPlayer2.mPosition);
+                        GameGlobals.Globals.mShockWaveParticleSystem.AddParticles(vPlayer2ScreenLocation, GameGlobals.Globals.mPlayer2, 1.0f, 1.0f, new Color(25, 25, 160));
 
                         SensorXNAGamePad.SetVibration(GameGlobals.Globals.mPlayer.mPlayerIndex, 1.0f, 1.0f, 1.0f);
                         SensorXNAGamePad.SetVibration(GameGlobals.Globals.mPlayer2.mPlayerIndex, 1.0f, 1.0f, 1.0f);
@@ -1133,76 +1133,76 @@ namespace Swarm
                     if (GameGlobals.Globals.mActiveBuildSlot != -1 &&
                         GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot] != null)
                     {
-                        float nLeftRightBuildRotationRad = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].Angle;
+                        float fLeftRightBuildRotationRad = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].Angle;
 
                         // The stick only sets the angle when pushed far enough, with squared
                         // length at least 0.6, so about 0.775 of full travel. Subtracting pi/2
                         // makes straight up point to angle 0.
                         if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= 0.60f)
                         {
-                            nLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer.mPlayerIndex) - 1.570796327f;
+                            fLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer.mPlayerIndex) - 1.570796327f;
                         }
 
                         // Q and E, or the D-pad, turn the tower at 1 radian per second. Only
                         // player 1 gets keyboard keys.
                         if (SensorXNAKeyboard.IsKeyDown(Keys.Q) || SensorXNAGamePad.GetCurrentGamePadState(GameGlobals.Globals.mPlayer.mPlayerIndex).DPad.Left == ButtonState.Pressed)
                         {
-                            nLeftRightBuildRotationRad += 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            fLeftRightBuildRotationRad += 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
                         }
                         if (SensorXNAKeyboard.IsKeyDown(Keys.E) || SensorXNAGamePad.GetCurrentGamePadState(GameGlobals.Globals.mPlayer.mPlayerIndex).DPad.Right == ButtonState.Pressed)
                         {
-                            nLeftRightBuildRotationRad -= 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            fLeftRightBuildRotationRad -= 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
                         }
 
                         // The angle is clamped to plus or minus 0.87266 rad, about 50 degrees.
                         // Values between 0 and pi snap to the positive limit. Everything else,
                         // including anything past pi, snaps to the negative limit.
-                        if (nLeftRightBuildRotationRad < -0.87266f || nLeftRightBuildRotationRad > 0.87266f)
+                        if (fLeftRightBuildRotationRad < -0.87266f || fLeftRightBuildRotationRad > 0.87266f)
                         {
-                            if (nLeftRightBuildRotationRad > 0 && nLeftRightBuildRotationRad < System.Math.PI)
+                            if (fLeftRightBuildRotationRad > 0 && fLeftRightBuildRotationRad < System.Math.PI)
                             {
-                                nLeftRightBuildRotationRad = 0.87266f;
+                                fLeftRightBuildRotationRad = 0.87266f;
                             }
                             else
                             {
-                                nLeftRightBuildRotationRad = -0.87266f;
+                                fLeftRightBuildRotationRad = -0.87266f;
                             }
                         }
 
-                        GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].SetAngle(nLeftRightBuildRotationRad);
+                        GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].SetAngle(fLeftRightBuildRotationRad);
                     }
 
                     if (GameGlobals.Globals.mPlayer2 != null && GameGlobals.Globals.mActiveBuildSlot2 != -1 && GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] != null)
                     {
-                        float nLeftRightBuildRotationRad = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].Angle;
+                        float fLeftRightBuildRotationRad = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].Angle;
 
                         if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer2.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= 0.60f)
                         {
-                            nLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer2.mPlayerIndex) - 1.570796327f;
+                            fLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer2.mPlayerIndex) - 1.570796327f;
                         }
 
                         if (SensorXNAGamePad.GetCurrentGamePadState(GameGlobals.Globals.mPlayer2.mPlayerIndex).DPad.Left == ButtonState.Pressed)
                         {
-                            nLeftRightBuildRotationRad += 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            fLeftRightBuildRotationRad += 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
                         }
                         if (SensorXNAGamePad.GetCurrentGamePadState(GameGlobals.Globals.mPlayer2.mPlayerIndex).DPad.Right == ButtonState.Pressed)
                         {
-                            nLeftRightBuildRotationRad -= 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            fLeftRightBuildRotationRad -= 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
                         }
 
-                        if (nLeftRightBuildRotationRad < -0.87266f || nLeftRightBuildRotationRad > 0.87266f)
+                        if (fLeftRightBuildRotationRad < -0.87266f || fLeftRightBuildRotationRad > 0.87266f)
                         {
-                            if (nLeftRightBuildRotationRad > 0 && nLeftRightBuildRotationRad < System.Math.PI)
+                            if (fLeftRightBuildRotationRad > 0 && fLeftRightBuildRotationRad < System.Math.PI)
                             {
-                                nLeftRightBuildRotationRad = 0.87266f;
+                                fLeftRightBuildRotationRad = 0.87266f;
                             }
                             else
                             {
-                                nLeftRightBuildRotationRad = -0.87266f;
+                                fLeftRightBuildRotationRad = -0.87266f;
                             }
                         }
 
-                        GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].SetAngle(nLeftRightBuildRotationRad);
+                        GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].SetAngle(fLeftRightBuildRotationRad);
                     }
 
                     #endregion
