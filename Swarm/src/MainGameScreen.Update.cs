@@ -37,7 +37,7 @@ namespace Swarm
             {
                 if ((Swarm.ms_oMainStorageDevice != null) && Swarm.ms_oMainStorageDevice.IsConnected)
                 {
-                    GameGlobals.Globals.mHighScores.SaveToFile(Swarm.ms_oMainStorageDevice, "EndlessSwarm", "SwarmScores2.dat");
+                    GameGlobals.Globals.mHighScores.SaveToFile(Swarm.ms_oMainStorageDevice, "EndlessSwarm", GameGlobals.Settings.HighScoresFile);
                     bHighScoresSaveNeeded = false;
                 }
                 else if (Swarm.ms_bIgnoreStorageDevice)

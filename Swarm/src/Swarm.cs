@@ -157,7 +157,7 @@ namespace Swarm
             {
                 if (ms_oMainStorageDevice != null && ms_oMainStorageDevice.IsConnected)
                 {
-                    Globals.mHighScores.SaveToFile(ms_oMainStorageDevice, "EndlessSwarm", "SwarmScores2.dat");
+                    Globals.mHighScores.SaveToFile(ms_oMainStorageDevice, "EndlessSwarm", Settings.HighScoresFile);
                 }
             }
 
@@ -165,7 +165,7 @@ namespace Swarm
             {
                 if (ms_oMainStorageDevice != null && ms_oMainStorageDevice.IsConnected)
                 {
-                    Globals.mGameConfig.SaveToFile(ms_oMainStorageDevice, "EndlessSwarm", "SwarmConfig2.dat");
+                    Globals.mGameConfig.SaveToFile(ms_oMainStorageDevice, "EndlessSwarm", Settings.GameConfigFile);
                 }
             }
 
@@ -536,13 +536,13 @@ namespace Swarm
             {
                 if (ms_oMainStorageDevice.IsConnected)
                 {
-                    Globals.mHighScores = HighScores.LoadFromFile(ms_oMainStorageDevice, "EndlessSwarm", "SwarmScores2.dat");
+                    Globals.mHighScores = HighScores.LoadFromFile(ms_oMainStorageDevice, "EndlessSwarm", Settings.HighScoresFile);
                     if (Globals.mHighScores == null)
                     {
                         Globals.mHighScores = new HighScores();
                     }
 
-                    Globals.mGameConfig = GameConfig.LoadFromFile(ms_oMainStorageDevice, "EndlessSwarm", "SwarmConfig2.dat");
+                    Globals.mGameConfig = GameConfig.LoadFromFile(ms_oMainStorageDevice, "EndlessSwarm", Settings.GameConfigFile);
                     if (Globals.mGameConfig == null)
                     {
                         Globals.mGameConfig = new GameConfig();
