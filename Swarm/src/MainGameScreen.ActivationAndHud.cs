@@ -323,7 +323,7 @@ namespace Swarm
                     mLblCountDown.Show();
                     if (GameGlobals.Globals.mFactories[0].bIsAlive || GameGlobals.Globals.mFactories[1].bIsAlive)
                     {
-                        mLblCountDown.Text = (((int)(5 - GameGlobals.Globals.mPlayer.mTimeSinceDeath) + 1).ToString("0"));
+                        mLblCountDown.Text = (((int)(Settings.PlayerRespawnTime - GameGlobals.Globals.mPlayer.mTimeSinceDeath) + 1).ToString("0"));
                     }
                 }
                 else if (GameGlobals.Globals.mPlayer2 != null && !GameGlobals.Globals.mPlayer2.bIsAlive && (GameGlobals.Globals.mFactories[0].bIsAlive || GameGlobals.Globals.mFactories[1].bIsAlive) && (mCurrentScreenGameState == GameStateOld.PlayingMainGame || mCurrentScreenGameState == GameStateOld.InBetweenWaves))
@@ -331,7 +331,7 @@ namespace Swarm
                     mLblCountDown.Show();
                     if (GameGlobals.Globals.mFactories[0].bIsAlive || GameGlobals.Globals.mFactories[1].bIsAlive)
                     {
-                        mLblCountDown.Text = (((int)(5 - GameGlobals.Globals.mPlayer2.mTimeSinceDeath) + 1).ToString("0"));
+                        mLblCountDown.Text = (((int)(Settings.PlayerRespawnTime - GameGlobals.Globals.mPlayer2.mTimeSinceDeath) + 1).ToString("0"));
                     }
                 }
                 else

@@ -118,7 +118,7 @@ namespace Swarm
             GamePadThumbSticks oThumbSticks = SensorXNAGamePad.CurrentState[(int)Globals.mPlayer.mPlayerIndex].ThumbSticks;
             // 0.6 is a squared length, so the stick must be pushed past about 0.77 of its range.
             // The keyboard keys count only for player 1.
-            if (oThumbSticks.Right.LengthSquared() >= 0.6f || SensorXNAKeyboard.IsKeyDown(Keys.Q) || SensorXNAKeyboard.IsKeyDown(Keys.E) || 
+            if (oThumbSticks.Right.LengthSquared() >= Settings.TowerAimingThreshold || SensorXNAKeyboard.IsKeyDown(Keys.Q) || SensorXNAKeyboard.IsKeyDown(Keys.E) || 
                 (SensorXNAGamePad.GetCurrentGamePadState(Globals.mPlayer.mPlayerIndex).DPad.Left == ButtonState.Pressed || 
                 SensorXNAGamePad.GetCurrentGamePadState(Globals.mPlayer.mPlayerIndex).DPad.Right == ButtonState.Pressed))
             {
@@ -132,7 +132,7 @@ namespace Swarm
             {
                 // Player 2 is read only from their own controller, so Q and E never aim player 2's
                 // tower.
-                if (SensorXNAGamePad.CurrentState[(int)Globals.mPlayer2.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= 0.6f ||
+                if (SensorXNAGamePad.CurrentState[(int)Globals.mPlayer2.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= Settings.TowerAimingThreshold ||
                     (SensorXNAGamePad.GetCurrentGamePadState(Globals.mPlayer2.mPlayerIndex).DPad.Left == ButtonState.Pressed ||
                     SensorXNAGamePad.GetCurrentGamePadState(Globals.mPlayer2.mPlayerIndex).DPad.Right == ButtonState.Pressed))
                 {
@@ -172,7 +172,7 @@ namespace Swarm
             {
                 // Shield effect lasts 15 seconds, so progress runs 0 to 1. Example: 3 seconds
                 // gives 0.2.
-                float fShieldProgress = (Player.mTimeSinceShieldSpecialActivated / 15.0f);
+                float fShieldProgress = (Player.mTimeSinceShieldSpecialActivated / Settings.ShieldSpecialDuration);
                 Color oShieldColor = Color.White;
 
                 // Alpha ramps over the first 5% (0.75 seconds): at progress 0.025 alpha is 127.

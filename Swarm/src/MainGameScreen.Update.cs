@@ -1035,7 +1035,7 @@ namespace Swarm
                     // Once energy reaches 500, the special label pulses between 65% and 100% of
                     // full alpha, about 166 to 255. |sin(3t)| repeats every pi/3 s, about 1.05 s.
                     // Below 500 the target is a dim 75.
-                    if (GameGlobals.Globals.mPlayer.mEnergy >= 500.0f)
+                    if (GameGlobals.Globals.mPlayer.mEnergy >= GameGlobals.Settings.PlayerSpecialEnergyCost)
                     {
                         float fAlphaPercent = 0.65f;
                         float fCycle = (float)System.Math.Abs(System.Math.Sin(LorlaRix.GameCore.mGameTime.TotalGameTime.TotalSeconds * 3.0d));
@@ -1052,7 +1052,7 @@ namespace Swarm
                     // never overshoots. A full sweep from 0 to 255 takes one second.
                     if (mSpecialLabelCurrentAlpha > mSpecialLabelTargetAlpha)
                     {
-                        mSpecialLabelCurrentAlpha -= 255.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                        mSpecialLabelCurrentAlpha -= GameGlobals.Settings.SpecialIconAlphaFadeSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                         if (mSpecialLabelCurrentAlpha < mSpecialLabelTargetAlpha)
                         {
@@ -1061,7 +1061,7 @@ namespace Swarm
                     }
                     else if (mSpecialLabelCurrentAlpha < mSpecialLabelTargetAlpha)
                     {
-                        mSpecialLabelCurrentAlpha += 255.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                        mSpecialLabelCurrentAlpha += GameGlobals.Settings.SpecialIconAlphaFadeSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                         if (mSpecialLabelCurrentAlpha > mSpecialLabelTargetAlpha)
                         {
@@ -1082,7 +1082,7 @@ namespace Swarm
 
                     if (GameGlobals.Globals.mPlayer2 != null)
                     {
-                        if (GameGlobals.Globals.mPlayer2.mEnergy >= 500.0f)
+                        if (GameGlobals.Globals.mPlayer2.mEnergy >= GameGlobals.Settings.PlayerSpecialEnergyCost)
                         {
                             float fAlphaPercent = 0.65f;
                             float fCycle = (float)System.Math.Abs(System.Math.Sin(LorlaRix.GameCore.mGameTime.TotalGameTime.TotalSeconds * 3.0d));
@@ -1097,7 +1097,7 @@ namespace Swarm
 
                         if (mSpecialLabelCurrentAlpha2 > mSpecialLabelTargetAlpha2)
                         {
-                            mSpecialLabelCurrentAlpha2 -= 255.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            mSpecialLabelCurrentAlpha2 -= GameGlobals.Settings.SpecialIconAlphaFadeSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                             if (mSpecialLabelCurrentAlpha2 < mSpecialLabelTargetAlpha2)
                             {
@@ -1106,7 +1106,7 @@ namespace Swarm
                         }
                         else if (mSpecialLabelCurrentAlpha2 < mSpecialLabelTargetAlpha2)
                         {
-                            mSpecialLabelCurrentAlpha2 += 255.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            mSpecialLabelCurrentAlpha2 += GameGlobals.Settings.SpecialIconAlphaFadeSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                             if (mSpecialLabelCurrentAlpha2 > mSpecialLabelTargetAlpha2)
                             {
@@ -1138,7 +1138,7 @@ namespace Swarm
                         // The stick only sets the angle when pushed far enough, with squared
                         // length at least 0.6, so about 0.775 of full travel. Subtracting pi/2
                         // makes straight up point to angle 0.
-                        if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= 0.60f)
+                        if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= GameGlobals.Settings.TowerAimingThreshold)
                         {
                             fLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer.mPlayerIndex) - 1.570796327f;
                         }
@@ -1157,15 +1157,15 @@ namespace Swarm
                         // The angle is clamped to plus or minus 0.87266 rad, about 50 degrees.
                         // Values between 0 and pi snap to the positive limit. Everything else,
                         // including anything past pi, snaps to the negative limit.
-                        if (fLeftRightBuildRotationRad < -0.87266f || fLeftRightBuildRotationRad > 0.87266f)
+                        if (fLeftRightBuildRotationRad < -GameGlobals.Settings.TowerAimingRange || fLeftRightBuildRotationRad > GameGlobals.Settings.TowerAimingRange)
                         {
                             if (fLeftRightBuildRotationRad > 0 && fLeftRightBuildRotationRad < System.Math.PI)
                             {
-                                fLeftRightBuildRotationRad = 0.87266f;
+                                fLeftRightBuildRotationRad = GameGlobals.Settings.TowerAimingRange;
                             }
                             else
                             {
-                                fLeftRightBuildRotationRad = -0.87266f;
+                                fLeftRightBuildRotationRad = -GameGlobals.Settings.TowerAimingRange;
                             }
                         }
 
@@ -1176,7 +1176,7 @@ namespace Swarm
                     {
                         float fLeftRightBuildRotationRad = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].Angle;
 
-                        if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer2.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= 0.60f)
+                        if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer2.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= GameGlobals.Settings.TowerAimingThreshold)
                         {
                             fLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer2.mPlayerIndex) - 1.570796327f;
                         }
@@ -1190,15 +1190,15 @@ namespace Swarm
                             fLeftRightBuildRotationRad -= 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
                         }
 
-                        if (fLeftRightBuildRotationRad < -0.87266f || fLeftRightBuildRotationRad > 0.87266f)
+                        if (fLeftRightBuildRotationRad < -GameGlobals.Settings.TowerAimingRange || fLeftRightBuildRotationRad > GameGlobals.Settings.TowerAimingRange)
                         {
                             if (fLeftRightBuildRotationRad > 0 && fLeftRightBuildRotationRad < System.Math.PI)
                             {
-                                fLeftRightBuildRotationRad = 0.87266f;
+                                fLeftRightBuildRotationRad = GameGlobals.Settings.TowerAimingRange;
                             }
                             else
                             {
-                                fLeftRightBuildRotationRad = -0.87266f;
+                                fLeftRightBuildRotationRad = -GameGlobals.Settings.TowerAimingRange;
                             }
                         }
 

@@ -298,8 +298,8 @@ namespace Swarm
 
             GameGlobals.Globals.mClosestPlayerObject = null;
 
-            GameGlobals.Globals.mPlayer.mLeftGun.mProjectileDamage = 5.0f;
-            GameGlobals.Globals.mPlayer.mRightGun.mProjectileDamage = 5.0f;
+            GameGlobals.Globals.mPlayer.mLeftGun.mProjectileDamage = GameGlobals.Settings.PlayerStartingProjectileDamage;
+            GameGlobals.Globals.mPlayer.mRightGun.mProjectileDamage = GameGlobals.Settings.PlayerStartingProjectileDamage;
 
             // Dropping player 2 returns the score and enemy labels to their single-player
             // positions, removes player 2's labels and restores the plain resources title.
@@ -345,8 +345,8 @@ namespace Swarm
             GameGlobals.Globals.mFactories[1].mMaxHealth = 100.0f;
             GameGlobals.Globals.mFactories[0].Health = GameGlobals.Globals.mFactories[0].mMaxHealth;
             GameGlobals.Globals.mFactories[1].Health = GameGlobals.Globals.mFactories[1].mMaxHealth;
-            GameGlobals.Globals.mFactories[0].mResourceSpeed = 1.0f;
-            GameGlobals.Globals.mFactories[1].mResourceSpeed = 1.0f;
+            GameGlobals.Globals.mFactories[0].mResourceSpeed = GameGlobals.Settings.FactoryStartingResourceSpeed;
+            GameGlobals.Globals.mFactories[1].mResourceSpeed = GameGlobals.Settings.FactoryStartingResourceSpeed;
 
             #endregion
             #region Reset Build Inventory

@@ -199,7 +199,7 @@ namespace Swarm
             mPlayerEnergyTrackingBar.mRotation = 3.1415926535f * (-.5f);
             // Energy uses a fixed scale of 1000, unlike health, which takes its maximum from the
             // player.
-            mPlayerEnergyTrackingBar.Max = 1000f;
+            mPlayerEnergyTrackingBar.Max = Settings.PlayerMaxEnergy;
             mPlayerEnergyTrackingBar.Current = GameGlobals.Globals.mPlayer.mEnergy;
             // Setting the colors to orange.
             mPlayerEnergyTrackingBar.mCriticalColor = Color.Orange;
@@ -216,7 +216,7 @@ namespace Swarm
             // Adding the "Energy Bar" beside the "Health Bar" for player 2.
             mPlayer2EnergyTrackingBar = new TrackingBar(new Point(1172 + 27, 426), new Point(225, 22));
             mPlayer2EnergyTrackingBar.mRotation = 3.1415926535f * (-.5f);
-            mPlayer2EnergyTrackingBar.Max = 1000f;
+            mPlayer2EnergyTrackingBar.Max = Settings.PlayerMaxEnergy;
             mPlayer2EnergyTrackingBar.Current = GameGlobals.Globals.mPlayer.mEnergy;
             // Setting the colors to orange.
             mPlayer2EnergyTrackingBar.mCriticalColor = Color.Orange;
