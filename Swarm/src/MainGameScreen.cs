@@ -190,13 +190,13 @@ namespace Swarm
             mPlayerHealthTrackingBar = new TrackingBar(new Point(57, 426), new Point(225, 22));
             // A rotation of -π/2 turns the horizontal 225×22 bar on its side, so it draws as a
             // vertical bar whose left edge sits at X 57.
-            mPlayerHealthTrackingBar.mRotation = 3.1415926535f * (-.5f);
+            mPlayerHealthTrackingBar.mRotation = MathHelper.Pi * (-.5f);
             mPlayerHealthTrackingBar.Max = GameGlobals.Globals.mPlayer.mMaxHealth;
             mPlayerHealthTrackingBar.Current = GameGlobals.Globals.mPlayer.Health;
 
             // Adding the "Energy Bar" beside the "Health Bar" for player 1.
             mPlayerEnergyTrackingBar = new TrackingBar(new Point(57 + 27, 426), new Point(225, 22));
-            mPlayerEnergyTrackingBar.mRotation = 3.1415926535f * (-.5f);
+            mPlayerEnergyTrackingBar.mRotation = MathHelper.Pi * (-.5f);
             // Energy uses a fixed scale of 1000, unlike health, which takes its maximum from the
             // player.
             mPlayerEnergyTrackingBar.Max = Settings.PlayerMaxEnergy;
@@ -207,7 +207,7 @@ namespace Swarm
             mPlayerEnergyTrackingBar.mWarningColor = Color.Orange;
 
             mPlayer2HealthTrackingBar = new TrackingBar(new Point(1172 , 426), new Point(225, 22));
-            mPlayer2HealthTrackingBar.mRotation = 3.1415926535f * (-.5f);
+            mPlayer2HealthTrackingBar.mRotation = MathHelper.Pi * (-.5f);
             // Player two's bars start from player one's health and energy because only player one
             // exists at this point. Anything that shows player two has to overwrite these values.
             mPlayer2HealthTrackingBar.Max = GameGlobals.Globals.mPlayer.mMaxHealth;
@@ -215,7 +215,7 @@ namespace Swarm
             
             // Adding the "Energy Bar" beside the "Health Bar" for player 2.
             mPlayer2EnergyTrackingBar = new TrackingBar(new Point(1172 + 27, 426), new Point(225, 22));
-            mPlayer2EnergyTrackingBar.mRotation = 3.1415926535f * (-.5f);
+            mPlayer2EnergyTrackingBar.mRotation = MathHelper.Pi * (-.5f);
             mPlayer2EnergyTrackingBar.Max = Settings.PlayerMaxEnergy;
             mPlayer2EnergyTrackingBar.Current = GameGlobals.Globals.mPlayer.mEnergy;
             // Setting the colors to orange.
