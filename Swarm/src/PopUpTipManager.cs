@@ -29,7 +29,7 @@ namespace Swarm
         /// One list per PopUpTipType, indexed by the enum's integer value, so every type must cast
         /// to 0–6 or AddEntry and Update throw IndexOutOfRangeException.
         /// </summary>
-        private List<PopUpTipEntry>[] m_aoPopUpEntries = new List<PopUpTipEntry>[7];
+        private List<PopUpTipEntry>[] m_aoPopUpEntries = new List<PopUpTipEntry>[(int)PopUpType.NumTypes];
         PopUpTip m_oPopUpTip;
         MainGameScreen m_oScreen;
 
@@ -42,7 +42,7 @@ namespace Swarm
             this.m_oPopUpTip.mParentManager = this;
             this.m_oScreen = oScreen;
 
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < (int)PopUpType.NumTypes; i++)
             {
                 m_aoPopUpEntries[i] = new List<PopUpTipEntry>();
             }
@@ -54,7 +54,7 @@ namespace Swarm
         }
         public void ClearAllEntries()
         {
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < (int)PopUpType.NumTypes; i++)
             {
                 m_aoPopUpEntries[i].Clear();
             }
