@@ -577,7 +577,7 @@ namespace Swarm
                                 mTxtHighScoreName.Text = oGamer.Gamertag;
                                 if (mTxtHighScoreName.Text.Length > mTxtHighScoreName.MaxChars)
                                 {
-                                    mTxtHighScoreName.Text = mTxtHighScoreName.Text.Substring(0, 10);
+                                    mTxtHighScoreName.Text = mTxtHighScoreName.Text.Substring(0, mTxtHighScoreName.MaxChars);
                                 }
                                 if (GameGlobals.Globals.mPlayer2 != null)
                                 {
@@ -594,7 +594,7 @@ namespace Swarm
                                         }
                                         mTxtHighScoreName.Text += "-";
 
-                                        int nCharsLeft = 10 - mTxtHighScoreName.Text.Length;
+                                        int nCharsLeft = mTxtHighScoreName.MaxChars - mTxtHighScoreName.Text.Length;
                                         if (oGamer2.Gamertag.Length <= nCharsLeft)
                                         {
                                             mTxtHighScoreName.Text += oGamer2.Gamertag;
@@ -1140,7 +1140,7 @@ namespace Swarm
                         // makes straight up point to angle 0.
                         if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= GameGlobals.Settings.TowerAimingThreshold)
                         {
-                            fLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer.mPlayerIndex) - 1.570796327f;
+                            fLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer.mPlayerIndex) - MathHelper.PiOver2;
                         }
 
                         // Q and E, or the D-pad, turn the tower at 1 radian per second. Only
@@ -1178,7 +1178,7 @@ namespace Swarm
 
                         if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer2.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= GameGlobals.Settings.TowerAimingThreshold)
                         {
-                            fLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer2.mPlayerIndex) - 1.570796327f;
+                            fLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer2.mPlayerIndex) - MathHelper.PiOver2;
                         }
 
                         if (SensorXNAGamePad.GetCurrentGamePadState(GameGlobals.Globals.mPlayer2.mPlayerIndex).DPad.Left == ButtonState.Pressed)
