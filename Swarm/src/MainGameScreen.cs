@@ -440,7 +440,7 @@ namespace Swarm
                     // The countdown's resizing fader is also stored globally, so code outside this
                     // screen can drive it.
                     GameGlobals.Globals.mCountDownResizingFader = new ControlResizingFader(0.5f, 2f, 6f);
-                    lControlFader = (ControlFader)GameGlobals.Globals.mCountDownResizingFader;
+                    lControlFader = GameGlobals.Globals.mCountDownResizingFader;
                 }
                 else if (lControl == mLblWaveNumber)
                     lControlFader = new ControlResizingFader(0.5f, 1f, 4f);

@@ -158,7 +158,7 @@ namespace Swarm
             m_oTextLabel.BackColor = new Color(0, 0, 0, 0);
 
             // --------------------------- Calculate the circle lines ---------------------------
-            float fStep = (360.0f / (float)mc_nCircleSegments);
+            float fStep = (360.0f / mc_nCircleSegments);
             Vector2 v2Mark = new Vector2(1.0f, 0.0f);
             for (int i = 0; i < mc_nCircleSegments; i++)
             {

@@ -653,8 +653,8 @@ namespace Swarm
 
                         // Running averages over all rendered frames, counting frames with zero
                         // particles or vertices; e.g. 300 particles over 3 frames gives 100.
-                        avgParticles = (float)sumParticles / (float)numFrames;
-                        avgVerts = (float)sumVerts / (float)numFrames;
+                        avgParticles = (float)sumParticles / numFrames;
+                        avgVerts = (float)sumVerts / numFrames;
 
                         base.Draw(gameTime);
                     }
