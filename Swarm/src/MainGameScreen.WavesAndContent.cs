@@ -17,10 +17,6 @@ using LorlaRix.GUI;
 using SwarmClasses;
 
 #endregion
-#region Using Directives
-
-
-#endregion
 
 namespace Swarm
 {
