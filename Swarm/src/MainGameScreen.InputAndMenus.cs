@@ -126,7 +126,7 @@ namespace Swarm
 					SensorXNAKeyboard.WasKeyJustPressed(Keys.Enter))
 				{
 					// A menu opens only when both tiers are closed and a build slot is active. An
-					// empty slot or a TierA tower opens tier 1, a TierB tower opens tier 2, and
+					// empty slot or a Level1 tower opens tier 1, a Level2 tower opens tier 2, and
 					// any other tech level opens nothing.
 					if (mTier1RadialMenu.IsClosed && mTier2RadialMenu.IsClosed &&
 						GameGlobals.Globals.mActiveBuildSlot != -1)
@@ -708,7 +708,7 @@ namespace Swarm
 					else
 					{
 						mPlayer1FeedbackText = "Tier 2 Locked";
-						mPlayer1FeedBackTextAlpha = 1f; ;
+						mPlayer1FeedBackTextAlpha = 1f;
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
@@ -726,7 +726,7 @@ namespace Swarm
 					else if (!bStartedInTrialMode && EnemyManager.WaveNumber < 4)
 					{
 						mPlayer1FeedbackText = "Technology Locked";
-						mPlayer1FeedBackTextAlpha = 1f; ;
+						mPlayer1FeedBackTextAlpha = 1f;
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
@@ -736,7 +736,7 @@ namespace Swarm
 					else if(Globals.mResources < 220)
 					{
 						mPlayer1FeedbackText = "Not Enough Resources";
-						mPlayer1FeedBackTextAlpha = 1f; ;
+						mPlayer1FeedBackTextAlpha = 1f;
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
@@ -754,7 +754,7 @@ namespace Swarm
 					else if (!bStartedInTrialMode && EnemyManager.WaveNumber < 3)
 					{
 						mPlayer1FeedbackText = "Technology Locked";
-						mPlayer1FeedBackTextAlpha = 1f; ;
+						mPlayer1FeedBackTextAlpha = 1f;
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
@@ -764,7 +764,7 @@ namespace Swarm
 					else if (Globals.mResources < 180)
 					{
 						mPlayer1FeedbackText = "Not Enough Resources";
-						mPlayer1FeedBackTextAlpha = 1f; ;
+						mPlayer1FeedBackTextAlpha = 1f;
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
@@ -792,7 +792,7 @@ namespace Swarm
 					else if (Globals.mResources < 140)
 					{
 						mPlayer1FeedbackText = "Not Enough Resources";
-						mPlayer1FeedBackTextAlpha = 1f; ;
+						mPlayer1FeedBackTextAlpha = 1f;
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
@@ -810,7 +810,7 @@ namespace Swarm
 					else if (!bStartedInTrialMode && EnemyManager.WaveNumber < 1)
 					{
 						mPlayer1FeedbackText = "Technology Locked";
-						mPlayer1FeedBackTextAlpha = 1f; ;
+						mPlayer1FeedBackTextAlpha = 1f;
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
@@ -820,7 +820,7 @@ namespace Swarm
 					else if (Globals.mResources < 100)
 					{
 						mPlayer1FeedbackText = "Not Enough Resources";
-						mPlayer1FeedBackTextAlpha = 1f; ;
+						mPlayer1FeedBackTextAlpha = 1f;
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
