@@ -249,10 +249,10 @@ namespace Swarm
                             // Picks whichever of the two factories has the larger mTimeSinceDeath.
                             // On a tie, factory 0 is kept. For example, 3.0 against 5.0 selects
                             // factory 1.
-                            Factory oLastFactwithTime = Globals.mFactories[0];
-                            if (oLastFactwithTime.mTimeSinceDeath < Globals.mFactories[1].mTimeSinceDeath)
-                                oLastFactwithTime= Globals.mFactories[1];
-                            m_oPopUpTip.Show(oEntry.m_szTitle, oEntry.m_szText, oLastFactwithTime, oEntry.m_fRadiusScaling);
+                            Factory oLongestDeadFactory = Globals.mFactories[0];
+                            if (oLongestDeadFactory.mTimeSinceDeath < Globals.mFactories[1].mTimeSinceDeath)
+                                oLongestDeadFactory= Globals.mFactories[1];
+                            m_oPopUpTip.Show(oEntry.m_szTitle, oEntry.m_szText, oLongestDeadFactory, oEntry.m_fRadiusScaling);
                             return;
                         }
                         else
