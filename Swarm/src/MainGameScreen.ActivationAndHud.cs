@@ -30,9 +30,9 @@ namespace Swarm
             // Ten evenly spaced columns run from -103.5 to 126.5, so fIncrement is 230 / 10 = 23.
             // Only columns 0 to 9 are used, so the right end (126.5) never gets an object; the
             // last column sits at -103.5 + 23 * 9 = 103.5.
-            float fXValueRight = -103.5f;
-            float fXValueLeft = 126.5f;
-            float fDiff = fXValueLeft - fXValueRight;
+            float fXValueLeft = -103.5f;
+            float fXValueRight = 126.5f;
+            float fDiff = fXValueRight - fXValueLeft;
             float fIncrement = fDiff / 10.0f;
             for (int i = 0; i < 10; ++i)
             {
@@ -49,7 +49,7 @@ namespace Swarm
 
                     GameGlobals.Globals.mFactories[j] = new Factory();
                     // Factories sit higher (y 6.25) than build slots (y -5) on the same z plane.
-                    GameGlobals.Globals.mFactories[j].mPosition = new Vector3(fXValueRight + (fIncrement * i), 6.25f, -50.0f);
+                    GameGlobals.Globals.mFactories[j].mPosition = new Vector3(fXValueLeft + (fIncrement * i), 6.25f, -50.0f);
                 }
                 else
                 {
@@ -66,7 +66,7 @@ namespace Swarm
                         nIndex = i - 2;
                     }
                     GameGlobals.Globals.mBuildSlots[nIndex] = new BuildSlot();
-                    GameGlobals.Globals.mBuildSlots[nIndex].mPosition = new Vector3(fXValueRight + (fIncrement * i), -5.0f, -50.0f);
+                    GameGlobals.Globals.mBuildSlots[nIndex].mPosition = new Vector3(fXValueLeft + (fIncrement * i), -5.0f, -50.0f);
                 }
             }
         }
