@@ -548,7 +548,7 @@ namespace Swarm
                             mLblGameOver_RestartGame.Hide();
                             mLblGameOver_Start.Hide();
                             mCtrlGameOver_MenuButton.Hide();
-                            mCtrlGameOver_ResumeButton.Hide();
+                            mCtrlGameOver_RestartButton.Hide();
 
                             mCtrlAcceptLetterButton.Show();
                             mCtrlAcceptNameButton.Show();
@@ -634,8 +634,8 @@ namespace Swarm
                                 (mLblGameOver_Start.ControlAnimator as ControlFader).FadeIn();
                                 mCtrlGameOver_MenuButton.Show();
                                 (mCtrlGameOver_MenuButton.ControlAnimator as ControlFader).FadeIn();
-                                mCtrlGameOver_ResumeButton.Show();
-                                (mCtrlGameOver_ResumeButton.ControlAnimator as ControlFader).FadeIn();
+                                mCtrlGameOver_RestartButton.Show();
+                                (mCtrlGameOver_RestartButton.ControlAnimator as ControlFader).FadeIn();
                             }
                             else
                             {
@@ -662,7 +662,7 @@ namespace Swarm
                             mLblGameOver_RestartGame.Show();
                             mLblGameOver_Start.Show();
                             mCtrlGameOver_MenuButton.Show();
-                            mCtrlGameOver_ResumeButton.Show();
+                            mCtrlGameOver_RestartButton.Show();
 
                             mCtrlAcceptLetterButton.Hide();
                             mCtrlAcceptNameButton.Hide();
@@ -1497,8 +1497,8 @@ namespace Swarm
                             (mLblGameOver_Start.ControlAnimator as ControlFader).FadeIn();
                             mCtrlGameOver_MenuButton.Show();
                             (mCtrlGameOver_MenuButton.ControlAnimator as ControlFader).FadeIn();
-                            mCtrlGameOver_ResumeButton.Show();
-                            (mCtrlGameOver_ResumeButton.ControlAnimator as ControlFader).FadeIn();
+                            mCtrlGameOver_RestartButton.Show();
+                            (mCtrlGameOver_RestartButton.ControlAnimator as ControlFader).FadeIn();
                         }
                     }
                     else

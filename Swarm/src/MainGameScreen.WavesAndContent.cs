@@ -589,7 +589,7 @@ namespace Swarm
             mCtrlPause_ResumeButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_start");
 
             mCtrlGameOver_MenuButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_back");
-            mCtrlGameOver_ResumeButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_start");
+            mCtrlGameOver_RestartButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_start");
 
             mCtrlAcceptLetterButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_a");
             mCtrlAcceptNameButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_start");

@@ -142,7 +142,7 @@ namespace Swarm
         public Frame mFrmGameOverFrame = new Frame(300, 250, 680, 240);
         public Label mLblGameOver = new Label(0, 10, 680, 50);
         public Control mCtrlGameOver_MenuButton = new Control(21, 180, 64, 64);
-        public Control mCtrlGameOver_ResumeButton = new Control(375, 180, 64, 64);
+        public Control mCtrlGameOver_RestartButton = new Control(375, 180, 64, 64);
         public Label mLblGameOver_MainMenu = new Label(101, 180, 200, 64);
         public Label mLblGameOver_RestartGame = new Label(455, 180, 200, 64);
         public Label mLblGameOver_Back = new Label(21, 155, 64, 64);
@@ -331,8 +331,8 @@ namespace Swarm
             mCtrlGameOver_MenuButton.BackColor = Color.White;
             mFrmGameOverFrame.AddChildControl(mCtrlGameOver_MenuButton);
 
-            mCtrlGameOver_ResumeButton.BackColor = Color.White;
-            mFrmGameOverFrame.AddChildControl(mCtrlGameOver_ResumeButton);
+            mCtrlGameOver_RestartButton.BackColor = Color.White;
+            mFrmGameOverFrame.AddChildControl(mCtrlGameOver_RestartButton);
  
             mLblHighScoreAchievement.Text = "You achieved a new High Score!";
             mLblHighScoreAchievement.TextScale = 0.7f;
