@@ -410,7 +410,7 @@ namespace Swarm
                 if (mCurrentScreen != null && !isVisible)
                 {
                     // While the save prompt is up the screen does not update, except a screen
-                    // fading out still advances its fade.
+                    // still opening advances its fade.
                     if (mSavePrompt.Visible == false)
                     {
                         GameStateSwitch nextState = mCurrentScreen.Update(GameCore.mGameTime);
@@ -457,7 +457,7 @@ namespace Swarm
                             this.Exit();
                         }
                     }
-                    else if (mCurrentScreen.ScreenState == ScreenState.FadeOut)
+                    else if (mCurrentScreen.ScreenState == ScreenState.Opening)
                     {
                         // Update the fading in/out state...
                         mCurrentScreen.UpdateOpening(gameTime);
