@@ -20,7 +20,7 @@ namespace Swarm
         protected override void InitializeParameters()
         {
             // Alpha blending lets the scene show through wherever the edge output is transparent.
-            this.BlendMode = SpriteBlendMode.AlphaBlend;
+            BlendMode = SpriteBlendMode.AlphaBlend;
             
             // Called after BlendMode is set, so the base sees the chosen blend mode.
             base.InitializeParameters();
