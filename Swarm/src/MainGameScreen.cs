@@ -142,7 +142,7 @@ namespace Swarm
         public Frame mFrmGameOverFrame = new Frame(300, 250, 680, 240);
         public Label mLblGameOver = new Label(0, 10, 680, 50);
         public Control mCtrlGameOver_MenuButton = new Control(21, 180, 64, 64);
-        public Control mCtrlGameOver_ResumeButton = new Control(375, 180, 64, 64);
+        public Control mCtrlGameOver_RestartButton = new Control(375, 180, 64, 64);
         public Label mLblGameOver_MainMenu = new Label(101, 180, 200, 64);
         public Label mLblGameOver_RestartGame = new Label(455, 180, 200, 64);
         public Label mLblGameOver_Back = new Label(21, 155, 64, 64);
@@ -190,16 +190,16 @@ namespace Swarm
             mPlayerHealthTrackingBar = new TrackingBar(new Point(57, 426), new Point(225, 22));
             // A rotation of -π/2 turns the horizontal 225×22 bar on its side, so it draws as a
             // vertical bar whose left edge sits at X 57.
-            mPlayerHealthTrackingBar.mRotation = 3.1415926535f * (-.5f);
+            mPlayerHealthTrackingBar.mRotation = MathHelper.Pi * (-.5f);
             mPlayerHealthTrackingBar.Max = GameGlobals.Globals.mPlayer.mMaxHealth;
             mPlayerHealthTrackingBar.Current = GameGlobals.Globals.mPlayer.Health;
 
             // Adding the "Energy Bar" beside the "Health Bar" for player 1.
             mPlayerEnergyTrackingBar = new TrackingBar(new Point(57 + 27, 426), new Point(225, 22));
-            mPlayerEnergyTrackingBar.mRotation = 3.1415926535f * (-.5f);
+            mPlayerEnergyTrackingBar.mRotation = MathHelper.Pi * (-.5f);
             // Energy uses a fixed scale of 1000, unlike health, which takes its maximum from the
             // player.
-            mPlayerEnergyTrackingBar.Max = 1000f;
+            mPlayerEnergyTrackingBar.Max = Settings.PlayerMaxEnergy;
             mPlayerEnergyTrackingBar.Current = GameGlobals.Globals.mPlayer.mEnergy;
             // Setting the colors to orange.
             mPlayerEnergyTrackingBar.mCriticalColor = Color.Orange;
@@ -207,7 +207,7 @@ namespace Swarm
             mPlayerEnergyTrackingBar.mWarningColor = Color.Orange;
 
             mPlayer2HealthTrackingBar = new TrackingBar(new Point(1172 , 426), new Point(225, 22));
-            mPlayer2HealthTrackingBar.mRotation = 3.1415926535f * (-.5f);
+            mPlayer2HealthTrackingBar.mRotation = MathHelper.Pi * (-.5f);
             // Player two's bars start from player one's health and energy because only player one
             // exists at this point. Anything that shows player two has to overwrite these values.
             mPlayer2HealthTrackingBar.Max = GameGlobals.Globals.mPlayer.mMaxHealth;
@@ -215,8 +215,8 @@ namespace Swarm
             
             // Adding the "Energy Bar" beside the "Health Bar" for player 2.
             mPlayer2EnergyTrackingBar = new TrackingBar(new Point(1172 + 27, 426), new Point(225, 22));
-            mPlayer2EnergyTrackingBar.mRotation = 3.1415926535f * (-.5f);
-            mPlayer2EnergyTrackingBar.Max = 1000f;
+            mPlayer2EnergyTrackingBar.mRotation = MathHelper.Pi * (-.5f);
+            mPlayer2EnergyTrackingBar.Max = Settings.PlayerMaxEnergy;
             mPlayer2EnergyTrackingBar.Current = GameGlobals.Globals.mPlayer.mEnergy;
             // Setting the colors to orange.
             mPlayer2EnergyTrackingBar.mCriticalColor = Color.Orange;
@@ -331,8 +331,8 @@ namespace Swarm
             mCtrlGameOver_MenuButton.BackColor = Color.White;
             mFrmGameOverFrame.AddChildControl(mCtrlGameOver_MenuButton);
 
-            mCtrlGameOver_ResumeButton.BackColor = Color.White;
-            mFrmGameOverFrame.AddChildControl(mCtrlGameOver_ResumeButton);
+            mCtrlGameOver_RestartButton.BackColor = Color.White;
+            mFrmGameOverFrame.AddChildControl(mCtrlGameOver_RestartButton);
  
             mLblHighScoreAchievement.Text = "You achieved a new High Score!";
             mLblHighScoreAchievement.TextScale = 0.7f;
@@ -440,7 +440,7 @@ namespace Swarm
                     // The countdown's resizing fader is also stored globally, so code outside this
                     // screen can drive it.
                     GameGlobals.Globals.mCountDownResizingFader = new ControlResizingFader(0.5f, 2f, 6f);
-                    lControlFader = (ControlFader)GameGlobals.Globals.mCountDownResizingFader;
+                    lControlFader = GameGlobals.Globals.mCountDownResizingFader;
                 }
                 else if (lControl == mLblWaveNumber)
                     lControlFader = new ControlResizingFader(0.5f, 1f, 4f);

@@ -29,7 +29,7 @@ namespace Swarm
         /// One list per PopUpTipType, indexed by the enum's integer value, so every type must cast
         /// to 0–6 or AddEntry and Update throw IndexOutOfRangeException.
         /// </summary>
-        private List<PopUpTipEntry>[] m_aoPopUpEntries = new List<PopUpTipEntry>[7];
+        private List<PopUpTipEntry>[] m_aoPopUpEntries = new List<PopUpTipEntry>[(int)PopUpType.NumTypes];
         PopUpTip m_oPopUpTip;
         MainGameScreen m_oScreen;
 
@@ -42,7 +42,7 @@ namespace Swarm
             this.m_oPopUpTip.mParentManager = this;
             this.m_oScreen = oScreen;
 
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < (int)PopUpType.NumTypes; i++)
             {
                 m_aoPopUpEntries[i] = new List<PopUpTipEntry>();
             }
@@ -54,7 +54,7 @@ namespace Swarm
         }
         public void ClearAllEntries()
         {
-            for (int i = 0; i < 7; i++)
+            for (int i = 0; i < (int)PopUpType.NumTypes; i++)
             {
                 m_aoPopUpEntries[i].Clear();
             }
@@ -249,10 +249,10 @@ namespace Swarm
                             // Picks whichever of the two factories has the larger mTimeSinceDeath.
                             // On a tie, factory 0 is kept. For example, 3.0 against 5.0 selects
                             // factory 1.
-                            Factory oLastFactwithTime = Globals.mFactories[0];
-                            if (oLastFactwithTime.mTimeSinceDeath < Globals.mFactories[1].mTimeSinceDeath)
-                                oLastFactwithTime= Globals.mFactories[1];
-                            m_oPopUpTip.Show(oEntry.m_szTitle, oEntry.m_szText, oLastFactwithTime, oEntry.m_fRadiusScaling);
+                            Factory oLongestDeadFactory = Globals.mFactories[0];
+                            if (oLongestDeadFactory.mTimeSinceDeath < Globals.mFactories[1].mTimeSinceDeath)
+                                oLongestDeadFactory= Globals.mFactories[1];
+                            m_oPopUpTip.Show(oEntry.m_szTitle, oEntry.m_szText, oLongestDeadFactory, oEntry.m_fRadiusScaling);
                             return;
                         }
                         else

@@ -157,7 +157,7 @@ namespace Swarm
             {
                 if (ms_oMainStorageDevice != null && ms_oMainStorageDevice.IsConnected)
                 {
-                    Globals.mHighScores.SaveToFile(ms_oMainStorageDevice, "EndlessSwarm", "SwarmScores2.dat");
+                    Globals.mHighScores.SaveToFile(ms_oMainStorageDevice, "EndlessSwarm", Settings.HighScoresFile);
                 }
             }
 
@@ -165,7 +165,7 @@ namespace Swarm
             {
                 if (ms_oMainStorageDevice != null && ms_oMainStorageDevice.IsConnected)
                 {
-                    Globals.mGameConfig.SaveToFile(ms_oMainStorageDevice, "EndlessSwarm", "SwarmConfig2.dat");
+                    Globals.mGameConfig.SaveToFile(ms_oMainStorageDevice, "EndlessSwarm", Settings.GameConfigFile);
                 }
             }
 
@@ -410,7 +410,7 @@ namespace Swarm
                 if (mCurrentScreen != null && !isVisible)
                 {
                     // While the save prompt is up the screen does not update, except a screen
-                    // fading out still advances its fade.
+                    // still opening advances its fade.
                     if (mSavePrompt.Visible == false)
                     {
                         GameStateSwitch nextState = mCurrentScreen.Update(GameCore.mGameTime);
@@ -457,7 +457,7 @@ namespace Swarm
                             this.Exit();
                         }
                     }
-                    else if (mCurrentScreen.ScreenState == ScreenState.FadeOut)
+                    else if (mCurrentScreen.ScreenState == ScreenState.Opening)
                     {
                         // Update the fading in/out state...
                         mCurrentScreen.UpdateOpening(gameTime);
@@ -536,13 +536,13 @@ namespace Swarm
             {
                 if (ms_oMainStorageDevice.IsConnected)
                 {
-                    Globals.mHighScores = HighScores.LoadFromFile(ms_oMainStorageDevice, "EndlessSwarm", "SwarmScores2.dat");
+                    Globals.mHighScores = HighScores.LoadFromFile(ms_oMainStorageDevice, "EndlessSwarm", Settings.HighScoresFile);
                     if (Globals.mHighScores == null)
                     {
                         Globals.mHighScores = new HighScores();
                     }
 
-                    Globals.mGameConfig = GameConfig.LoadFromFile(ms_oMainStorageDevice, "EndlessSwarm", "SwarmConfig2.dat");
+                    Globals.mGameConfig = GameConfig.LoadFromFile(ms_oMainStorageDevice, "EndlessSwarm", Settings.GameConfigFile);
                     if (Globals.mGameConfig == null)
                     {
                         Globals.mGameConfig = new GameConfig();
@@ -653,8 +653,8 @@ namespace Swarm
 
                         // Running averages over all rendered frames, counting frames with zero
                         // particles or vertices; e.g. 300 particles over 3 frames gives 100.
-                        avgParticles = (float)sumParticles / (float)numFrames;
-                        avgVerts = (float)sumVerts / (float)numFrames;
+                        avgParticles = (float)sumParticles / numFrames;
+                        avgVerts = (float)sumVerts / numFrames;
 
                         base.Draw(gameTime);
                     }

@@ -37,7 +37,7 @@ namespace Swarm
             {
                 if ((Swarm.ms_oMainStorageDevice != null) && Swarm.ms_oMainStorageDevice.IsConnected)
                 {
-                    GameGlobals.Globals.mHighScores.SaveToFile(Swarm.ms_oMainStorageDevice, "EndlessSwarm", "SwarmScores2.dat");
+                    GameGlobals.Globals.mHighScores.SaveToFile(Swarm.ms_oMainStorageDevice, "EndlessSwarm", GameGlobals.Settings.HighScoresFile);
                     bHighScoresSaveNeeded = false;
                 }
                 else if (Swarm.ms_bIgnoreStorageDevice)
@@ -358,8 +358,8 @@ namespace Swarm
                         nScoreLabelTargetX = mLblScore.Location.X - 150;
                         nEnemiesLabelTargetX = mLblEnemies.Location.X - 300;
 
-                        Vector2 f2ScreenPos = GameCore.mCamera.WorldToScreenLocation(GameGlobals.Globals.mPlayer2.mPosition);
-                        GameGlobals.Globals.mShockWaveParticleSystem.AddParticles(f2ScreenPos, GameGlobals.Globals.mPlayer2, 1.0f, 1.0f, new Color(25, 25, 160));
+                        Vector2 vPlayer2ScreenLocation = GameCore.mCamera.WorldToScreenLocation(GameGlobals.Globals.mPlayer2.mPosition);
+                        GameGlobals.Globals.mShockWaveParticleSystem.AddParticles(vPlayer2ScreenLocation, GameGlobals.Globals.mPlayer2, 1.0f, 1.0f, new Color(25, 25, 160));
 
                         SensorXNAGamePad.SetVibration(GameGlobals.Globals.mPlayer.mPlayerIndex, 1.0f, 1.0f, 1.0f);
                         SensorXNAGamePad.SetVibration(GameGlobals.Globals.mPlayer2.mPlayerIndex, 1.0f, 1.0f, 1.0f);
@@ -548,7 +548,7 @@ namespace Swarm
                             mLblGameOver_RestartGame.Hide();
                             mLblGameOver_Start.Hide();
                             mCtrlGameOver_MenuButton.Hide();
-                            mCtrlGameOver_ResumeButton.Hide();
+                            mCtrlGameOver_RestartButton.Hide();
 
                             mCtrlAcceptLetterButton.Show();
                             mCtrlAcceptNameButton.Show();
@@ -577,7 +577,7 @@ namespace Swarm
                                 mTxtHighScoreName.Text = oGamer.Gamertag;
                                 if (mTxtHighScoreName.Text.Length > mTxtHighScoreName.MaxChars)
                                 {
-                                    mTxtHighScoreName.Text = mTxtHighScoreName.Text.Substring(0, 10);
+                                    mTxtHighScoreName.Text = mTxtHighScoreName.Text.Substring(0, mTxtHighScoreName.MaxChars);
                                 }
                                 if (GameGlobals.Globals.mPlayer2 != null)
                                 {
@@ -594,7 +594,7 @@ namespace Swarm
                                         }
                                         mTxtHighScoreName.Text += "-";
 
-                                        int nCharsLeft = 10 - mTxtHighScoreName.Text.Length;
+                                        int nCharsLeft = mTxtHighScoreName.MaxChars - mTxtHighScoreName.Text.Length;
                                         if (oGamer2.Gamertag.Length <= nCharsLeft)
                                         {
                                             mTxtHighScoreName.Text += oGamer2.Gamertag;
@@ -634,8 +634,8 @@ namespace Swarm
                                 (mLblGameOver_Start.ControlAnimator as ControlFader).FadeIn();
                                 mCtrlGameOver_MenuButton.Show();
                                 (mCtrlGameOver_MenuButton.ControlAnimator as ControlFader).FadeIn();
-                                mCtrlGameOver_ResumeButton.Show();
-                                (mCtrlGameOver_ResumeButton.ControlAnimator as ControlFader).FadeIn();
+                                mCtrlGameOver_RestartButton.Show();
+                                (mCtrlGameOver_RestartButton.ControlAnimator as ControlFader).FadeIn();
                             }
                             else
                             {
@@ -662,7 +662,7 @@ namespace Swarm
                             mLblGameOver_RestartGame.Show();
                             mLblGameOver_Start.Show();
                             mCtrlGameOver_MenuButton.Show();
-                            mCtrlGameOver_ResumeButton.Show();
+                            mCtrlGameOver_RestartButton.Show();
 
                             mCtrlAcceptLetterButton.Hide();
                             mCtrlAcceptNameButton.Hide();
@@ -1035,7 +1035,7 @@ namespace Swarm
                     // Once energy reaches 500, the special label pulses between 65% and 100% of
                     // full alpha, about 166 to 255. |sin(3t)| repeats every pi/3 s, about 1.05 s.
                     // Below 500 the target is a dim 75.
-                    if (GameGlobals.Globals.mPlayer.mEnergy >= 500.0f)
+                    if (GameGlobals.Globals.mPlayer.mEnergy >= GameGlobals.Settings.PlayerSpecialEnergyCost)
                     {
                         float fAlphaPercent = 0.65f;
                         float fCycle = (float)System.Math.Abs(System.Math.Sin(LorlaRix.GameCore.mGameTime.TotalGameTime.TotalSeconds * 3.0d));
@@ -1052,7 +1052,7 @@ namespace Swarm
                     // never overshoots. A full sweep from 0 to 255 takes one second.
                     if (mSpecialLabelCurrentAlpha > mSpecialLabelTargetAlpha)
                     {
-                        mSpecialLabelCurrentAlpha -= 255.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                        mSpecialLabelCurrentAlpha -= GameGlobals.Settings.SpecialIconAlphaFadeSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                         if (mSpecialLabelCurrentAlpha < mSpecialLabelTargetAlpha)
                         {
@@ -1061,7 +1061,7 @@ namespace Swarm
                     }
                     else if (mSpecialLabelCurrentAlpha < mSpecialLabelTargetAlpha)
                     {
-                        mSpecialLabelCurrentAlpha += 255.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                        mSpecialLabelCurrentAlpha += GameGlobals.Settings.SpecialIconAlphaFadeSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                         if (mSpecialLabelCurrentAlpha > mSpecialLabelTargetAlpha)
                         {
@@ -1082,7 +1082,7 @@ namespace Swarm
 
                     if (GameGlobals.Globals.mPlayer2 != null)
                     {
-                        if (GameGlobals.Globals.mPlayer2.mEnergy >= 500.0f)
+                        if (GameGlobals.Globals.mPlayer2.mEnergy >= GameGlobals.Settings.PlayerSpecialEnergyCost)
                         {
                             float fAlphaPercent = 0.65f;
                             float fCycle = (float)System.Math.Abs(System.Math.Sin(LorlaRix.GameCore.mGameTime.TotalGameTime.TotalSeconds * 3.0d));
@@ -1097,7 +1097,7 @@ namespace Swarm
 
                         if (mSpecialLabelCurrentAlpha2 > mSpecialLabelTargetAlpha2)
                         {
-                            mSpecialLabelCurrentAlpha2 -= 255.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            mSpecialLabelCurrentAlpha2 -= GameGlobals.Settings.SpecialIconAlphaFadeSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                             if (mSpecialLabelCurrentAlpha2 < mSpecialLabelTargetAlpha2)
                             {
@@ -1106,7 +1106,7 @@ namespace Swarm
                         }
                         else if (mSpecialLabelCurrentAlpha2 < mSpecialLabelTargetAlpha2)
                         {
-                            mSpecialLabelCurrentAlpha2 += 255.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            mSpecialLabelCurrentAlpha2 += GameGlobals.Settings.SpecialIconAlphaFadeSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                             if (mSpecialLabelCurrentAlpha2 > mSpecialLabelTargetAlpha2)
                             {
@@ -1133,76 +1133,76 @@ namespace Swarm
                     if (GameGlobals.Globals.mActiveBuildSlot != -1 &&
                         GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot] != null)
                     {
-                        float nLeftRightBuildRotationRad = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].Angle;
+                        float fLeftRightBuildRotationRad = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].Angle;
 
                         // The stick only sets the angle when pushed far enough, with squared
                         // length at least 0.6, so about 0.775 of full travel. Subtracting pi/2
                         // makes straight up point to angle 0.
-                        if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= 0.60f)
+                        if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= GameGlobals.Settings.TowerAimingThreshold)
                         {
-                            nLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer.mPlayerIndex) - 1.570796327f;
+                            fLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer.mPlayerIndex) - MathHelper.PiOver2;
                         }
 
                         // Q and E, or the D-pad, turn the tower at 1 radian per second. Only
                         // player 1 gets keyboard keys.
                         if (SensorXNAKeyboard.IsKeyDown(Keys.Q) || SensorXNAGamePad.GetCurrentGamePadState(GameGlobals.Globals.mPlayer.mPlayerIndex).DPad.Left == ButtonState.Pressed)
                         {
-                            nLeftRightBuildRotationRad += 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            fLeftRightBuildRotationRad += 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
                         }
                         if (SensorXNAKeyboard.IsKeyDown(Keys.E) || SensorXNAGamePad.GetCurrentGamePadState(GameGlobals.Globals.mPlayer.mPlayerIndex).DPad.Right == ButtonState.Pressed)
                         {
-                            nLeftRightBuildRotationRad -= 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            fLeftRightBuildRotationRad -= 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
                         }
 
                         // The angle is clamped to plus or minus 0.87266 rad, about 50 degrees.
                         // Values between 0 and pi snap to the positive limit. Everything else,
                         // including anything past pi, snaps to the negative limit.
-                        if (nLeftRightBuildRotationRad < -0.87266f || nLeftRightBuildRotationRad > 0.87266f)
+                        if (fLeftRightBuildRotationRad < -GameGlobals.Settings.TowerAimingRange || fLeftRightBuildRotationRad > GameGlobals.Settings.TowerAimingRange)
                         {
-                            if (nLeftRightBuildRotationRad > 0 && nLeftRightBuildRotationRad < System.Math.PI)
+                            if (fLeftRightBuildRotationRad > 0 && fLeftRightBuildRotationRad < System.Math.PI)
                             {
-                                nLeftRightBuildRotationRad = 0.87266f;
+                                fLeftRightBuildRotationRad = GameGlobals.Settings.TowerAimingRange;
                             }
                             else
                             {
-                                nLeftRightBuildRotationRad = -0.87266f;
+                                fLeftRightBuildRotationRad = -GameGlobals.Settings.TowerAimingRange;
                             }
                         }
 
-                        GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].SetAngle(nLeftRightBuildRotationRad);
+                        GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot].SetAngle(fLeftRightBuildRotationRad);
                     }
 
                     if (GameGlobals.Globals.mPlayer2 != null && GameGlobals.Globals.mActiveBuildSlot2 != -1 && GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] != null)
                     {
-                        float nLeftRightBuildRotationRad = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].Angle;
+                        float fLeftRightBuildRotationRad = GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].Angle;
 
-                        if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer2.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= 0.60f)
+                        if (SensorXNAGamePad.CurrentState[(int)GameGlobals.Globals.mPlayer2.mPlayerIndex].ThumbSticks.Right.LengthSquared() >= GameGlobals.Settings.TowerAimingThreshold)
                         {
-                            nLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer2.mPlayerIndex) - 1.570796327f;
+                            fLeftRightBuildRotationRad = SensorXNAGamePad.GetAngleOfRightThumbStick(GameGlobals.Globals.mPlayer2.mPlayerIndex) - MathHelper.PiOver2;
                         }
 
                         if (SensorXNAGamePad.GetCurrentGamePadState(GameGlobals.Globals.mPlayer2.mPlayerIndex).DPad.Left == ButtonState.Pressed)
                         {
-                            nLeftRightBuildRotationRad += 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            fLeftRightBuildRotationRad += 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
                         }
                         if (SensorXNAGamePad.GetCurrentGamePadState(GameGlobals.Globals.mPlayer2.mPlayerIndex).DPad.Right == ButtonState.Pressed)
                         {
-                            nLeftRightBuildRotationRad -= 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                            fLeftRightBuildRotationRad -= 1.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
                         }
 
-                        if (nLeftRightBuildRotationRad < -0.87266f || nLeftRightBuildRotationRad > 0.87266f)
+                        if (fLeftRightBuildRotationRad < -GameGlobals.Settings.TowerAimingRange || fLeftRightBuildRotationRad > GameGlobals.Settings.TowerAimingRange)
                         {
-                            if (nLeftRightBuildRotationRad > 0 && nLeftRightBuildRotationRad < System.Math.PI)
+                            if (fLeftRightBuildRotationRad > 0 && fLeftRightBuildRotationRad < System.Math.PI)
                             {
-                                nLeftRightBuildRotationRad = 0.87266f;
+                                fLeftRightBuildRotationRad = GameGlobals.Settings.TowerAimingRange;
                             }
                             else
                             {
-                                nLeftRightBuildRotationRad = -0.87266f;
+                                fLeftRightBuildRotationRad = -GameGlobals.Settings.TowerAimingRange;
                             }
                         }
 
-                        GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].SetAngle(nLeftRightBuildRotationRad);
+                        GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].SetAngle(fLeftRightBuildRotationRad);
                     }
 
                     #endregion
@@ -1497,8 +1497,8 @@ namespace Swarm
                             (mLblGameOver_Start.ControlAnimator as ControlFader).FadeIn();
                             mCtrlGameOver_MenuButton.Show();
                             (mCtrlGameOver_MenuButton.ControlAnimator as ControlFader).FadeIn();
-                            mCtrlGameOver_ResumeButton.Show();
-                            (mCtrlGameOver_ResumeButton.ControlAnimator as ControlFader).FadeIn();
+                            mCtrlGameOver_RestartButton.Show();
+                            (mCtrlGameOver_RestartButton.ControlAnimator as ControlFader).FadeIn();
                         }
                     }
                     else

@@ -17,10 +17,6 @@ using LorlaRix.GUI;
 using SwarmClasses;
 
 #endregion
-#region Using Directives
-
-
-#endregion
 
 namespace Swarm
 {
@@ -298,8 +294,8 @@ namespace Swarm
 
             GameGlobals.Globals.mClosestPlayerObject = null;
 
-            GameGlobals.Globals.mPlayer.mLeftGun.mProjectileDamage = 5.0f;
-            GameGlobals.Globals.mPlayer.mRightGun.mProjectileDamage = 5.0f;
+            GameGlobals.Globals.mPlayer.mLeftGun.mProjectileDamage = GameGlobals.Settings.PlayerStartingProjectileDamage;
+            GameGlobals.Globals.mPlayer.mRightGun.mProjectileDamage = GameGlobals.Settings.PlayerStartingProjectileDamage;
 
             // Dropping player 2 returns the score and enemy labels to their single-player
             // positions, removes player 2's labels and restores the plain resources title.
@@ -345,8 +341,8 @@ namespace Swarm
             GameGlobals.Globals.mFactories[1].mMaxHealth = 100.0f;
             GameGlobals.Globals.mFactories[0].Health = GameGlobals.Globals.mFactories[0].mMaxHealth;
             GameGlobals.Globals.mFactories[1].Health = GameGlobals.Globals.mFactories[1].mMaxHealth;
-            GameGlobals.Globals.mFactories[0].mResourceSpeed = 1.0f;
-            GameGlobals.Globals.mFactories[1].mResourceSpeed = 1.0f;
+            GameGlobals.Globals.mFactories[0].mResourceSpeed = GameGlobals.Settings.FactoryStartingResourceSpeed;
+            GameGlobals.Globals.mFactories[1].mResourceSpeed = GameGlobals.Settings.FactoryStartingResourceSpeed;
 
             #endregion
             #region Reset Build Inventory
@@ -593,7 +589,7 @@ namespace Swarm
             mCtrlPause_ResumeButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_start");
 
             mCtrlGameOver_MenuButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_back");
-            mCtrlGameOver_ResumeButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_start");
+            mCtrlGameOver_RestartButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_start");
 
             mCtrlAcceptLetterButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_a");
             mCtrlAcceptNameButton.BackTexture = GameCore.mContent.Load<Texture2D>("Content\\Textures\\Controller Buttons\\button_start");
