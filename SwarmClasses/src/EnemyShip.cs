@@ -234,8 +234,8 @@ namespace SwarmClasses
 				mPosition.X = mPath.CurrentNode.TargetPosition.X;
 				mPosition.Y = mPath.CurrentNode.TargetPosition.Y;
 				mPath.NextNode();
-				Vector2 vector = UtilityFunctions.Vector3ToVector2(mPath.CurrentNode.TargetPosition - mPosition);
-				mForwardAngle = UtilityFunctions.GetAngleOfVector(vector);
+				Vector2 displacementToTarget = UtilityFunctions.Vector3ToVector2(mPath.CurrentNode.TargetPosition - mPosition);
+				mForwardAngle = UtilityFunctions.GetAngleOfVector(displacementToTarget);
 				if (bRotateToFaceVelocity)
 				{
 					mRotation.Z = mForwardAngle;
@@ -256,12 +256,12 @@ namespace SwarmClasses
 			{
 				positionSamples.Clear();
 			}
-			int num = millis;
-			int num2 = 0;
+			int elapsedMillis = millis;
+			int steps = 0;
 			ResetCurrentPath();
-			while (!mPath.IsPathFinished && num2 < maxSteps)
+			while (!mPath.IsPathFinished && steps < maxSteps)
 			{
-				GameTime gameTime = new GameTime(new TimeSpan(0, 0, 0, 0, num), new TimeSpan(0, 0, 0, 0, millis), new TimeSpan(0, 0, 0, 0, num), new TimeSpan(0, 0, 0, 0, millis));
+				GameTime gameTime = new GameTime(new TimeSpan(0, 0, 0, 0, elapsedMillis), new TimeSpan(0, 0, 0, 0, millis), new TimeSpan(0, 0, 0, 0, elapsedMillis), new TimeSpan(0, 0, 0, 0, millis));
 				LimitSpeed();
 				base.Update(gameTime);
 				ApproachTargetPoint(gameTime);
@@ -270,12 +270,12 @@ namespace SwarmClasses
 				{
 					positionSamples.Add(new Vector2(mPosition.X, mPosition.Y));
 				}
-				num2++;
-				num += millis;
+				steps++;
+				elapsedMillis += millis;
 			}
-			// num starts at millis and grows by millis on each step, so the result is one step
+			// elapsedMillis starts at millis and grows by millis on each step, so the result is one step
 			// more than the steps taken.
-			return (float)num / 1000f;
+			return (float)elapsedMillis / 1000f;
 		}
 
 		/// <summary>
@@ -324,22 +324,22 @@ namespace SwarmClasses
 		/// </summary>
 		public virtual void ApproachTargetPoint(GameTime gameTime)
 		{
-			float num = (float)gameTime.ElapsedGameTime.TotalSeconds;
-			Vector3 vector2 = UtilityFunctions.Vector2ToVector3(UtilityFunctions.GetVectorOfAngle(mForwardAngle));
-			mVelocity += UtilityFunctions.ScaleVectorToLength(vector2, num * mThrust * mThrottlePercentage);
-			Vector2 vector3 = UtilityFunctions.Vector3ToVector2(mTargetPosition.Value - mPosition);
-			float angleOfVector2 = UtilityFunctions.GetAngleOfVector(vector3);
-			float num2 = (float)UtilityFunctions.MoveAngle(mRotationSpeed * num, mForwardAngle, angleOfVector2);
+			float elapsedSeconds = (float)gameTime.ElapsedGameTime.TotalSeconds;
+			Vector3 forwardDirection = UtilityFunctions.Vector2ToVector3(UtilityFunctions.GetVectorOfAngle(mForwardAngle));
+			mVelocity += UtilityFunctions.ScaleVectorToLength(forwardDirection, elapsedSeconds * mThrust * mThrottlePercentage);
+			Vector2 displacementToTarget = UtilityFunctions.Vector3ToVector2(mTargetPosition.Value - mPosition);
+			float needAngle = UtilityFunctions.GetAngleOfVector(displacementToTarget);
+			float newAngle = UtilityFunctions.MoveAngle(mRotationSpeed * elapsedSeconds, mForwardAngle, needAngle);
 			if (bRotateToFaceVelocity)
 			{
-				mRotation.Z = num2;
+				mRotation.Z = newAngle;
 			}
-			float angle = num2 - mForwardAngle;
+			float angle = newAngle - mForwardAngle;
 			if (angle != 0f)
 			{
 				mVelocity = Vector3.Transform(mVelocity, Matrix.CreateRotationZ(angle));
 			}
-			mForwardAngle = num2;
+			mForwardAngle = newAngle;
 		}
 
 		public override void Update(GameTime gameTime)
@@ -424,31 +424,31 @@ namespace SwarmClasses
 			// Picks the factory closest to the ship, as TargetClosestTower does for towers.
 			case EnemyTargetingProfile.TargetClosestFactory:
 			{
-				GameObject randomObject2 = UtilityFunctions.GetClosestObject(Globals.mFactories, mPosition);
-				if (randomObject2 != null)
+				GameObject closestFactory = UtilityFunctions.GetClosestObject(Globals.mFactories, mPosition);
+				if (closestFactory != null)
 				{
 					turret.bLockTargetPoint = false;
-					turret.TargetObject = randomObject2;
+					turret.TargetObject = closestFactory;
 				}
 				break;
 			}
 			case EnemyTargetingProfile.TargetClosestTower:
 			{
-				GameObject closestObject = UtilityFunctions.GetClosestObject(Globals.mTowers, mPosition);
-				if (closestObject != null)
+				GameObject closestTower = UtilityFunctions.GetClosestObject(Globals.mTowers, mPosition);
+				if (closestTower != null)
 				{
 					turret.bLockTargetPoint = false;
-					turret.TargetObject = closestObject;
+					turret.TargetObject = closestTower;
 				}
 				break;
 			}
 			case EnemyTargetingProfile.TargetClosestPlayerObject:
 			{
-				GameObject closestObject2 = UtilityFunctions.GetClosestObject(Globals.mPlayerObjects, mPosition);
-				if (closestObject2 != null)
+				GameObject closestPlayerObject = UtilityFunctions.GetClosestObject(Globals.mPlayerObjects, mPosition);
+				if (closestPlayerObject != null)
 				{
 					turret.bLockTargetPoint = false;
-					turret.TargetObject = closestObject2;
+					turret.TargetObject = closestPlayerObject;
 				}
 				break;
 			}
@@ -459,21 +459,21 @@ namespace SwarmClasses
 				break;
 			case EnemyTargetingProfile.TargetRandomFactory:
 			{
-				GameObject randomObject = UtilityFunctions.GetRandomObject(Globals.mFactories);
-				if (randomObject != null)
+				GameObject randomFactory = UtilityFunctions.GetRandomObject(Globals.mFactories);
+				if (randomFactory != null)
 				{
 					turret.bLockTargetPoint = false;
-					turret.TargetObject = randomObject;
+					turret.TargetObject = randomFactory;
 				}
 				break;
 			}
 			case EnemyTargetingProfile.TargetRandomPlayerObject:
 			{
-				GameObject randomObject3 = UtilityFunctions.GetRandomObject(Globals.mPlayerObjects);
-				if (randomObject3 != null)
+				GameObject randomPlayerObject = UtilityFunctions.GetRandomObject(Globals.mPlayerObjects);
+				if (randomPlayerObject != null)
 				{
 					turret.bLockTargetPoint = false;
-					turret.TargetObject = randomObject3;
+					turret.TargetObject = randomPlayerObject;
 				}
 				break;
 			}
@@ -488,41 +488,41 @@ namespace SwarmClasses
 			}
 			case EnemyTargetingProfile.TargetRandomTower:
 			{
-				GameObject randomObject4 = UtilityFunctions.GetRandomObject(Globals.mTowers);
-				if (randomObject4 != null)
+				GameObject randomTower = UtilityFunctions.GetRandomObject(Globals.mTowers);
+				if (randomTower != null)
 				{
 					turret.bLockTargetPoint = false;
-					turret.TargetObject = randomObject4;
+					turret.TargetObject = randomTower;
 				}
 				break;
 			}
 			case EnemyTargetingProfile.TargetWeakestFactory:
 			{
-				Damageable weakestObject2 = UtilityFunctions.GetWeakestObject(Globals.mFactories);
-				if (weakestObject2 != null)
+				Damageable weakestFactory = UtilityFunctions.GetWeakestObject(Globals.mFactories);
+				if (weakestFactory != null)
 				{
 					turret.bLockTargetPoint = false;
-					turret.TargetObject = weakestObject2;
+					turret.TargetObject = weakestFactory;
 				}
 				break;
 			}
 			case EnemyTargetingProfile.TargetWeakestTower:
 			{
-				Damageable weakestObject = UtilityFunctions.GetWeakestObject(Globals.mTowers);
-				if (weakestObject != null)
+				Damageable weakestTower = UtilityFunctions.GetWeakestObject(Globals.mTowers);
+				if (weakestTower != null)
 				{
 					turret.bLockTargetPoint = false;
-					turret.TargetObject = weakestObject;
+					turret.TargetObject = weakestTower;
 				}
 				break;
 			}
 			case EnemyTargetingProfile.TargetWeakestPlayerObject:
 			{
-				Damageable weakestObject3 = UtilityFunctions.GetWeakestObject(Globals.mPlayerObjects);
-				if (weakestObject3 != null)
+				Damageable weakestPlayerObject = UtilityFunctions.GetWeakestObject(Globals.mPlayerObjects);
+				if (weakestPlayerObject != null)
 				{
 					turret.bLockTargetPoint = false;
-					turret.TargetObject = weakestObject3;
+					turret.TargetObject = weakestPlayerObject;
 				}
 				break;
 			}
