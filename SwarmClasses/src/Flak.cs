@@ -49,8 +49,8 @@ namespace SwarmClasses
 		/// </summary>
 		public void SpawnShrapnel()
 		{
-			float num = 9f;
-			float num2 = (float)GameCore.mRandom.NextDouble() * num;
+			float spacingDegrees = 9f;
+			float startDegrees = (float)GameCore.mRandom.NextDouble() * spacingDegrees;
 			for (int i = 0; i < 40; i++)
 			{
 				FlakShrapnel flakShrapnel = ProjectileManager.AddFlakShrapnelProjectile(mOwner, mOwningObject);
@@ -62,7 +62,7 @@ namespace SwarmClasses
 					flakShrapnel.ObjectScale = 0.4f;
 					Globals.mGlobalVector3 = Vector3.Zero;
 					Globals.mGlobalVector3.X = 1f;
-					float degrees = (float)i * num + num2;
+					float degrees = i * spacingDegrees + startDegrees;
 					Globals.mGlobalVector3 = Vector3.Transform(Globals.mGlobalVector3, Matrix.CreateRotationZ(MathHelper.ToRadians(degrees)));
 					float muzzleVelocity = flakShrapnel.DefaultMuzzleVelocity * (float)GameCore.mRandom.NextDouble() * 0.5f + flakShrapnel.DefaultMuzzleVelocity * 0.5f;
 					flakShrapnel.mVelocity = UtilityFunctions.ScaleVectorToLength(Globals.mGlobalVector3, muzzleVelocity) + mVelocity * 0.5f;

@@ -48,19 +48,19 @@ namespace SwarmClasses
         // choose a random angle close to straight up
         protected override Vector2 PickRandomDirection()
         {
-            float num = (float)UtilityFunctions.GenerateRandomBetween(MathHelper.ToRadians(80.0f), MathHelper.ToRadians(100.0f));
+            float angle = UtilityFunctions.GenerateRandomBetween(MathHelper.ToRadians(80.0f), MathHelper.ToRadians(100.0f));
 
             // assume the plume goes up
-            Vector2 diri = Vector2.Zero;
+            Vector2 direction = Vector2.Zero;
 
             // calculate the proper left/right
-            diri.X = (float)Math.Cos(num);
+            direction.X = (float)Math.Cos(angle);
 
             // the y is inverted in the screen just add a positive accel to the other x axis
-            diri.Y = (float)-Math.Sin(num);
+            direction.Y = (float)-Math.Sin(angle);
 
             // let the user figure out how to move it (because it's different for each system).
-            return diri;
+            return direction;
         }
 
         protected override void InitializeParticle(ParticleOld p, Vector2 where)
