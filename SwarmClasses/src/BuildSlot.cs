@@ -67,13 +67,13 @@ namespace SwarmClasses
                     }
                     else
                     {
-                        Matrix wo = mesh.ParentBone.Transform * mTransformMatrix;
-                        Matrix wpi = GameCore.mCamera.Projection;
-                        Matrix WVP = GameCore.mCamera.View;
+                        Matrix world = mesh.ParentBone.Transform * mTransformMatrix;
+                        Matrix projection = GameCore.mCamera.Projection;
+                        Matrix view = GameCore.mCamera.View;
 
-                        effect.Parameters["World"].SetValue(wo);
-                        effect.Parameters["View"].SetValue(WVP);
-                        effect.Parameters["Projection"].SetValue(wpi);
+                        effect.Parameters["World"].SetValue(world);
+                        effect.Parameters["View"].SetValue(view);
+                        effect.Parameters["Projection"].SetValue(projection);
                     }
 
                 }

@@ -107,7 +107,7 @@ namespace SwarmClasses
             base.Update(gameTime);
 
             // The damage is scaled by frame time, so mDamage is damage per second for each link.
-            float DamageWithoutData = mDamage * (float)gameTime.ElapsedGameTime.TotalSeconds;
+            float damageThisFrame = mDamage * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
             bool linked = false;
 
@@ -123,7 +123,7 @@ namespace SwarmClasses
                     }
 
                     linked = true;
-                    mLinks[i].LinkedObject.Health -= DamageWithoutData;
+                    mLinks[i].LinkedObject.Health -= damageThisFrame;
                     mLinks[i].LinkedObject.mLastDamagingObject = this.mOwningObject;
 
                     //Mercy kill
@@ -143,7 +143,7 @@ namespace SwarmClasses
 
                     // Energy drains once per live link, so more links mean a shorter life. From
                     // 200 at 10 per second, one link lasts 20 seconds and two links last 10.
-                    mEnergy -= DamageWithoutData;
+                    mEnergy -= damageThisFrame;
                     if (mEnergy <= 0)
                     {
                         DestroyProjectile();

@@ -34,14 +34,14 @@ namespace SwarmClasses
 
             // The pool may hand back no cloud, so the shell can vanish without a cloud and the
             // null check must stay.
-            PlagueCloud napalmFire = ProjectileManager.AddPlagueCloudProjectile(mOwner, mOwningObject);
+            PlagueCloud plagueCloud = ProjectileManager.AddPlagueCloudProjectile(mOwner, mOwningObject);
 
-            if (napalmFire != null)
+            if (plagueCloud != null)
             {
                 // The cloud takes the damage and position of the shell, so a tower that raises the
                 // shell's damage raises the cloud's too.
-                napalmFire.mDamage = this.mDamage;
-                napalmFire.mPosition = this.mPosition;
+                plagueCloud.mDamage = this.mDamage;
+                plagueCloud.mPosition = this.mPosition;
             }
         }
 
