@@ -300,23 +300,23 @@ namespace SwarmClasses
         /// <returns>true if filewrite was a success, else false</returns>
         public bool SaveToFile(string filename)
         {
-            Stream quickSaveFileStream = null;
+            Stream stream = null;
             try
             {
                 // If Serialize throws, the stream is closed in the catch, and the file may be left
                 // partly written.
-                quickSaveFileStream = File.Create(filename);
+                stream = File.Create(filename);
                 Type[] types = new Type[1];
                 types[0] = typeof(EnemyPathNode);
-                XmlSerializer thisTowerSerializer = msSaveSerializer ?? (msSaveSerializer = new XmlSerializer(typeof(EnemyPath), types));
-                thisTowerSerializer.Serialize(quickSaveFileStream, this);
-                quickSaveFileStream.Close();
+                XmlSerializer serializer = msSaveSerializer ?? (msSaveSerializer = new XmlSerializer(typeof(EnemyPath), types));
+                serializer.Serialize(stream, this);
+                stream.Close();
                 return true;
             }
             catch
             {
-                if (quickSaveFileStream != null)
-                    quickSaveFileStream.Close();
+                if (stream != null)
+                    stream.Close();
                 return false;
             }
         }
@@ -327,9 +327,9 @@ namespace SwarmClasses
             {
                 Type[] types = new Type[1];
                 types[0] = typeof(EnemyPathNode);
-                XmlSerializer tileSerializer = msSaveSerializer ?? (msSaveSerializer = new XmlSerializer(typeof(EnemyPath), types));
+                XmlSerializer serializer = msSaveSerializer ?? (msSaveSerializer = new XmlSerializer(typeof(EnemyPath), types));
 
-                tileSerializer.Serialize(stream, this);
+                serializer.Serialize(stream, this);
 
                 return true;
             }
@@ -341,24 +341,24 @@ namespace SwarmClasses
 
         public static EnemyPath LoadFromFile(string filename)
         {
-            Stream visualTileFileStream = null;
+            Stream stream = null;
             try
             {
-                visualTileFileStream = File.OpenRead(filename);
+                stream = File.OpenRead(filename);
 
                 // No extra types are passed here, unlike when saving. EnemyPathNode is found
                 // through the EnemyPath members.
-                XmlSerializer visualTileSerializer = new XmlSerializer(typeof(EnemyPath));
-                EnemyPath newVisualTile = (EnemyPath)visualTileSerializer.Deserialize(visualTileFileStream);
+                XmlSerializer serializer = new XmlSerializer(typeof(EnemyPath));
+                EnemyPath newPath = (EnemyPath)serializer.Deserialize(stream);
 
-                visualTileFileStream.Close();
+                stream.Close();
 
-                return newVisualTile;
+                return newPath;
             }
             catch
             {
-                if (visualTileFileStream != null)
-                    visualTileFileStream.Close();
+                if (stream != null)
+                    stream.Close();
                 return null;
             }
         }
@@ -368,9 +368,9 @@ namespace SwarmClasses
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(EnemyPath));
 
-                EnemyPath newVisualTile = (EnemyPath)serializer.Deserialize(stream);
+                EnemyPath newPath = (EnemyPath)serializer.Deserialize(stream);
 
-                return newVisualTile;
+                return newPath;
             }
             catch
             {
