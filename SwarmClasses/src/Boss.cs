@@ -162,12 +162,12 @@ namespace SwarmClasses
         {
             if (config.mEnemyShipClass == EnemyShipClass.Boss)
             {
-                Boss temp = new Boss(config);
+                Boss boss = new Boss(config);
 
                 // No path, so Update's random wandering decides where the boss goes.
-                temp.mPath = null;
+                boss.mPath = null;
 
-                return temp;
+                return boss;
             }
 
             return null;

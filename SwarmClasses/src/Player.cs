@@ -135,12 +135,12 @@ namespace SwarmClasses
             {
                 // Whole seconds before this frame's increment. Comparing them with the value after
                 // it finds the frame where a new second starts, so the tick plays once per second.
-                int temp =  (int)mTimeSinceDeath;
-                    mTimeSinceDeath += (float)gameTime.ElapsedGameTime.TotalSeconds;    // Increment time until spawn
+                int secondsBefore = (int)mTimeSinceDeath;
+                mTimeSinceDeath += (float)gameTime.ElapsedGameTime.TotalSeconds;    // Increment time until spawn
 
                 // Only ticks during the 5 second wait, and only when some factory can still take
                 // the respawn.
-                if ((int)temp != (int)mTimeSinceDeath && mTimeSinceDeath < 5.0f)
+                if (secondsBefore != (int)mTimeSinceDeath && mTimeSinceDeath < 5.0f)
                 {
                     if (Globals.mFactories[0].bIsAlive || Globals.mFactories[1].bIsAlive)
                     {
@@ -172,8 +172,8 @@ namespace SwarmClasses
 
                         bIsAlive = true;                                // Tell the game the player is alive once again
 
-                        Vector2 temp2 = GameCore.mCamera.WorldToScreenLocation(mPosition);
-                        Globals.mShockWaveParticleSystem.AddParticles(temp2, this, 2, 1.0f, new Color(0, 255, 0));  // Cheap trick to create a shockwave
+                        Vector2 screenLocation = GameCore.mCamera.WorldToScreenLocation(mPosition);
+                        Globals.mShockWaveParticleSystem.AddParticles(screenLocation, this, 2, 1.0f, new Color(0, 255, 0));  // Cheap trick to create a shockwave
 
                         Sounds.PlayCue("Player_Spawn");
                         SensorXNAGamePad.SetVibration(mPlayerIndex, 1.0f, 1.0f, 0.5f);
@@ -407,10 +407,10 @@ namespace SwarmClasses
             #endregion
 
             #region Shield
-            Microsoft.Xna.Framework.Input.GamePadState state2 = SensorXNAGamePad.GetCurrentGamePadState(mPlayerIndex);
+            Microsoft.Xna.Framework.Input.GamePadState shieldPadState = SensorXNAGamePad.GetCurrentGamePadState(mPlayerIndex);
             // Holding the trigger keeps the shield up, and letting go drops it at once, so nothing
             // is refunded.
-            if (state2.Triggers.Left > 0.5f || SensorXNAKeyboard.IsLeftControlDown)
+            if (shieldPadState.Triggers.Left > 0.5f || SensorXNAKeyboard.IsLeftControlDown)
             {
                 if (bIsShieldActive == false && mEnergy >= 25.0f)
                 {
@@ -421,8 +421,8 @@ namespace SwarmClasses
                 }
                 else
                 {
-                    Microsoft.Xna.Framework.Input.GamePadState state1 = SensorXNAGamePad.GetCurrentGamePadState(mPlayerIndex);
-                    if (state1.Triggers.Left > 0.5f)
+                    Microsoft.Xna.Framework.Input.GamePadState currentPadState = SensorXNAGamePad.GetCurrentGamePadState(mPlayerIndex);
+                    if (currentPadState.Triggers.Left > 0.5f)
                     {
                         // The not-enough-energy flag is raised only on the frame the trigger
                         // crosses 0.5, so the error shows once per press instead of every frame.
@@ -483,8 +483,8 @@ namespace SwarmClasses
                     else if (mSelectedSpecial == PlayerSpecial.RegenAllTowers)
                     {
                         // Get both towers to regenerate 50% of their health over 5 seconds
-                        Vector2 temp = GameCore.mCamera.WorldToScreenLocation(mPosition);
-                        Globals.mShockWaveParticleSystem.AddParticles(temp, this, 10.0f, 3.0f, new Color(0, 100, 0));
+                        Vector2 screenLocation = GameCore.mCamera.WorldToScreenLocation(mPosition);
+                        Globals.mShockWaveParticleSystem.AddParticles(screenLocation, this, 10.0f, 3.0f, new Color(0, 100, 0));
 
                         for (int i = 0; i < Globals.mTowers.Length; i++)
                         {
