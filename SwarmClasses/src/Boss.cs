@@ -145,7 +145,7 @@ namespace SwarmClasses
             {
                 foreach (BasicEffect effect in mesh.Effects)
                 {
-                    BasicEffect basicEffect = ((BasicEffect)effect);
+                    BasicEffect basicEffect = effect;
 
                     basicEffect.DirectionalLight0.DiffuseColor = new Vector3(3f, 3f, 3f);
                     basicEffect.DirectionalLight0.SpecularColor = new Vector3(2f, 2f, 2f);
@@ -207,7 +207,7 @@ namespace SwarmClasses
                 {
                     // Chooses a new wander target in X -120..120, Y 50..110; a target counts as
                     // reached within 10 units on each axis.
-                    mTargetPosition = new Vector3((float)UtilityFunctions.GenerateRandomBetween(-120, 120), (float)UtilityFunctions.GenerateRandomBetween(50, 110), 0);
+                    mTargetPosition = new Vector3(UtilityFunctions.GenerateRandomBetween(-120, 120), UtilityFunctions.GenerateRandomBetween(50, 110), 0);
                 }
                 else //we're nearing the target position we selected
                 {

@@ -371,7 +371,7 @@ namespace SwarmClasses
 					//In all other cases, the swarm will just follow the simulation ship position
 					if (mSimulationShip.GetType() == typeof(TeleportingShip))
 					{
-						mShips[c].mRotation.Z = (float)UtilityFunctions.MoveAngle(mShips[c].mRotationSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds, mShips[c].mRotation.Z, mShips[c].mTurret.mRotation.Z);
+						mShips[c].mRotation.Z = UtilityFunctions.MoveAngle(mShips[c].mRotationSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds, mShips[c].mRotation.Z, mShips[c].mTurret.mRotation.Z);
 					}
 					else
 					{

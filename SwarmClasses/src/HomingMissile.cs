@@ -78,7 +78,7 @@ namespace SwarmClasses
                 float needAngle = UtilityFunctions.GetAngleOfVector(displacementToTarget);
 
                 // how far can it rotate this update?
-                float newAngle = (float)UtilityFunctions.MoveAngle(RotationSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds, currentAngle, needAngle);
+                float newAngle = UtilityFunctions.MoveAngle(RotationSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds, currentAngle, needAngle);
                 // because the model was upside down, rotate 90 degrees
                 this.mRotation.Z = newAngle - MathHelper.PiOver2;
 

@@ -42,7 +42,7 @@ namespace SwarmClasses
                 if (scaleFactor >= 0.25f && scaleFactor <= 0.75f)
                 {
                     scaleFactor -= .25f;
-                    scale = ((float)(scaleFactor) / ((.75f - .25f)));
+                    scale = scaleFactor / (.75f - .25f);
 
                 }
 

@@ -172,7 +172,7 @@ namespace SwarmClasses
         {
             // After normalizing, each slot owns a 45 degree wedge centred on its own angle; e.g.
             // 0.5 rad is past Pi/8 (about 0.39) but not past 3Pi/8, so it returns 1.
-            angle = (float)UtilityFunctions.NormalizeAngle(angle);
+            angle = UtilityFunctions.NormalizeAngle(angle);
             float perAngle = MathHelper.Pi / 4;
 
             float sampleAngle = perAngle / 2;

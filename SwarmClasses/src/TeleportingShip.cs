@@ -182,7 +182,7 @@ namespace SwarmClasses
                         // when it arrives.
                         bIsCollideable = false;
                         mTimeDuringTeleport = 0.0f;
-                        mTargetPosition = new Vector3((float)UtilityFunctions.GenerateRandomBetween(-120, 120), (float)UtilityFunctions.GenerateRandomBetween(50, 110), 0);
+                        mTargetPosition = new Vector3(UtilityFunctions.GenerateRandomBetween(-120, 120), UtilityFunctions.GenerateRandomBetween(50, 110), 0);
                     }
                 }
                 else
