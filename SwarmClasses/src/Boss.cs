@@ -54,7 +54,7 @@ namespace SwarmClasses
             mHomingTurretLeftMiddle.mPosition = new Vector3(-22, -2, 0);
             mHomingTurretLeftMiddle.bRandomizeFirstShot = false;
             mHomingTurretLeftMiddle.bCanShoot = true;
-                  mHomingTurretLeftMiddle.mMuzzleVelocity = 25;  
+            mHomingTurretLeftMiddle.mMuzzleVelocity = 25;
 
             mHomingTurretLeftBottom = new Turret(this, ObjectOwner.Enemy, ProjectileClass.HomingMissile);
             mHomingTurretLeftBottom.mPosition = new Vector3(-22, -11, 0);
@@ -114,13 +114,13 @@ namespace SwarmClasses
             mPosition = new Vector3(0, 175, 0);
         }
 
-                /// <summary>
-                /// Does the same as Destroy: only starts the death sequence and stops the lasers,
-                /// and the ship stays alive until the sequence ends.
-                /// </summary>
-                public override void Disable()
+        /// <summary>
+        /// Does the same as Destroy: only starts the death sequence and stops the lasers,
+        /// and the ship stays alive until the sequence ends.
+        /// </summary>
+        public override void Disable()
         {
-                    bIsDestructionStarted = true;
+            bIsDestructionStarted = true;
             mLaserTurretTopLeft.mLaser.StopShooting();
             mLaserTurretTopRight.mLaser.StopShooting();
             mLaserTurretBottom.mLaser.StopShooting();
