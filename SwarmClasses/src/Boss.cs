@@ -242,7 +242,7 @@ namespace SwarmClasses
                         Globals.mExplosionSmokeSystem.AddParticles(particlePosition, this, 0.5f, 0.5f);
                         ObjectBoundingRadiusPercentage *= 2.0f;
 
-                        Sounds.PlayCue("Enemy_Destroyed");
+                        Sounds.PlayCue(Sounds.Enemy.Destroyed);
                     }
 
                     // After five seconds of exploding the rewards are given out, the final blast
@@ -287,7 +287,7 @@ namespace SwarmClasses
                         Globals.mExplosionSystem.AddParticles(Globals.mGlobalVector2, this, 0.45f, 0.6f);
                         Globals.mExplosionSmokeSystem.AddParticles(Globals.mGlobalVector2, this, 0.5f, 0.5f);
 
-                        Sounds.PlayCue("Enemy_Destroyed");
+                        Sounds.PlayCue(Sounds.Enemy.Destroyed);
 
                         Globals.mPlayer.TriggerNukeSpecial();
 

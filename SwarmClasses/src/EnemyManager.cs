@@ -451,7 +451,7 @@ namespace SwarmClasses
                     // in full. The final second then starts the wave with no tick.
                     if (mTimeSinceWaveChange < (Microsoft.Xna.Framework.GamerServices.Guide.IsTrialMode ? 5f : 10f))
                     {
-                        GameGlobals.Sounds.PlayCue("Wave_StartTick");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Wave.StartTick);
                         GameGlobals.Globals.mCountDownResizingFader.FadeIn();
                     }
                 }

@@ -217,7 +217,7 @@ namespace SwarmClasses
 			Globals.mGlobalVector2 = GameCore.mCamera.WorldToScreenLocation(ObjectBoundingSphere.Center);
 			Globals.mExplosionSystem.AddParticles(Globals.mGlobalVector2, this, 0.45f, 0.6f);
 			Globals.mExplosionSmokeSystem.AddParticles(Globals.mGlobalVector2, this, 0.5f, 0.5f);
-			Sounds.PlayCue("Enemy_Destroyed");
+			Sounds.PlayCue(Sounds.Enemy.Destroyed);
 		}
 
 		/// <summary>

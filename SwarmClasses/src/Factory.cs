@@ -76,7 +76,7 @@ namespace SwarmClasses
                         fLowHealthTickTimer = 1.0f;
                         // there is no burst rate for the shockwave effect, so just make sure we update it with the normal parameters
                         GameGlobals.Globals.mShockWaveParticleSystem.AddParticles(ScreenLocation, this, 0.25f, 0.5f, new Color(255, 25, 25, 160));
-                        GameGlobals.Sounds.PlayCue("HealthBeep");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Tower.LowHealth);
                     }
                 }
             }

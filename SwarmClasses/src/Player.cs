@@ -101,7 +101,7 @@ namespace SwarmClasses
             Globals.mGlobalVector2 = GameCore.mCamera.WorldToScreenLocation(mPosition);
             Globals.mExplosionSystem.AddParticles(Globals.mGlobalVector2, this, 1.5f, 1.5f);
             Globals.mExplosionSmokeSystem.AddParticles(Globals.mGlobalVector2, this, 1.5f, 1.5f);
-            Sounds.PlayCue("Player_Destroyed");
+            Sounds.PlayCue(Sounds.Player.Destroyed);
 
             mTimeSinceDeath = 0;
             Globals.mCountDownResizingFader.FadeIn();           // Cheap trick to get a shockwave to appear
@@ -144,7 +144,7 @@ namespace SwarmClasses
                 {
                     if (Globals.mFactories[0].bIsAlive || Globals.mFactories[1].bIsAlive)
                     {
-                        Sounds.PlayCue("Player_SpawnTick");                 // Tick every second while the player is waiting on spawning
+                        Sounds.PlayCue(Sounds.Player.SpawnTick);                 // Tick every second while the player is waiting on spawning
                         Globals.mCountDownResizingFader.FadeIn();
                     }
                 }
@@ -175,7 +175,7 @@ namespace SwarmClasses
                         Vector2 screenLocation = GameCore.mCamera.WorldToScreenLocation(mPosition);
                         Globals.mShockWaveParticleSystem.AddParticles(screenLocation, this, 2, 1.0f, new Color(0, 255, 0));  // Cheap trick to create a shockwave
 
-                        Sounds.PlayCue("Player_Spawn");
+                        Sounds.PlayCue(Sounds.Player.Spawn);
                         SensorXNAGamePad.SetVibration(mPlayerIndex, 1.0f, 1.0f, 0.5f);
                     }
                 }
@@ -299,7 +299,7 @@ namespace SwarmClasses
                 {
                     fLowHealthTickTimer = 1.0f;
                     Globals.mShockWaveParticleSystem.AddParticles(ScreenLocation, this, 0.4f, 0.5f, new Color(255, 25, 25, 160));
-                    Sounds.PlayCue("HealthBeep");
+                    Sounds.PlayCue(Sounds.Player.LowHealth);
                 }
             }
         }
@@ -573,13 +573,13 @@ namespace SwarmClasses
             }
 
             SensorXNAGamePad.SetVibration(mPlayerIndex, 1.0f, 1.0f, 2.0f);
-            Sounds.PlayCue("Special_Activate");
+            Sounds.PlayCue(Sounds.Special.Activate);
         }
 
         private void Shoot()
         {
             if (mLeftGun.bCanShoot)
-                Sounds.PlayCue("Player_Fire");
+                Sounds.PlayCue(Sounds.Player.Fire);
 
             // Guns fire from the bobbing position that is drawn; the offset is undone right after
             // so movement isn't affected.

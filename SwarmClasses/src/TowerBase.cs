@@ -176,7 +176,7 @@ namespace SwarmClasses
             Globals.mExplosionSystem.AddParticles(Globals.mGlobalVector2, this);
             Globals.mExplosionSmokeSystem.AddParticles(Globals.mGlobalVector2, this);
 
-            Sounds.PlayCue("Tower_Destroyed");
+            Sounds.PlayCue(Sounds.Tower.Destroyed);
 
             // A destroyed Factory produces a stronger gamepad rumble than other towers.
             if (this is Factory)

@@ -320,11 +320,11 @@ namespace SwarmClasses
                 if(newProjectile.ProjectileClass == ProjectileClass.EMP)
                 {
                     (newProjectile as EMP).mEnergy += (((newProjectile as EMP).mEnergy) * mProjectileDamageBonusPercentage);
-                    GameGlobals.Sounds.PlayCue(@"Weapon_EMP_Fire");
+                    GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Weapon.EMP.Fire);
                 }
                 else if(newProjectile.ProjectileClass == ProjectileClass.Base)
                 {
-                    GameGlobals.Sounds.PlayCue(@"Weapon_MG_Fire");
+                    GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Weapon.MG.Fire);
                 }
                 if (newProjectile.ProjectileClass == ProjectileClass.HomingMissile)
                 {
