@@ -22,18 +22,18 @@ namespace SwarmClasses
             t.bRandomizeFirstShot = false;
             t.bIsDrawn = true;
             t.ObjectModel = GameCore.mContent.Load<Model>(@"Content\models\dualmgturret");
-            t.mProjectileDamage = 1.5f;
+            t.mProjectileDamage = Settings.DualMGTowerDamage;
             t.ObjectScale = .2f;
             // The two barrels are offset by -1.3 and +1.3 sideways, so the pair fires side by side
             // from one model.
             t.mMuzzleEndPointOffset = new Vector3(8, -1.3f, 0);
             t.Direction = new Vector2(0, 1);
             t.mMuzzleVelocity = 100;
-            t.ReloadTime = .5f;
+            t.ReloadTime = Settings.DualMGReloadTime;
 
 
             Turret net = new Turret(this, ObjectOwner.Player);
-            net.mProjectileDamage = 1.5f;
+            net.mProjectileDamage = Settings.DualMGTowerDamage;
             net.bRandomizeFirstShot = false;
             // The second barrel is not drawn; the first turret's model shows both guns.
             net.bIsDrawn = false;
@@ -41,7 +41,7 @@ namespace SwarmClasses
             net.mMuzzleEndPointOffset = new Vector3(8, 1.3f, 0);
             net.Direction = new Vector2(0, 1);
             net.mMuzzleVelocity = 100;
-            net.ReloadTime = .5f;
+            net.ReloadTime = Settings.DualMGReloadTime;
 
             mTurrets.Add(t);
             mTurrets.Add(net);
@@ -53,7 +53,7 @@ namespace SwarmClasses
                 mNumShotsThisBurst++;
                 // Four shots make a burst: three at 0.075 seconds apart, then a 0.5 second pause
                 // before the next burst.
-                if (mNumShotsThisBurst >= 4)
+                if (mNumShotsThisBurst >= Settings.DualMGBurstShotCount)
                 {
                     mNumShotsThisBurst = 0;
                     for (int i = 0; i < mTurrets.Count; i++)
@@ -61,7 +61,7 @@ namespace SwarmClasses
                         Turret t = mTurrets[i];
                         // Setting ReloadTime here does not randomise the timer because
                         // bRandomizeFirstShot is false on both barrels.
-                        t.ReloadTime = .5f;
+                        t.ReloadTime = Settings.DualMGReloadTime;
                     }
                 }
                 else
@@ -69,7 +69,7 @@ namespace SwarmClasses
                     for (int i = 0; i < mTurrets.Count; i++)
                     {
                         Turret t = mTurrets[i];
-                        t.ReloadTime = .075f;
+                        t.ReloadTime = Settings.DualMGBurstReloadTime;
                     }
                 }
                 return true;

@@ -30,8 +30,8 @@ namespace SwarmClasses
 
             // set this to true and forget about resource speed
             bInfiniteRegen = true;
-            mRegenSpeed = 1.0f;
-            mResourceSpeed = 1.0f;
+            mRegenSpeed = GameGlobals.Settings.FactoryRegenSpeed;
+            mResourceSpeed = GameGlobals.Settings.FactoryStartingResourceSpeed;
 
             ObjectBoundingRadiusPercentage = 3.5f;
         }

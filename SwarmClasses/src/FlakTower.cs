@@ -26,8 +26,8 @@ namespace SwarmClasses
             // angle 0.
             FlakTurret flak = new FlakTurret(this, ObjectOwner.Player);
             flak.LoadContent();
-            flak.ReloadTime = 1f;
-            flak.mProjectileDamage = 3f;
+            flak.ReloadTime = Settings.FlakReloadTime;
+            flak.mProjectileDamage = Settings.FlakTowerDamage;
             flak.Angle = 0f;
             flak.bIsDrawn = true;
             mTurrets.Add(flak);

@@ -29,9 +29,7 @@ namespace SwarmClasses
             turret.mProjectileDamage = GameGlobals.Settings.LaserTowerDamage;
             turret.mLaser.mLaserSize = 1f;
             turret.ReloadTime = GameGlobals.Settings.LaserReloadTime;
-            // The firing time is written as 1 here and not read from Settings.LaserShootDuration,
-            // so changing that setting does not affect this tower.
-            turret.mLaser.mShootDuration = 1;
+            turret.mLaser.mShootDuration = GameGlobals.Settings.LaserShootDuration;
             turret.mLaser.mLaserColor = new Microsoft.Xna.Framework.Graphics.Color(138, 43, 226);
 
             mTurrets.Add(turret);

@@ -22,8 +22,8 @@ namespace SwarmClasses
             MissileTurret turret = new MissileTurret(this, GameGlobals.ObjectOwner.Player);
             turret.LoadContent();
             turret.mMuzzleEndPointOffset = new Vector3(8, 0, 0);
-            turret.ReloadTime = 0.5f;
-            turret.mProjectileDamage = 12;
+            turret.ReloadTime = GameGlobals.Settings.MissileReloadTime;
+            turret.mProjectileDamage = GameGlobals.Settings.MissileTowerDamage;
             turret.Angle = 0;
             this.mTurrets.Add(turret);
         }

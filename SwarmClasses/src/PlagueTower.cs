@@ -43,8 +43,8 @@ namespace SwarmClasses
             leftTurret.mMuzzleVelocity = 75.0f;
             // Example: one shot every 4 seconds at 25 damage is 6.25 damage per second per target
             // hit.
-            leftTurret.ReloadTime = 4.0f;
-            leftTurret.mProjectileDamage = 25.0f;
+            leftTurret.ReloadTime = Settings.PlagueReloadTime;
+            leftTurret.mProjectileDamage = Settings.PlagueTowerDamage;
             mTurrets.Add(leftTurret);
         }
     }

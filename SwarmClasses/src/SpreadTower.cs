@@ -26,7 +26,7 @@ namespace SwarmClasses
 
             // initial turret variables
             float defaultSpreadRange = MathHelper.ToRadians(15);
-            int defaultNumShots = 5;
+            int defaultNumShots = Settings.SpreadShotCount;
 
             Turret turret;
 
@@ -41,8 +41,8 @@ namespace SwarmClasses
             turret.Direction = new Vector2(0, 1);
             turret.mMuzzleVelocity = 150.0f;
             
-            turret.ReloadTime = 0.25f;
-            turret.mProjectileDamage = 2.0f;
+            turret.ReloadTime = Settings.SpreadReloadTime;
+            turret.mProjectileDamage = Settings.SpreadTowerDamage;
             mTurrets.Add(turret);
         }
     }

@@ -364,10 +364,10 @@ namespace SwarmClasses
 
             EMPTurret turret = new EMPTurret(this, ObjectOwner.Player);
             turret.LoadContent();
-            turret.ReloadTime = 3.0f;
+            turret.ReloadTime = Settings.EMPReloadTime;
             turret.Angle = 0;
             turret.bIsDrawn = true;
-            turret.mProjectileDamage = 20.0f;
+            turret.mProjectileDamage = Settings.EMPTowerDamage;
 
             mTurrets.Add(turret);
         }
