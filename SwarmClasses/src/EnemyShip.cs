@@ -188,13 +188,13 @@ namespace SwarmClasses
 					}
 				}
 				// Both players' energy is capped at 1000.
-				if (Globals.mPlayer.mEnergy > 1000f)
+				if (Globals.mPlayer.mEnergy > Settings.PlayerMaxEnergy)
 				{
-					Globals.mPlayer.mEnergy = 1000f;
+					Globals.mPlayer.mEnergy = Settings.PlayerMaxEnergy;
 				}
-				if (Globals.mPlayer2 != null && Globals.mPlayer2.mEnergy > 1000f)
+				if (Globals.mPlayer2 != null && Globals.mPlayer2.mEnergy > Settings.PlayerMaxEnergy)
 				{
-					Globals.mPlayer2.mEnergy = 1000f;
+					Globals.mPlayer2.mEnergy = Settings.PlayerMaxEnergy;
 				}
 			}
 			// Score and resources are paid on every destruction, whatever the source.
@@ -353,7 +353,7 @@ namespace SwarmClasses
 					// second. Bosses are not tinted.
 					mTimeSincePlagueApplied += (float)gameTime.ElapsedGameTime.TotalSeconds;
 					TakeDamage(mPlagueDamage * (float)gameTime.ElapsedGameTime.TotalSeconds, mPlagueApplyingObject);
-					if (mTimeSincePlagueApplied >= 2f)
+					if (mTimeSincePlagueApplied >= Settings.PlagueEffectTime)
 					{
 						bIsAffectedByPlague = false;
 					}
@@ -384,9 +384,9 @@ namespace SwarmClasses
 			}
 			// A ship that falls below Y = -4.5 is clamped there and destroyed, so the reward is
 			// paid.
-			if (mPosition.Y < -4.5f)
+			if (mPosition.Y < Settings.BridgeUpperYPosition)
 			{
-				mPosition.Y = -4.5f;
+				mPosition.Y = Settings.BridgeUpperYPosition;
 				Destroy();
 			}
 		}

@@ -78,21 +78,21 @@ namespace SwarmClasses
             mLeftGun.mMuzzleVelocity = 200.0f;
             mLeftGun.ReloadTime = 0.3f;
             mLeftGun.ProjectileClass = ProjectileClass.Base;
-            mLeftGun.mProjectileDamage = 5.0f;
+            mLeftGun.mProjectileDamage = Settings.PlayerStartingProjectileDamage;
 
             mRightGun = new Turret(this, ObjectOwner.Player);
             mRightGun.bIsDrawn = false;
             mRightGun.mMuzzleVelocity = 200.0f;
             mRightGun.ReloadTime = 0.3f;
             mRightGun.ProjectileClass = ProjectileClass.Base;
-            mRightGun.mProjectileDamage = 5.0f;
+            mRightGun.mProjectileDamage = Settings.PlayerStartingProjectileDamage;
 
             mPosition = new Vector3(0, 1, 0);                   // Place the player
             
             ObjectBoundingRadiusPercentage = 2.0f;              // Collision radius when shield is inactive
 
             bInfiniteRegen = true;
-            mRegenSpeed = 1;                                    // Regenerate energy at 1 per second
+            mRegenSpeed = Settings.PlayerRegenSpeed;            // Regenerate energy at 1 per second
         }
 
         public override void Destroy()
@@ -140,7 +140,7 @@ namespace SwarmClasses
 
                 // Only ticks during the 5 second wait, and only when some factory can still take
                 // the respawn.
-                if (secondsBefore != (int)mTimeSinceDeath && mTimeSinceDeath < 5.0f)
+                if (secondsBefore != (int)mTimeSinceDeath && mTimeSinceDeath < Settings.PlayerRespawnTime)
                 {
                     if (Globals.mFactories[0].bIsAlive || Globals.mFactories[1].bIsAlive)
                     {
@@ -149,7 +149,7 @@ namespace SwarmClasses
                     }
                 }
                 
-                if (mTimeSinceDeath >= 5.0f)
+                if (mTimeSinceDeath >= Settings.PlayerRespawnTime)
                 {
                     // With both factories destroyed the player stays dead, and mTimeSinceDeath
                     // keeps growing past 5.
@@ -211,7 +211,7 @@ namespace SwarmClasses
             {
                 if (mShieldPercentage < 1.0f)
                 {
-                    mShieldPercentage += 7.5f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                    mShieldPercentage += Settings.PlayerShieldOpenSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
                     if (mShieldPercentage > 1.0f)
                         mShieldPercentage = 1.0f;
                 }
@@ -220,7 +220,7 @@ namespace SwarmClasses
             {
                 if (mShieldPercentage > 0)
                 {
-                    mShieldPercentage -= 7.5f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                    mShieldPercentage -= Settings.PlayerShieldOpenSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
                     if (mShieldPercentage < 0)
                         mShieldPercentage = 0;
                 }
@@ -257,8 +257,8 @@ namespace SwarmClasses
             mRightGun.Angle = mVelocity.X * 0.0005f;
 
             // Is the player too far left or right?  Keep him on the screen
-            float screenRightEdge = 118;
-            float screenLeftEdge = -118;
+            float screenRightEdge = Settings.PlayerRightXBounds;
+            float screenLeftEdge = Settings.PlayerLeftXBounds;
 
             if (mPosition.X > screenRightEdge)
             {
@@ -328,18 +328,18 @@ namespace SwarmClasses
                 {
                     // Repair needs at least this frame's cost, 5 resources a second, and heals 15
                     // health a second. Only a damaged tower costs anything.
-                    if (Resources > 5.0f * (float)gameTime.ElapsedGameTime.TotalSeconds)
+                    if (Resources > Settings.PlayerTowerRepairCost * (float)gameTime.ElapsedGameTime.TotalSeconds)
                     {
                         TowerBase t = Globals.mTowers[ActiveBuildSlot];
                         if (t != null)
                         {
                             if (t.Health < t.mMaxHealth)
                             {
-                                t.Health += 15.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                                t.Health += Settings.PlayerTowerRepairRate * (float)gameTime.ElapsedGameTime.TotalSeconds;
                                 if (this == Globals.mPlayer2)
-                                    Globals.mResources2 -= 5.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                                    Globals.mResources2 -= Settings.PlayerTowerRepairCost * (float)gameTime.ElapsedGameTime.TotalSeconds;
                                 else
-                                    Globals.mResources -= 5.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                                    Globals.mResources -= Settings.PlayerTowerRepairCost * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                                 bTouchingTower = true;
                                 bRepairing = true;
@@ -359,9 +359,9 @@ namespace SwarmClasses
                 if (SensorXNAGamePad.GetCurrentGamePadState(mPlayerIndex).Buttons.X == ButtonState.Pressed || SensorXNAKeyboard.IsKeyDown(Keys.F))
                 {
                     if (this == Globals.mPlayer2)
-                        Globals.mResources2 += 2.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                        Globals.mResources2 += Settings.PlayerResourceHarvestRate * (float)gameTime.ElapsedGameTime.TotalSeconds;
                     else
-                        Globals.mResources += 2.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                        Globals.mResources += Settings.PlayerResourceHarvestRate * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                     bLeeching = true;
                     bTouchingLeech = true;
@@ -456,7 +456,7 @@ namespace SwarmClasses
             {
                 mTimeSinceShieldSpecialActivated += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
-                if (mTimeSinceShieldSpecialActivated >= 15.0f)
+                if (mTimeSinceShieldSpecialActivated >= Settings.ShieldSpecialDuration)
                 {
                     Globals.mSpecialShieldObject.bIsCollideable = false;
 
@@ -469,9 +469,9 @@ namespace SwarmClasses
             {
                 // Every special costs 500 energy. Without enough, this frame raises the error flag
                 // instead.
-                if (mEnergy >= 500.0f)
+                if (mEnergy >= Settings.PlayerSpecialEnergyCost)
                 {
-                    mEnergy -= 500.0f;
+                    mEnergy -= Settings.PlayerSpecialEnergyCost;
                     bSpecialJustUsed = true;
                     mLastSpecialUsed = mSelectedSpecial;
                     mTimeSinceLastSpecialUsed = 0;
@@ -494,8 +494,8 @@ namespace SwarmClasses
                                 // Adds half the tower's maximum health to its regeneration pool at
                                 // 10 per second. For example, maximum health 100 adds 50, which
                                 // takes 5 seconds.
-                                t.mRegenPool += t.mMaxHealth * 0.5f;
-                                t.mRegenSpeed = 10;
+                                t.mRegenPool += t.mMaxHealth * Settings.TowerRegenSpecialAmount;
+                                t.mRegenSpeed = Settings.TowerRegenSpecialSpeed;
                             }
                         }
 
