@@ -36,7 +36,7 @@ namespace SwarmClasses
 
         public float mTimeUntilNextShock = 1f;
 
-        public EMPLink[] mLinks = new EMPLink[8];
+        public EMPLink[] mLinks = new EMPLink[GameGlobals.Settings.EMPNumLinks];
 
         #endregion Properties
 
@@ -92,7 +92,7 @@ namespace SwarmClasses
                 this.mRotationalVelocity.Z = MathHelper.TwoPi * 3f * (float)GameCore.mRandom.NextDouble() - 3 * MathHelper.Pi;
             }
 
-            mEnergy = 200f;
+            mEnergy = GameGlobals.Settings.EMPMaxEnergy;
             ObjectScale = 0.035f;
 
             // A pooled EMP may come back still linked to the targets of its last shot.
@@ -160,7 +160,7 @@ namespace SwarmClasses
             if (linked)
             {
                 // Shrinks with remaining energy, from 0.035 at full to 0.0175 at empty.
-                ObjectScale = .035f * (mEnergy / 200f) * .5f + .0175f;
+                ObjectScale = .035f * (mEnergy / GameGlobals.Settings.EMPMaxEnergy) * .5f + .0175f;
             }
         }
 

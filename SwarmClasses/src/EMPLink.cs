@@ -41,7 +41,7 @@ namespace SwarmClasses
             mLinkLine.Add(new Line(Vector2.Zero, Vector2.One));
 
             //3 extra node for zig zag look
-            for(int i = 0; i < 3; i++)
+            for(int i = 0; i < GameGlobals.Settings.EMPLinkNumSegments; i++)
             {
                 // There are four segments in all. Their start points are rebuilt on every draw, so
                 // these values are only placeholders.
@@ -96,7 +96,7 @@ namespace SwarmClasses
             }
 
             // The width shrinks with energy, from 0.25 at full to 0.125 at empty.
-            GameCore.mLineManager.Draw(mLinkLine, .25f * (mParentEMP.mEnergy / 200f) * .5f + .125f, new Microsoft.Xna.Framework.Graphics.Color(175, 175, 255, 125));
+            GameCore.mLineManager.Draw(mLinkLine, .25f * (mParentEMP.mEnergy / GameGlobals.Settings.EMPMaxEnergy) * .5f + .125f, new Microsoft.Xna.Framework.Graphics.Color(175, 175, 255, 125));
         }
 
         #endregion Methods

@@ -51,7 +51,7 @@ namespace SwarmClasses
 		{
 			float spacingDegrees = 9f;
 			float startDegrees = (float)GameCore.mRandom.NextDouble() * spacingDegrees;
-			for (int i = 0; i < 40; i++)
+			for (int i = 0; i < Settings.FlakShrapnelCount; i++)
 			{
 				FlakShrapnel flakShrapnel = ProjectileManager.AddFlakShrapnelProjectile(mOwner, mOwningObject);
 				// Null means the manager had no piece to give, so that piece is skipped.

@@ -47,16 +47,16 @@ namespace SwarmClasses
                 {
                     // After 0.5 seconds on the same target the bonus stays at its cap: 2.0 for
                     // the player, 0.75 for an enemy.
-                    if (mTimeSinceLastObjectHit > 0.5f)
+                    if (mTimeSinceLastObjectHit > Settings.LaserPeekDamageTime)
                     {
-                        return (mObjectOwner == ObjectOwner.Player ? 2.0f : .75f);
+                        return (mObjectOwner == ObjectOwner.Player ? Settings.LaserPeekDamageBonus : .75f);
                     }
                     else
                     {
                         // It ramps up linearly over 0.5 seconds. For example, 0.25 s on a target
                         // gives 0.5 * 2.0 = 1.0 for the player and 0.5 * 0.75 = 0.375 for an
                         // enemy.
-                        return mTimeSinceLastObjectHit / 0.50f * (mObjectOwner == ObjectOwner.Player ? 2.0f : .75f);
+                        return mTimeSinceLastObjectHit / Settings.LaserPeekDamageTime * (mObjectOwner == ObjectOwner.Player ? Settings.LaserPeekDamageBonus : .75f);
                     }
                 }
 
@@ -71,13 +71,13 @@ namespace SwarmClasses
                 float factor = 0f;
                 if (mLastCollidedObject != null)
                 {
-                    if (mTimeSinceLastObjectHit > 0.5f)
+                    if (mTimeSinceLastObjectHit > Settings.LaserPeekDamageTime)
                     {
                         factor = 1f;
                     }
                     else
                     {
-                        factor = mTimeSinceLastObjectHit / 0.50f;
+                        factor = mTimeSinceLastObjectHit / Settings.LaserPeekDamageTime;
                     }
                 }
 

@@ -33,9 +33,9 @@ namespace SwarmClasses
 
             // The bomb is clamped at y = -4.5 before it is destroyed, so the explosion and the
             // fire start at that height and not below it.
-            if (mPosition.Y < -4.5f)
+            if (mPosition.Y < GameGlobals.Settings.BridgeUpperYPosition)
             {
-                mPosition.Y = -4.5f;
+                mPosition.Y = GameGlobals.Settings.BridgeUpperYPosition;
                 DestroyProjectile();
             }
         }

@@ -42,27 +42,27 @@ namespace SwarmClasses
         {
             mCurrentLifeTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
-            if (mCurrentLifeTime > 2.5f)
+            if (mCurrentLifeTime > GameGlobals.Settings.NapalmFireMaxLifeTime)
             {
                 DestroyProjectile();
                 return;
             }
 
             // grow to the desired max width
-            if (mCurrentWidth < 20.0f)
+            if (mCurrentWidth < GameGlobals.Settings.NapalmFireMaxWidth)
             {
-                mCurrentWidth += 30.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
-                if (mCurrentWidth > 20.0f) // max width
-                    mCurrentWidth = 20.0f;
+                mCurrentWidth += GameGlobals.Settings.NapalmFireExpandSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                if (mCurrentWidth > GameGlobals.Settings.NapalmFireMaxWidth) // max width
+                    mCurrentWidth = GameGlobals.Settings.NapalmFireMaxWidth;
             }
 
             base.Update(gameTime);
 
             // Stops at y = -4.5. The zero velocity that follows is what marks the fire as landed
             // for the particle throttling below.
-            if (mPosition.Y < -4.5f)
+            if (mPosition.Y < GameGlobals.Settings.BridgeUpperYPosition)
             {
-                mPosition.Y = -4.5f;
+                mPosition.Y = GameGlobals.Settings.BridgeUpperYPosition;
                 mVelocity = Vector3.Zero;
                 mAcceleration = Vector3.Zero;
             }
@@ -72,13 +72,13 @@ namespace SwarmClasses
 
             // While falling or growing, particles spawn every frame. Once the fire has landed at
             // full width, they spawn only every 0.125 seconds, at half the spacing.
-            if ((mTimeSinceLastParticleSpawn > 0.125f) ||
+            if ((mTimeSinceLastParticleSpawn > GameGlobals.Settings.NapalmFireParticleSpawnInterval) ||
                 mVelocity.Y != 0 ||
-                mCurrentWidth != 20.0f)
+                mCurrentWidth != GameGlobals.Settings.NapalmFireMaxWidth)
             {
                 float incremenet = 0;
                 // we have extra particles when this is stationary, reduce them
-                if (mVelocity.Y == 0 && mCurrentWidth == 20.0f)
+                if (mVelocity.Y == 0 && mCurrentWidth == GameGlobals.Settings.NapalmFireMaxWidth)
                 {
                     incremenet = mCurrentWidth * 0.05f;
                 }

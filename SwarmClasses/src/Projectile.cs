@@ -44,9 +44,9 @@ namespace SwarmClasses
 
             // -4.5 is the floor height; the shot is clamped there so the explosion appears at
             // floor level. NapalmFire is left out of this check.
-            if (mPosition.Y < -4.5f && !(this is NapalmFire))
+            if (mPosition.Y < Settings.BridgeUpperYPosition && !(this is NapalmFire))
             {
-                mPosition.Y = -4.5f;
+                mPosition.Y = Settings.BridgeUpperYPosition;
                 DestroyProjectile();
             }
         }

@@ -108,7 +108,7 @@ namespace SwarmClasses
 		/// </summary>
 		public override void ProcessPath(GameTime gameTime)
 		{
-			if (UtilityFunctions.IsWithinTolerance(mTurret.TargetPoint.X, mPosition.X, 20f))
+			if (UtilityFunctions.IsWithinTolerance(mTurret.TargetPoint.X, mPosition.X, Settings.SuiciderTargetTolerance))
 			{
 				bIsApproachingTarget = true;
 			}
