@@ -350,7 +350,7 @@ namespace SwarmClasses
 				Vector2 diff = TargetNodes[c] - PositionNodes[c];
 				// Each frame the gap shrinks by 2 × elapsed seconds; at 60 fps that is about 3.3%
 				// per frame, so the nodes ease toward their targets instead of snapping.
-				PositionNodes[c] += diff * (float)gameTime.ElapsedGameTime.TotalSeconds * 2;
+				PositionNodes[c] += diff * (float)gameTime.ElapsedGameTime.TotalSeconds * GameGlobals.Settings.FormationElasticityMultiplier;
 			}
 
 			//Updates each node in the offsets collection

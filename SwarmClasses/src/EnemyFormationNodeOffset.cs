@@ -55,40 +55,40 @@ namespace SwarmClasses
 
             if (bIsMovingInPositiveX)
             {
-                mOffset.X += 0.25f * elapsed;
+                mOffset.X += GameGlobals.Settings.FormationNodeOffsetMoveSpeed * elapsed;
             }
             else
             {
-                mOffset.X -= 0.25f * elapsed;
+                mOffset.X -= GameGlobals.Settings.FormationNodeOffsetMoveSpeed * elapsed;
             }
             if (bIsMovingInPositiveY)
             {
-                mOffset.Y += 0.25f * elapsed;
+                mOffset.Y += GameGlobals.Settings.FormationNodeOffsetMoveSpeed * elapsed;
             }
             else
             {
-                mOffset.Y -= 0.25f * elapsed;
+                mOffset.Y -= GameGlobals.Settings.FormationNodeOffsetMoveSpeed * elapsed;
             }
 
             // The offset is clamped to the edge and bounced back inside the range.
-            if (mOffset.X > 1.0f)
+            if (mOffset.X > GameGlobals.Settings.FormationNodeOffsetMax)
             {
-                mOffset.X = 1.0f;
+                mOffset.X = GameGlobals.Settings.FormationNodeOffsetMax;
                 bIsMovingInPositiveX = !bIsMovingInPositiveX;
             }
-            if (mOffset.X < -1.0f)
+            if (mOffset.X < -GameGlobals.Settings.FormationNodeOffsetMax)
             {
-                mOffset.X = -1.0f;
+                mOffset.X = -GameGlobals.Settings.FormationNodeOffsetMax;
                 bIsMovingInPositiveX = !bIsMovingInPositiveX;
             }
-            if (mOffset.Y > 1.0f)
+            if (mOffset.Y > GameGlobals.Settings.FormationNodeOffsetMax)
             {
-                mOffset.Y = 1.0f;
+                mOffset.Y = GameGlobals.Settings.FormationNodeOffsetMax;
                 bIsMovingInPositiveY = !bIsMovingInPositiveY;
             }
-            if (mOffset.Y < -1.0f)
+            if (mOffset.Y < -GameGlobals.Settings.FormationNodeOffsetMax)
             {
-                mOffset.Y = -1.0f;
+                mOffset.Y = -GameGlobals.Settings.FormationNodeOffsetMax;
                 bIsMovingInPositiveY = !bIsMovingInPositiveY;
             }
         }
