@@ -39,7 +39,7 @@ namespace SwarmClasses
 
 		public override void ActivateProjectile()
 		{
-			ActivateProjectile(2f);
+			ActivateProjectile(DefaultDamage);
 			mRotationalVelocity.Y = (float)System.Math.PI * 2f * (float)GameCore.mRandom.NextDouble() - (float)System.Math.PI;
 		}
 

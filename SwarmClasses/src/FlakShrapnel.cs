@@ -21,7 +21,7 @@ namespace SwarmClasses
 
 		public override void ActivateProjectile()
 		{
-			ActivateProjectile(2f);
+			ActivateProjectile(DefaultDamage);
 			// A random start age of 0 to 0.1 seconds makes the pieces expire at different times,
 			// so the burst radius is uneven.
 			mLifeTime = 0.1f * (float)GameCore.mRandom.NextDouble();
@@ -44,7 +44,7 @@ namespace SwarmClasses
 		{
 			// The age is checked before moving, so a piece may move one more frame after passing
 			// 0.175.
-			if (mLifeTime > 0.175f)
+			if (mLifeTime > MaxLifeTime)
 			{
 				DestroyProjectile();
 				return;

@@ -212,7 +212,7 @@ namespace SwarmClasses
         {
             base.ActivateProjectile();
             // Set after the base call so it replaces any damage the base activation assigns.
-            this.mDamage = 5f;
+            this.mDamage = DefaultDamage;
         }
 
 

@@ -37,7 +37,7 @@ namespace SwarmClasses
         {
             // Calling with no argument gives this missile 5 damage instead of the base default of
             // 1.
-            base.ActivateProjectile(5f);
+            base.ActivateProjectile(DefaultDamage);
         }
 
         public override void Update(GameTime gameTime)

@@ -74,7 +74,7 @@ namespace SwarmClasses
 
         public virtual void ActivateProjectile()
         {
-            ActivateProjectile(1f);
+            ActivateProjectile(DefaultDamage);
         }
 
         public virtual bool CollideWithDamageableObject(Damageable damageable)
