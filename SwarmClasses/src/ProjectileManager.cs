@@ -264,7 +264,7 @@ namespace SwarmClasses
                 else if (projectile.ProjectileClass == ProjectileClass.Base)
                 {
                      // Base Projectile instances fall to this branch; a subclass reporting
-                     // Standard would also land in the base pool.
+                     // Base would also land in the base pool.
                      ProjectileManager.mInactiveBaseProjectiles.Enqueue(projectile);
                 }
                 else if (projectile.ProjectileClass == ProjectileClass.Missile)
@@ -684,7 +684,7 @@ namespace SwarmClasses
                 }
                 else if (projectile.ProjectileClass == ProjectileClass.Base)
                 {
-                    // Spread is tested straight after Standard here; branch order elsewhere
+                    // Spread is tested straight after Base here; branch order elsewhere
                     // differs but each class maps to one pool.
                     ProjectileManager.mInactiveBaseProjectiles.Enqueue(projectile);
                 }
