@@ -94,7 +94,7 @@ namespace SwarmClasses
         private Color mColor = Color.White;
         private Color mSelectedColor = Color.Green;
 
-        private float angle;
+        private float mSelectedAngle;
 
         public event RadialMenuEventHandler ButtonPressedEvent;
 
@@ -289,9 +289,9 @@ namespace SwarmClasses
 
         public void Update(GameTime gameTime)
         {
-            PlayerIndex mIndex = Globals.mPlayer.mPlayerIndex;
+            PlayerIndex playerIndex = Globals.mPlayer.mPlayerIndex;
             if (Globals.mPlayer2 != null && Globals.mPlayer2 == mParentObject)
-                mIndex = Globals.mPlayer2.mPlayerIndex;
+                playerIndex = Globals.mPlayer2.mPlayerIndex;
 
             // Outside the band -85..85 on X the offset pulls the menu back to the band's edge,
             // e.g. a parent at X = 100 gets offset -15. A menu without a parent keeps offset 0.
@@ -304,10 +304,10 @@ namespace SwarmClasses
 
             // A stick deflection over 0.6 is needed to change selection; below it the last
             // selection stays, so releasing the stick keeps the chosen slot.
-            if (SensorXNAGamePad.GetCurrentGamePadState(mIndex).ThumbSticks.Left.Length() > .6f && IsOpened)
+            if (SensorXNAGamePad.GetCurrentGamePadState(playerIndex).ThumbSticks.Left.Length() > .6f && IsOpened)
             {
-                angle = SensorXNAGamePad.GetAngleOfLeftThumbStick(mIndex);
-                mSelectedIndex = GetIndexFromAngle(angle);
+                mSelectedAngle = SensorXNAGamePad.GetAngleOfLeftThumbStick(playerIndex);
+                mSelectedIndex = GetIndexFromAngle(mSelectedAngle);
 
                 // Pointing at a hidden slot clears the selection rather than keeping the previous
                 // one.
@@ -317,9 +317,9 @@ namespace SwarmClasses
 
             // The event fires only when fully opened, so A presses during the open or close
             // animation are ignored.
-            if (mSelectedIndex != -1 && bIsOpened && SensorXNAGamePad.WasAJustPressed(mIndex)
+            if (mSelectedIndex != -1 && bIsOpened && SensorXNAGamePad.WasAJustPressed(playerIndex)
                 && mMenuElements[mSelectedIndex].bIsVisible && ButtonPressedEvent != null)
-                ButtonPressedEvent(mSelectedIndex, angle);
+                ButtonPressedEvent(mSelectedIndex, mSelectedAngle);
 
             if (bIsOpening)
                 ProcessOpening(gameTime);
@@ -407,49 +407,49 @@ namespace SwarmClasses
             {
                 if (!bIsVisible) return;
 
-                Rectangle mDrawRect = Rectangle.Empty;
+                Rectangle drawRect = Rectangle.Empty;
 
-                mDrawRect.Width = (int)(mRadius * 2);
-                mDrawRect.Height = (int)(mRadius * 2);
+                drawRect.Width = (int)(mRadius * 2);
+                drawRect.Height = (int)(mRadius * 2);
 
                 // The draw rectangle is centred on Position, with width and height twice the
                 // element radius.
-                mDrawRect.X = (int)Position.X - (int)mRadius;
-                mDrawRect.Y = (int)Position.Y - (int)mRadius;
+                drawRect.X = (int)Position.X - (int)mRadius;
+                drawRect.Y = (int)Position.Y - (int)mRadius;
 
                 // The selected look appears only when fully opened; the selected texture falls
                 // back to the normal one when none was named.
                 if (isSelected && mParentMenu.IsOpened)
-                    GameCore.mSpriteBatch.Draw(mSelectedTexture != null ? mSelectedTexture : mTexture, mDrawRect, mSelectedColor);
+                    GameCore.mSpriteBatch.Draw(mSelectedTexture != null ? mSelectedTexture : mTexture, drawRect, mSelectedColor);
                 else
-                    GameCore.mSpriteBatch.Draw(mTexture, mDrawRect, mColor);
+                    GameCore.mSpriteBatch.Draw(mTexture, drawRect, mColor);
             }
 
             public void DrawText()
             {
                 // These scales must match the 0.55 and 0.45 passed to DrawString below, or the box
                 // will not fit the text.
-                Vector2 mTitleSize = mParentMenu.TitleFont.MeasureString(mTitle) * 0.55f;
-                Vector2 mDescSize = mParentMenu.DescFont.MeasureString(mBriefDescription) * 0.45f;
+                Vector2 titleSize = mParentMenu.TitleFont.MeasureString(mTitle) * 0.55f;
+                Vector2 descSize = mParentMenu.DescFont.MeasureString(mBriefDescription) * 0.45f;
 
-                Rectangle mDrawTitleRect = new Rectangle((int)mParentMenu.Position.X, (int)mParentMenu.Position.Y,
-                    (int)MathHelper.Max(mTitleSize.X, mDescSize.X), (int)(mTitleSize.Y) + (int)mDescSize.Y);
-                mDrawTitleRect.X -= mDrawTitleRect.Width / 2;
-                mDrawTitleRect.Y -= mDrawTitleRect.Height / 2;
+                Rectangle titleRect = new Rectangle((int)mParentMenu.Position.X, (int)mParentMenu.Position.Y,
+                    (int)MathHelper.Max(titleSize.X, descSize.X), (int)(titleSize.Y) + (int)descSize.Y);
+                titleRect.X -= titleRect.Width / 2;
+                titleRect.Y -= titleRect.Height / 2;
 
                 // Widens the box by 4 pixels on each side while keeping it centred.
-                mDrawTitleRect.Width += 8;
-                mDrawTitleRect.X -= 4;
+                titleRect.Width += 8;
+                titleRect.X -= 4;
 
-                GameCore.mSpriteBatch.Draw(Globals.mWhiteTexture, mDrawTitleRect, new Color(25, 25, 25, 200));
+                GameCore.mSpriteBatch.Draw(Globals.mWhiteTexture, titleRect, new Color(25, 25, 25, 200));
 
                 GameCore.mSpriteBatch.DrawString(mParentMenu.TitleFont, mTitle,
-                    new Vector2((int)(mDrawTitleRect.Left + mDrawTitleRect.Width / 2 - mTitleSize.X / 2f), mDrawTitleRect.Top),
+                    new Vector2((int)(titleRect.Left + titleRect.Width / 2 - titleSize.X / 2f), titleRect.Top),
                     mTitleColor, 0f, Vector2.Zero, 0.55f, SpriteEffects.None, 1f);
 
                 GameCore.mSpriteBatch.DrawString(mParentMenu.DescFont, mBriefDescription,
-                    new Vector2((int)(mDrawTitleRect.Left + mDrawTitleRect.Width / 2 - mDescSize.X / 2f),
-                    (int)(mDrawTitleRect.Top + mTitleSize.Y)), mBriefDescriptionColor, 0f, Vector2.Zero,
+                    new Vector2((int)(titleRect.Left + titleRect.Width / 2 - descSize.X / 2f),
+                    (int)(titleRect.Top + titleSize.Y)), mBriefDescriptionColor, 0f, Vector2.Zero,
                     0.45f, SpriteEffects.None, 1f);
             }
         }
