@@ -42,7 +42,7 @@ namespace SwarmClasses
         [XmlIgnore]
         private Dictionary<GameGlobals.EnemyCustomParameter, float> mCustomParametersAsFloat;
         [XmlIgnore]
-        private Dictionary<GameGlobals.EnemyCustomParameter, object> mCustomParamestersAsObject;
+        private Dictionary<GameGlobals.EnemyCustomParameter, object> mCustomParametersAsObject;
 
         public Dictionary<GameGlobals.EnemyCustomParameter, string> GetStringDictionary()
         {
@@ -62,7 +62,7 @@ namespace SwarmClasses
         }
         public object GetObjectFromDictionary(GameGlobals.EnemyCustomParameter key)
         {
-            return mCustomParamestersAsObject[key];
+            return mCustomParametersAsObject[key];
         }
         public bool IsStringInDictionary(GameGlobals.EnemyCustomParameter key)
         {
@@ -74,11 +74,11 @@ namespace SwarmClasses
         }
         public bool IsObjectInDictionary(GameGlobals.EnemyCustomParameter key)
         {
-            return mCustomParamestersAsObject.ContainsKey(key);
+            return mCustomParametersAsObject.ContainsKey(key);
         }
         public bool IsObjectOfTypeInDictionary(GameGlobals.EnemyCustomParameter key, Type type)
         {
-            return (mCustomParamestersAsObject.ContainsKey(key) && mCustomParamestersAsObject[key].GetType() == type);
+            return (mCustomParametersAsObject.ContainsKey(key) && mCustomParametersAsObject[key].GetType() == type);
         }
 
         /// <summary>
@@ -142,7 +142,7 @@ namespace SwarmClasses
                 mCustomParameters.Add(mParametersNameList[i], mParametersValueList[i]);
             }
             mCustomParametersAsFloat = new Dictionary<GameGlobals.EnemyCustomParameter, float>();
-            mCustomParamestersAsObject = new Dictionary<GameGlobals.EnemyCustomParameter, object>();
+            mCustomParametersAsObject = new Dictionary<GameGlobals.EnemyCustomParameter, object>();
             foreach(GameGlobals.EnemyCustomParameter key in mCustomParameters.Keys)
             {
                 try
@@ -180,7 +180,7 @@ namespace SwarmClasses
                             {
                                 a = byte.Parse(valueSplit[3]);
                             }
-                            mCustomParamestersAsObject.Add(key, new Color(r, g, b, a));
+                            mCustomParametersAsObject.Add(key, new Color(r, g, b, a));
                         }
                     }
                     catch
@@ -199,14 +199,14 @@ namespace SwarmClasses
                         {
                             float x = float.Parse(valueSplit[0], CultureInfo.InvariantCulture);
                             float y = float.Parse(valueSplit[1], CultureInfo.InvariantCulture);
-                            mCustomParamestersAsObject.Add(key, new Vector2(x, y));
+                            mCustomParametersAsObject.Add(key, new Vector2(x, y));
                         }
                         else if(valueSplit.Length == 3)
                         {
                             float x = float.Parse(valueSplit[0], CultureInfo.InvariantCulture);
                             float y = float.Parse(valueSplit[1], CultureInfo.InvariantCulture);
                             float z = float.Parse(valueSplit[2], CultureInfo.InvariantCulture);
-                            mCustomParamestersAsObject.Add(key, new Vector3(x, y, z));
+                            mCustomParametersAsObject.Add(key, new Vector3(x, y, z));
                         }
                         else if(valueSplit.Length == 4)
                         {
@@ -214,7 +214,7 @@ namespace SwarmClasses
                             float y = float.Parse(valueSplit[1], CultureInfo.InvariantCulture);
                             float z = float.Parse(valueSplit[2], CultureInfo.InvariantCulture);
                             float w = float.Parse(valueSplit[3], CultureInfo.InvariantCulture);
-                            mCustomParamestersAsObject.Add(key, new Vector4(x, y, z, w));
+                            mCustomParametersAsObject.Add(key, new Vector4(x, y, z, w));
                         }
                     }
                     catch 
@@ -262,11 +262,11 @@ namespace SwarmClasses
             {
                 stream = File.OpenRead(filename);
                 XmlSerializer serializer = new XmlSerializer(typeof(EnemyConfig));
-                EnemyConfig temp = (EnemyConfig)serializer.Deserialize(stream);
+                EnemyConfig deserializedConfig = (EnemyConfig)serializer.Deserialize(stream);
                 // Rebuilds the maps, which the serializer does not fill.
-                temp.InitDictionaries();
+                deserializedConfig.InitDictionaries();
                 stream.Close();
-                return temp;
+                return deserializedConfig;
             }
             catch
             {
@@ -281,9 +281,9 @@ namespace SwarmClasses
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(EnemyConfig));
-                EnemyConfig temp = (EnemyConfig)serializer.Deserialize(stream);
-                temp.InitDictionaries();
-                return temp;
+                EnemyConfig deserializedConfig = (EnemyConfig)serializer.Deserialize(stream);
+                deserializedConfig.InitDictionaries();
+                return deserializedConfig;
             }
             catch
             {

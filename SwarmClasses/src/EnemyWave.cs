@@ -297,9 +297,9 @@ namespace SwarmClasses
             {
                 stream = File.OpenRead(filename);
                 XmlSerializer serializer = new XmlSerializer(typeof(EnemyWave));    
-                EnemyWave temp = (EnemyWave)serializer.Deserialize(stream);
+                EnemyWave deserializedWave = (EnemyWave)serializer.Deserialize(stream);
                 stream.Close();
-                return temp;
+                return deserializedWave;
             }
             catch
             {
@@ -313,8 +313,8 @@ namespace SwarmClasses
             try
             {
                 XmlSerializer serializer = new XmlSerializer(typeof(EnemyWave));
-                EnemyWave temp = (EnemyWave)serializer.Deserialize(stream);
-                return temp;
+                EnemyWave deserializedWave = (EnemyWave)serializer.Deserialize(stream);
+                return deserializedWave;
             }
             catch
             {
