@@ -35,7 +35,7 @@ namespace SwarmClasses
 			// Ships starting at positive X fly left and face pi; all others fly right.
 			if (mPosition.X > 0f)
 			{
-				mVelocity.X = 0f - mMaxVelocity;
+				mVelocity.X = -mMaxVelocity;
 				mForwardAngle = (float)Math.PI;
 				mRotation.Z = (float)Math.PI;
 			}
