@@ -32,19 +32,19 @@ namespace SwarmClasses
             t.ReloadTime = Settings.DualMGReloadTime;
 
 
-            Turret net = new Turret(this, ObjectOwner.Player);
-            net.mProjectileDamage = Settings.DualMGTowerDamage;
-            net.bRandomizeFirstShot = false;
+            Turret secondTurret = new Turret(this, ObjectOwner.Player);
+            secondTurret.mProjectileDamage = Settings.DualMGTowerDamage;
+            secondTurret.bRandomizeFirstShot = false;
             // The second barrel is not drawn; the first turret's model shows both guns.
-            net.bIsDrawn = false;
-            net.ObjectScale = 3.0f;
-            net.mMuzzleEndPointOffset = new Vector3(8, 1.3f, 0);
-            net.Direction = new Vector2(0, 1);
-            net.mMuzzleVelocity = 100;
-            net.ReloadTime = Settings.DualMGReloadTime;
+            secondTurret.bIsDrawn = false;
+            secondTurret.ObjectScale = 3.0f;
+            secondTurret.mMuzzleEndPointOffset = new Vector3(8, 1.3f, 0);
+            secondTurret.Direction = new Vector2(0, 1);
+            secondTurret.mMuzzleVelocity = 100;
+            secondTurret.ReloadTime = Settings.DualMGReloadTime;
 
             mTurrets.Add(t);
-            mTurrets.Add(net);
+            mTurrets.Add(secondTurret);
         }
         public override bool ShootTurrets()
         {
