@@ -10,9 +10,7 @@ namespace SwarmClasses
     {
         public HomingTower()
         {
-            {
-                mTechLevel = TechLevel.Level2;
-            }
+            mTechLevel = TechLevel.Level2;
         }
 
         public override void BuildTurrets()

@@ -9,9 +9,7 @@ namespace SwarmClasses
     {
         public LaserTower()
         {
-            {
-                mTechLevel = TechLevel.Level1;
-            }
+            mTechLevel = TechLevel.Level1;
         }
 
         public override void BuildTurrets()
