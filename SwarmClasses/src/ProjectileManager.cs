@@ -17,8 +17,8 @@ namespace SwarmClasses
         /// Pool sizes cap how many of each type can be alive at once; AddProjectile returns null
         /// when a pool is empty.
         /// </summary>
-        private const int mNumMissleProjectiles = 100;
-        private const int mNumHomingMissleProjectiles = 100;
+        private const int mNumMissileProjectiles = 100;
+        private const int mNumHomingMissileProjectiles = 100;
         private const int mNumFlakProjectiles = 100;
         private const int mNumFlakShrapnelProjectiles = 500;
         private const int mNumEMPProjectiles = 100;
@@ -38,11 +38,11 @@ namespace SwarmClasses
         /// </summary>
         static Queue<Projectile> mInactiveBaseProjectiles = new Queue<Projectile>();
 
-        static Missile[] mMissleProjectiles = new Missile[mNumMissleProjectiles];
-        static Queue<Missile> mInactiveMissleProjectiles = new Queue<Missile>();
+        static Missile[] mMissileProjectiles = new Missile[mNumMissileProjectiles];
+        static Queue<Missile> mInactiveMissileProjectiles = new Queue<Missile>();
 
-        static HomingMissile[] mHomingMissleProjectiles = new HomingMissile[mNumHomingMissleProjectiles];
-        static Queue<HomingMissile> mInactiveHomingMissleProjectiles = new Queue<HomingMissile>();
+        static HomingMissile[] mHomingMissileProjectiles = new HomingMissile[mNumHomingMissileProjectiles];
+        static Queue<HomingMissile> mInactiveHomingMissileProjectiles = new Queue<HomingMissile>();
 
         static Flak[] mFlakProjectiles = new Flak[mNumFlakProjectiles];
         static Queue<Flak> mInactiveFlakProjectiles = new Queue<Flak>();
@@ -124,18 +124,18 @@ namespace SwarmClasses
                 mInactiveBaseProjectiles.Enqueue(mBaseProjectiles[i]);
             }
 
-            for (int i = 0; i < mMissleProjectiles.Length; ++i)
+            for (int i = 0; i < mMissileProjectiles.Length; ++i)
             {
-                mMissleProjectiles[i] = new Missile();
-                mMissleProjectiles[i].bIsAlive = false;
-                mInactiveMissleProjectiles.Enqueue(mMissleProjectiles[i]);
+                mMissileProjectiles[i] = new Missile();
+                mMissileProjectiles[i].bIsAlive = false;
+                mInactiveMissileProjectiles.Enqueue(mMissileProjectiles[i]);
             }
 
-            for (int i = 0; i < mHomingMissleProjectiles.Length; ++i)
+            for (int i = 0; i < mHomingMissileProjectiles.Length; ++i)
             {
-                mHomingMissleProjectiles[i] = new HomingMissile();
-                mHomingMissleProjectiles[i].bIsAlive = false;
-                mInactiveHomingMissleProjectiles.Enqueue(mHomingMissleProjectiles[i]);
+                mHomingMissileProjectiles[i] = new HomingMissile();
+                mHomingMissileProjectiles[i].bIsAlive = false;
+                mInactiveHomingMissileProjectiles.Enqueue(mHomingMissileProjectiles[i]);
             }
 
             for (int i = 0; i < mFlakProjectiles.Length; ++i)
@@ -269,11 +269,11 @@ namespace SwarmClasses
                 }
                 else if (projectile.ProjectileClass == ProjectileClass.Missile)
                 {
-                     ProjectileManager.mInactiveMissleProjectiles.Enqueue((Missile)projectile);
+                     ProjectileManager.mInactiveMissileProjectiles.Enqueue((Missile)projectile);
                 }
                 else if (projectile.ProjectileClass == ProjectileClass.HomingMissile)
                 {
-                     ProjectileManager.mInactiveHomingMissleProjectiles.Enqueue((HomingMissile)projectile);
+                     ProjectileManager.mInactiveHomingMissileProjectiles.Enqueue((HomingMissile)projectile);
                 }
                 else if (projectile.ProjectileClass == ProjectileClass.Flak)
                 {
@@ -317,14 +317,14 @@ namespace SwarmClasses
                 mBaseProjectiles[i].LoadContent();
             }
 
-            for (int i = 0; i < mMissleProjectiles.Length; ++i)
+            for (int i = 0; i < mMissileProjectiles.Length; ++i)
             {
-                mMissleProjectiles[i].LoadContent();
+                mMissileProjectiles[i].LoadContent();
             }
 
-            for (int i = 0; i < mHomingMissleProjectiles.Length; ++i)
+            for (int i = 0; i < mHomingMissileProjectiles.Length; ++i)
             {
-                mHomingMissleProjectiles[i].LoadContent();
+                mHomingMissileProjectiles[i].LoadContent();
             }
 
             for (int i = 0; i < mFlakProjectiles.Length; ++i)
@@ -389,13 +389,13 @@ namespace SwarmClasses
             {
                 projectile = mInactiveSpreadProjectiles.Dequeue();
             }
-            else if (projectileClass == ProjectileClass.Missile && mInactiveMissleProjectiles.Count > 0)
+            else if (projectileClass == ProjectileClass.Missile && mInactiveMissileProjectiles.Count > 0)
             {
-                projectile = mInactiveMissleProjectiles.Dequeue();
+                projectile = mInactiveMissileProjectiles.Dequeue();
             }
-            else if (projectileClass == ProjectileClass.HomingMissile && mInactiveHomingMissleProjectiles.Count > 0)
+            else if (projectileClass == ProjectileClass.HomingMissile && mInactiveHomingMissileProjectiles.Count > 0)
             {
-                projectile = mInactiveHomingMissleProjectiles.Dequeue();
+                projectile = mInactiveHomingMissileProjectiles.Dequeue();
             }
             else if (projectileClass == ProjectileClass.Flak && mInactiveFlakProjectiles.Count > 0)
             {
@@ -694,11 +694,11 @@ namespace SwarmClasses
                 }
                 else if (projectile.ProjectileClass == ProjectileClass.Missile)
                 {
-                    ProjectileManager.mInactiveMissleProjectiles.Enqueue((Missile)projectile);
+                    ProjectileManager.mInactiveMissileProjectiles.Enqueue((Missile)projectile);
                 }
                 else if (projectile.ProjectileClass == ProjectileClass.HomingMissile)
                 {
-                    ProjectileManager.mInactiveHomingMissleProjectiles.Enqueue((HomingMissile)projectile);
+                    ProjectileManager.mInactiveHomingMissileProjectiles.Enqueue((HomingMissile)projectile);
                 }
                 else if (projectile.ProjectileClass == ProjectileClass.Flak)
                 {
