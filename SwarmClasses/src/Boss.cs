@@ -54,7 +54,7 @@ namespace SwarmClasses
             mHomingTurretLeftMiddle.mPosition = new Vector3(-22, -2, 0);
             mHomingTurretLeftMiddle.bRandomizeFirstShot = false;
             mHomingTurretLeftMiddle.bCanShoot = true;
-                  mHomingTurretLeftMiddle.mMuzzleVelocity = 25;  
+            mHomingTurretLeftMiddle.mMuzzleVelocity = 25;
 
             mHomingTurretLeftBottom = new Turret(this, ObjectOwner.Enemy, ProjectileClass.HomingMissile);
             mHomingTurretLeftBottom.mPosition = new Vector3(-22, -11, 0);
@@ -114,13 +114,13 @@ namespace SwarmClasses
             mPosition = new Vector3(0, 175, 0);
         }
 
-                /// <summary>
-                /// Does the same as Destroy: only starts the death sequence and stops the lasers,
-                /// and the ship stays alive until the sequence ends.
-                /// </summary>
-                public override void Disable()
+        /// <summary>
+        /// Does the same as Destroy: only starts the death sequence and stops the lasers,
+        /// and the ship stays alive until the sequence ends.
+        /// </summary>
+        public override void Disable()
         {
-                    bIsDestructionStarted = true;
+            bIsDestructionStarted = true;
             mLaserTurretTopLeft.mLaser.StopShooting();
             mLaserTurretTopRight.mLaser.StopShooting();
             mLaserTurretBottom.mLaser.StopShooting();
@@ -145,7 +145,7 @@ namespace SwarmClasses
             {
                 foreach (BasicEffect effect in mesh.Effects)
                 {
-                    BasicEffect basicEffect = ((BasicEffect)effect);
+                    BasicEffect basicEffect = effect;
 
                     basicEffect.DirectionalLight0.DiffuseColor = new Vector3(3f, 3f, 3f);
                     basicEffect.DirectionalLight0.SpecularColor = new Vector3(2f, 2f, 2f);
@@ -162,12 +162,12 @@ namespace SwarmClasses
         {
             if (config.mEnemyShipClass == EnemyShipClass.Boss)
             {
-                Boss temp = new Boss(config);
+                Boss boss = new Boss(config);
 
                 // No path, so Update's random wandering decides where the boss goes.
-                temp.mPath = null;
+                boss.mPath = null;
 
-                return temp;
+                return boss;
             }
 
             return null;
@@ -207,7 +207,7 @@ namespace SwarmClasses
                 {
                     // Chooses a new wander target in X -120..120, Y 50..110; a target counts as
                     // reached within 10 units on each axis.
-                    mTargetPosition = new Vector3((float)UtilityFunctions.GenerateRandomBetween(-120, 120), (float)UtilityFunctions.GenerateRandomBetween(50, 110), 0);
+                    mTargetPosition = new Vector3(UtilityFunctions.GenerateRandomBetween(-120, 120), UtilityFunctions.GenerateRandomBetween(50, 110), 0);
                 }
                 else //we're nearing the target position we selected
                 {
@@ -242,7 +242,7 @@ namespace SwarmClasses
                         Globals.mExplosionSmokeSystem.AddParticles(particlePosition, this, 0.5f, 0.5f);
                         ObjectBoundingRadiusPercentage *= 2.0f;
 
-                        Sounds.PlayCue("Enemy_Destroyed");
+                        Sounds.PlayCue(Sounds.Enemy.Destroyed);
                     }
 
                     // After five seconds of exploding the rewards are given out, the final blast
@@ -287,7 +287,7 @@ namespace SwarmClasses
                         Globals.mExplosionSystem.AddParticles(Globals.mGlobalVector2, this, 0.45f, 0.6f);
                         Globals.mExplosionSmokeSystem.AddParticles(Globals.mGlobalVector2, this, 0.5f, 0.5f);
 
-                        Sounds.PlayCue("Enemy_Destroyed");
+                        Sounds.PlayCue(Sounds.Enemy.Destroyed);
 
                         Globals.mPlayer.TriggerNukeSpecial();
 

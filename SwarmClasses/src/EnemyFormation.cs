@@ -350,7 +350,7 @@ namespace SwarmClasses
 				Vector2 diff = TargetNodes[c] - PositionNodes[c];
 				// Each frame the gap shrinks by 2 × elapsed seconds; at 60 fps that is about 3.3%
 				// per frame, so the nodes ease toward their targets instead of snapping.
-				PositionNodes[c] += diff * (float)gameTime.ElapsedGameTime.TotalSeconds * 2;
+				PositionNodes[c] += diff * (float)gameTime.ElapsedGameTime.TotalSeconds * GameGlobals.Settings.FormationElasticityMultiplier;
 			}
 
 			//Updates each node in the offsets collection
@@ -371,7 +371,7 @@ namespace SwarmClasses
 					//In all other cases, the swarm will just follow the simulation ship position
 					if (mSimulationShip.GetType() == typeof(TeleportingShip))
 					{
-						mShips[c].mRotation.Z = (float)UtilityFunctions.MoveAngle(mShips[c].mRotationSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds, mShips[c].mRotation.Z, mShips[c].mTurret.mRotation.Z);
+						mShips[c].mRotation.Z = UtilityFunctions.MoveAngle(mShips[c].mRotationSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds, mShips[c].mRotation.Z, mShips[c].mTurret.mRotation.Z);
 					}
 					else
 					{

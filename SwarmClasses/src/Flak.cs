@@ -39,7 +39,7 @@ namespace SwarmClasses
 
 		public override void ActivateProjectile()
 		{
-			ActivateProjectile(2f);
+			ActivateProjectile(DefaultDamage);
 			mRotationalVelocity.Y = (float)System.Math.PI * 2f * (float)GameCore.mRandom.NextDouble() - (float)System.Math.PI;
 		}
 
@@ -49,9 +49,9 @@ namespace SwarmClasses
 		/// </summary>
 		public void SpawnShrapnel()
 		{
-			float num = 9f;
-			float num2 = (float)GameCore.mRandom.NextDouble() * num;
-			for (int i = 0; i < 40; i++)
+			float spacingDegrees = 9f;
+			float startDegrees = (float)GameCore.mRandom.NextDouble() * spacingDegrees;
+			for (int i = 0; i < Settings.FlakShrapnelCount; i++)
 			{
 				FlakShrapnel flakShrapnel = ProjectileManager.AddFlakShrapnelProjectile(mOwner, mOwningObject);
 				// Null means the manager had no piece to give, so that piece is skipped.
@@ -62,7 +62,7 @@ namespace SwarmClasses
 					flakShrapnel.ObjectScale = 0.4f;
 					Globals.mGlobalVector3 = Vector3.Zero;
 					Globals.mGlobalVector3.X = 1f;
-					float degrees = (float)i * num + num2;
+					float degrees = i * spacingDegrees + startDegrees;
 					Globals.mGlobalVector3 = Vector3.Transform(Globals.mGlobalVector3, Matrix.CreateRotationZ(MathHelper.ToRadians(degrees)));
 					float muzzleVelocity = flakShrapnel.DefaultMuzzleVelocity * (float)GameCore.mRandom.NextDouble() * 0.5f + flakShrapnel.DefaultMuzzleVelocity * 0.5f;
 					flakShrapnel.mVelocity = UtilityFunctions.ScaleVectorToLength(Globals.mGlobalVector3, muzzleVelocity) + mVelocity * 0.5f;

@@ -78,21 +78,21 @@ namespace SwarmClasses
             mLeftGun.mMuzzleVelocity = 200.0f;
             mLeftGun.ReloadTime = 0.3f;
             mLeftGun.ProjectileClass = ProjectileClass.Base;
-            mLeftGun.mProjectileDamage = 5.0f;
+            mLeftGun.mProjectileDamage = Settings.PlayerStartingProjectileDamage;
 
             mRightGun = new Turret(this, ObjectOwner.Player);
             mRightGun.bIsDrawn = false;
             mRightGun.mMuzzleVelocity = 200.0f;
             mRightGun.ReloadTime = 0.3f;
             mRightGun.ProjectileClass = ProjectileClass.Base;
-            mRightGun.mProjectileDamage = 5.0f;
+            mRightGun.mProjectileDamage = Settings.PlayerStartingProjectileDamage;
 
             mPosition = new Vector3(0, 1, 0);                   // Place the player
             
             ObjectBoundingRadiusPercentage = 2.0f;              // Collision radius when shield is inactive
 
             bInfiniteRegen = true;
-            mRegenSpeed = 1;                                    // Regenerate energy at 1 per second
+            mRegenSpeed = Settings.PlayerRegenSpeed;            // Regenerate energy at 1 per second
         }
 
         public override void Destroy()
@@ -101,7 +101,7 @@ namespace SwarmClasses
             Globals.mGlobalVector2 = GameCore.mCamera.WorldToScreenLocation(mPosition);
             Globals.mExplosionSystem.AddParticles(Globals.mGlobalVector2, this, 1.5f, 1.5f);
             Globals.mExplosionSmokeSystem.AddParticles(Globals.mGlobalVector2, this, 1.5f, 1.5f);
-            Sounds.PlayCue("Player_Destroyed");
+            Sounds.PlayCue(Sounds.Player.Destroyed);
 
             mTimeSinceDeath = 0;
             Globals.mCountDownResizingFader.FadeIn();           // Cheap trick to get a shockwave to appear
@@ -135,21 +135,21 @@ namespace SwarmClasses
             {
                 // Whole seconds before this frame's increment. Comparing them with the value after
                 // it finds the frame where a new second starts, so the tick plays once per second.
-                int temp =  (int)mTimeSinceDeath;
-                    mTimeSinceDeath += (float)gameTime.ElapsedGameTime.TotalSeconds;    // Increment time until spawn
+                int secondsBefore = (int)mTimeSinceDeath;
+                mTimeSinceDeath += (float)gameTime.ElapsedGameTime.TotalSeconds;    // Increment time until spawn
 
                 // Only ticks during the 5 second wait, and only when some factory can still take
                 // the respawn.
-                if ((int)temp != (int)mTimeSinceDeath && mTimeSinceDeath < 5.0f)
+                if (secondsBefore != (int)mTimeSinceDeath && mTimeSinceDeath < Settings.PlayerRespawnTime)
                 {
                     if (Globals.mFactories[0].bIsAlive || Globals.mFactories[1].bIsAlive)
                     {
-                        Sounds.PlayCue("Player_SpawnTick");                 // Tick every second while the player is waiting on spawning
+                        Sounds.PlayCue(Sounds.Player.SpawnTick);                 // Tick every second while the player is waiting on spawning
                         Globals.mCountDownResizingFader.FadeIn();
                     }
                 }
                 
-                if (mTimeSinceDeath >= 5.0f)
+                if (mTimeSinceDeath >= Settings.PlayerRespawnTime)
                 {
                     // With both factories destroyed the player stays dead, and mTimeSinceDeath
                     // keeps growing past 5.
@@ -172,10 +172,10 @@ namespace SwarmClasses
 
                         bIsAlive = true;                                // Tell the game the player is alive once again
 
-                        Vector2 temp2 = GameCore.mCamera.WorldToScreenLocation(mPosition);
-                        Globals.mShockWaveParticleSystem.AddParticles(temp2, this, 2, 1.0f, new Color(0, 255, 0));  // Cheap trick to create a shockwave
+                        Vector2 screenLocation = GameCore.mCamera.WorldToScreenLocation(mPosition);
+                        Globals.mShockWaveParticleSystem.AddParticles(screenLocation, this, 2, 1.0f, new Color(0, 255, 0));  // Cheap trick to create a shockwave
 
-                        Sounds.PlayCue("Player_Spawn");
+                        Sounds.PlayCue(Sounds.Player.Spawn);
                         SensorXNAGamePad.SetVibration(mPlayerIndex, 1.0f, 1.0f, 0.5f);
                     }
                 }
@@ -211,7 +211,7 @@ namespace SwarmClasses
             {
                 if (mShieldPercentage < 1.0f)
                 {
-                    mShieldPercentage += 7.5f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                    mShieldPercentage += Settings.PlayerShieldOpenSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
                     if (mShieldPercentage > 1.0f)
                         mShieldPercentage = 1.0f;
                 }
@@ -220,7 +220,7 @@ namespace SwarmClasses
             {
                 if (mShieldPercentage > 0)
                 {
-                    mShieldPercentage -= 7.5f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                    mShieldPercentage -= Settings.PlayerShieldOpenSpeed * (float)gameTime.ElapsedGameTime.TotalSeconds;
                     if (mShieldPercentage < 0)
                         mShieldPercentage = 0;
                 }
@@ -257,8 +257,8 @@ namespace SwarmClasses
             mRightGun.Angle = mVelocity.X * 0.0005f;
 
             // Is the player too far left or right?  Keep him on the screen
-            float screenRightEdge = 118;
-            float screenLeftEdge = -118;
+            float screenRightEdge = Settings.PlayerRightXBounds;
+            float screenLeftEdge = Settings.PlayerLeftXBounds;
 
             if (mPosition.X > screenRightEdge)
             {
@@ -299,7 +299,7 @@ namespace SwarmClasses
                 {
                     fLowHealthTickTimer = 1.0f;
                     Globals.mShockWaveParticleSystem.AddParticles(ScreenLocation, this, 0.4f, 0.5f, new Color(255, 25, 25, 160));
-                    Sounds.PlayCue("HealthBeep");
+                    Sounds.PlayCue(Sounds.Player.LowHealth);
                 }
             }
         }
@@ -328,18 +328,18 @@ namespace SwarmClasses
                 {
                     // Repair needs at least this frame's cost, 5 resources a second, and heals 15
                     // health a second. Only a damaged tower costs anything.
-                    if (Resources > 5.0f * (float)gameTime.ElapsedGameTime.TotalSeconds)
+                    if (Resources > Settings.PlayerTowerRepairCost * (float)gameTime.ElapsedGameTime.TotalSeconds)
                     {
                         TowerBase t = Globals.mTowers[ActiveBuildSlot];
                         if (t != null)
                         {
                             if (t.Health < t.mMaxHealth)
                             {
-                                t.Health += 15.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                                t.Health += Settings.PlayerTowerRepairRate * (float)gameTime.ElapsedGameTime.TotalSeconds;
                                 if (this == Globals.mPlayer2)
-                                    Globals.mResources2 -= 5.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                                    Globals.mResources2 -= Settings.PlayerTowerRepairCost * (float)gameTime.ElapsedGameTime.TotalSeconds;
                                 else
-                                    Globals.mResources -= 5.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                                    Globals.mResources -= Settings.PlayerTowerRepairCost * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                                 bTouchingTower = true;
                                 bRepairing = true;
@@ -359,9 +359,9 @@ namespace SwarmClasses
                 if (SensorXNAGamePad.GetCurrentGamePadState(mPlayerIndex).Buttons.X == ButtonState.Pressed || SensorXNAKeyboard.IsKeyDown(Keys.F))
                 {
                     if (this == Globals.mPlayer2)
-                        Globals.mResources2 += 2.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                        Globals.mResources2 += Settings.PlayerResourceHarvestRate * (float)gameTime.ElapsedGameTime.TotalSeconds;
                     else
-                        Globals.mResources += 2.0f * (float)gameTime.ElapsedGameTime.TotalSeconds;
+                        Globals.mResources += Settings.PlayerResourceHarvestRate * (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                     bLeeching = true;
                     bTouchingLeech = true;
@@ -407,10 +407,10 @@ namespace SwarmClasses
             #endregion
 
             #region Shield
-            Microsoft.Xna.Framework.Input.GamePadState state2 = SensorXNAGamePad.GetCurrentGamePadState(mPlayerIndex);
+            Microsoft.Xna.Framework.Input.GamePadState shieldPadState = SensorXNAGamePad.GetCurrentGamePadState(mPlayerIndex);
             // Holding the trigger keeps the shield up, and letting go drops it at once, so nothing
             // is refunded.
-            if (state2.Triggers.Left > 0.5f || SensorXNAKeyboard.IsLeftControlDown)
+            if (shieldPadState.Triggers.Left > 0.5f || SensorXNAKeyboard.IsLeftControlDown)
             {
                 if (bIsShieldActive == false && mEnergy >= 25.0f)
                 {
@@ -421,8 +421,8 @@ namespace SwarmClasses
                 }
                 else
                 {
-                    Microsoft.Xna.Framework.Input.GamePadState state1 = SensorXNAGamePad.GetCurrentGamePadState(mPlayerIndex);
-                    if (state1.Triggers.Left > 0.5f)
+                    Microsoft.Xna.Framework.Input.GamePadState currentPadState = SensorXNAGamePad.GetCurrentGamePadState(mPlayerIndex);
+                    if (currentPadState.Triggers.Left > 0.5f)
                     {
                         // The not-enough-energy flag is raised only on the frame the trigger
                         // crosses 0.5, so the error shows once per press instead of every frame.
@@ -456,7 +456,7 @@ namespace SwarmClasses
             {
                 mTimeSinceShieldSpecialActivated += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
-                if (mTimeSinceShieldSpecialActivated >= 15.0f)
+                if (mTimeSinceShieldSpecialActivated >= Settings.ShieldSpecialDuration)
                 {
                     Globals.mSpecialShieldObject.bIsCollideable = false;
 
@@ -469,9 +469,9 @@ namespace SwarmClasses
             {
                 // Every special costs 500 energy. Without enough, this frame raises the error flag
                 // instead.
-                if (mEnergy >= 500.0f)
+                if (mEnergy >= Settings.PlayerSpecialEnergyCost)
                 {
-                    mEnergy -= 500.0f;
+                    mEnergy -= Settings.PlayerSpecialEnergyCost;
                     bSpecialJustUsed = true;
                     mLastSpecialUsed = mSelectedSpecial;
                     mTimeSinceLastSpecialUsed = 0;
@@ -483,8 +483,8 @@ namespace SwarmClasses
                     else if (mSelectedSpecial == PlayerSpecial.RegenAllTowers)
                     {
                         // Get both towers to regenerate 50% of their health over 5 seconds
-                        Vector2 temp = GameCore.mCamera.WorldToScreenLocation(mPosition);
-                        Globals.mShockWaveParticleSystem.AddParticles(temp, this, 10.0f, 3.0f, new Color(0, 100, 0));
+                        Vector2 screenLocation = GameCore.mCamera.WorldToScreenLocation(mPosition);
+                        Globals.mShockWaveParticleSystem.AddParticles(screenLocation, this, 10.0f, 3.0f, new Color(0, 100, 0));
 
                         for (int i = 0; i < Globals.mTowers.Length; i++)
                         {
@@ -494,8 +494,8 @@ namespace SwarmClasses
                                 // Adds half the tower's maximum health to its regeneration pool at
                                 // 10 per second. For example, maximum health 100 adds 50, which
                                 // takes 5 seconds.
-                                t.mRegenPool += t.mMaxHealth * 0.5f;
-                                t.mRegenSpeed = 10;
+                                t.mRegenPool += t.mMaxHealth * Settings.TowerRegenSpecialAmount;
+                                t.mRegenSpeed = Settings.TowerRegenSpecialSpeed;
                             }
                         }
 
@@ -573,13 +573,13 @@ namespace SwarmClasses
             }
 
             SensorXNAGamePad.SetVibration(mPlayerIndex, 1.0f, 1.0f, 2.0f);
-            Sounds.PlayCue("Special_Activate");
+            Sounds.PlayCue(Sounds.Special.Activate);
         }
 
         private void Shoot()
         {
             if (mLeftGun.bCanShoot)
-                Sounds.PlayCue("Player_Fire");
+                Sounds.PlayCue(Sounds.Player.Fire);
 
             // Guns fire from the bobbing position that is drawn; the offset is undone right after
             // so movement isn't affected.

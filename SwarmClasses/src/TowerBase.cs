@@ -176,7 +176,7 @@ namespace SwarmClasses
             Globals.mExplosionSystem.AddParticles(Globals.mGlobalVector2, this);
             Globals.mExplosionSmokeSystem.AddParticles(Globals.mGlobalVector2, this);
 
-            Sounds.PlayCue("Tower_Destroyed");
+            Sounds.PlayCue(Sounds.Tower.Destroyed);
 
             // A destroyed Factory produces a stronger gamepad rumble than other towers.
             if (this is Factory)
@@ -364,10 +364,10 @@ namespace SwarmClasses
 
             EMPTurret turret = new EMPTurret(this, ObjectOwner.Player);
             turret.LoadContent();
-            turret.ReloadTime = 3.0f;
+            turret.ReloadTime = Settings.EMPReloadTime;
             turret.Angle = 0;
             turret.bIsDrawn = true;
-            turret.mProjectileDamage = 20.0f;
+            turret.mProjectileDamage = Settings.EMPTowerDamage;
 
             mTurrets.Add(turret);
         }
