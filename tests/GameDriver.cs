@@ -111,7 +111,7 @@ namespace Tests
         /// <summary>Loads, passes the splash screen and stops on the Join frame.</summary>
         public Swarm.MainMenu ToJoinFrame()
         {
-            Until(() => Game.mMainMenuScreen != null && Game.mCurrentScreen == Game.mMainMenuScreen && Game.mMainMenuScreen.ScreenState == LorlaRix.ScreenState.Active
+            Until(() => Game.mMainMenuScreen != null && Game.mCurrentScreen == Game.mMainMenuScreen && Game.mMainMenuScreen.ScreenState == LorlaRix.ScreenState.Opened
                 && (Swarm.Swarm.ms_oMainStorageDevice != null || Game.mSavePrompt.Visible), 6000);
             return Game.mMainMenuScreen;
         }

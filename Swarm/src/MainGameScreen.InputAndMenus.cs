@@ -207,7 +207,7 @@ namespace Swarm
 			}
 
 			// --------------- KEYBOARD EVENTS ---------------
-			if (keyboardEvent == KeyboardEvent.KeyboardEventDown)
+			if (keyboardEvent == KeyboardEvent.KeyDown)
 			{
 				// Process key press M -- mute
 				if (key == Keys.M)
@@ -312,7 +312,7 @@ namespace Swarm
 				return true;
 			}
 
-			if (mouseEvent == MouseEvent.MouseEventDown)
+			if (mouseEvent == MouseEvent.MouseButtonDown)
 			{
 			}
 

@@ -22,7 +22,7 @@ namespace Swarm
             #region Global Functionality
 
             // While the screen is not active, any paused media is resumed.
-            if (mScreenState == ScreenState.Active)
+            if (mScreenState == ScreenState.Opened)
             {
                 GameGlobals.Sounds.Music.UpdateGameSong();
             }
@@ -52,7 +52,7 @@ namespace Swarm
 
             // bMusicStartRequested stops Play from being called every frame while the player still
             // reports Stopped just after a request. It resets once playback is seen.
-            if (mScreenState == ScreenState.Active && MediaPlayer.GameHasControl)
+            if (mScreenState == ScreenState.Opened && MediaPlayer.GameHasControl)
             {
                 if (MediaPlayer.State == MediaState.Stopped && !bMusicStartRequested)
                 {
@@ -87,7 +87,7 @@ namespace Swarm
 
             // Gameplay only runs while the screen is active and nothing modal is showing: no
             // pause, tip or unlock pop-up. It also stops once game over has been reached.
-            if (mScreenState == ScreenState.Active && !GameGlobals.Globals.bIsPaused && !mFrmPauseFrame.IsVisible && !mPopUpTip.Visible && !mUnlockRestartPopUp.Visible && mCurrentScreenGameState != GameGlobals.GameStateOld.GameOver)
+            if (mScreenState == ScreenState.Opened && !GameGlobals.Globals.bIsPaused && !mFrmPauseFrame.IsVisible && !mPopUpTip.Visible && !mUnlockRestartPopUp.Visible && mCurrentScreenGameState != GameGlobals.GameStateOld.GameOver)
             {
                 // Entering InBetweenWaves is caught as a change. The fade-in then starts once per
                 // transition, not on every frame of the state.

@@ -463,7 +463,7 @@ namespace Swarm
         {
             // Focus and click sounds play for every control before the event is dispatched to a
             // specific action.
-            if (controlEvent == ControlEvents.FocusOn)
+            if (controlEvent == ControlEvents.Enter)
             {
 				Sounds.PlayCue("Button_RollOver");
             }
@@ -806,7 +806,7 @@ namespace Swarm
 
             // Frame input is ignored while an overlay is up or the screen is not active, so the
             // hidden frame's buttons cannot fire under a prompt.
-            if (Overlay == null && mScreenState == ScreenState.Active)
+            if (Overlay == null && mScreenState == ScreenState.Opened)
             {
                 mActiveFrame.UpdateInput();
                 mActiveFrame.Update(gameTime);

@@ -97,7 +97,7 @@ namespace Swarm
             m_oTextLabel.NewLineSeparation = -9;
             m_oTextLabel.TextScale = 0.675f;
             m_oTextLabel.TextAlign = TextAlign.Center;
-            m_oTextLabel.NewLineMode = NewLineMode.NewLongerLine;
+            m_oTextLabel.NewLineMode = NewLineMode.Auto;
 
             m_oPromptLabel.TextScale = 0.8f;
         }

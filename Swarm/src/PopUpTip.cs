@@ -122,7 +122,7 @@ namespace Swarm
             m_oTextLabel.NewLineSeparation = -9;
             m_oTextLabel.TextScale = 0.675f;
             m_oTextLabel.TextAlign = TextAlign.Left;
-            m_oTextLabel.NewLineMode = NewLineMode.ByWord;
+            m_oTextLabel.NewLineMode = NewLineMode.Auto;
 
             m_oPromptLabel.TextScale = 0.8f;
         }

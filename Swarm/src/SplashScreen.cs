@@ -43,7 +43,7 @@ namespace Swarm
         public override bool ProcessMouse(MouseEvent mouseEvent, MouseButtons mouseButton)
         {
             // if a click, skip the rest and go to the main menu
-            if (mouseEvent == MouseEvent.MouseClick && this.mScreenState != ScreenState.TransitionOn)
+            if (mouseEvent == MouseEvent.MouseReleased && this.mScreenState != ScreenState.Opening)
             {
                 this.mNextState = GameGlobals.GameStateSwitchOld.MainMenu;
                 this.Close();
@@ -60,7 +60,7 @@ namespace Swarm
                 SensorXNAGamePad.WasStartJustPressed(PlayerIndex.Four) || SensorXNAGamePad.WasAJustPressed(PlayerIndex.Four) ||
                 SensorXNAKeyboard.WasKeyJustPressed(Keys.Space) || SensorXNAKeyboard.WasKeyJustPressed(Keys.Enter))
             {
-                if (this.mScreenState != ScreenState.TransitionOn)
+                if (this.mScreenState != ScreenState.Opening)
                 {
                     this.mNextState = GameGlobals.GameStateSwitchOld.MainMenu;
                     this.Close();
@@ -68,7 +68,7 @@ namespace Swarm
             }
 
             // move to menu after mTimeToDisplay seconds has elapsed
-            if (this.mScreenState == ScreenState.IsActive)
+            if (this.mScreenState == ScreenState.Opened)
             {
                 mTimeThisDisplay += (float)gameTime.ElapsedGameTime.TotalSeconds;
                 if (mTimeThisDisplay > mTimeToDisplay)

@@ -356,7 +356,7 @@ namespace LorlaRix.GUI
         {
             if(mouseEvent == MouseEvent.MouseDragged || mouseEvent == MouseEvent.MouseMoved)
             {
-                if(mouseButton == MouseButtons.Left)
+                if(mouseButton == MouseButtons.LeftButton)
                 {
                     if(IsFocused)
                     {

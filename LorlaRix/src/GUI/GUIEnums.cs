@@ -9,15 +9,13 @@ namespace LorlaRix.GUI
 
     /// <summary>
     /// How a Label breaks its text: None keeps one line, Auto wraps words to the label's width and
-    /// Manual breaks only at '\n'. ByWord and NewLongerLine are other names for Auto.
+    /// Manual breaks only at '\n'.
     /// </summary>
     public enum NewLineMode
     {
         None,
         Auto,
-        Manual,
-        ByWord = Auto,
-        NewLongerLine = Auto
+        Manual
     }
 
     public enum TrackBarFillDirection

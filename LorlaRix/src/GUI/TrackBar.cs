@@ -312,11 +312,11 @@ namespace LorlaRix.GUI
         /// <returns><c>true</c> if the mouse event was processed by this control; <c>false</c> otherwise.</returns>
         public override bool ProcessMouse(MouseEvent mouseEvent, MouseButtons mouseButton)
         {
-            if (mouseEvent == MouseEvent.MouseDragged || mouseEvent == MouseEvent.MouseDown)
+            if (mouseEvent == MouseEvent.MouseDragged || mouseEvent == MouseEvent.MouseButtonDown)
             {
                 // Only the left button moves the value, and only when the bar already has focus,
                 // so the click that gives focus may not move the value until a later event.
-                if (mouseButton == MouseButtons.Left && IsFocused)
+                if (mouseButton == MouseButtons.LeftButton && IsFocused)
                 {
                     // Figure out what percentage of the trackbar bar we're at, by getting the difference from the mouse and the edge the fill grows from, then dividing that by the length along the fill
                     // For example, with Left 100, Width 200 and the mouse at 150, the result is

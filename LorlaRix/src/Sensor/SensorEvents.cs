@@ -4,19 +4,17 @@ using Microsoft.Xna.Framework.Input;
 namespace LorlaRix.Sensor
 {
     /// <summary>
-    /// What SensorXNAKeyboard reports for a key. KeyboardEventDown is another name for KeyDown.
+    /// What SensorXNAKeyboard reports for a key.
     /// </summary>
     public enum KeyboardEvent
     {
         KeyDown,
-        KeyUp,
-        KeyboardEventDown = KeyDown
+        KeyUp
     }
 
     /// <summary>
     /// What SensorXNAMouse reports. MouseMoved is a move with no button held and MouseDragged a
-    /// move with one held. MouseDown and MouseEventDown are other names for MouseButtonDown;
-    /// MouseClick is MouseReleased, which completes a click.
+    /// move with one held. MouseReleased completes a click.
     /// </summary>
     public enum MouseEvent
     {
@@ -25,23 +23,18 @@ namespace LorlaRix.Sensor
         MouseDragged,
         MouseButtonDown,
         MouseReleased,
-        MouseScrolled,
-        MouseDown = MouseButtonDown,
-        MouseEventDown = MouseButtonDown,
-        MouseClick = MouseReleased
+        MouseScrolled
     }
 
     /// <summary>
-    /// The button of a mouse event; None for moves with no button held and for the wheel. Left is
-    /// another name for LeftButton.
+    /// The button of a mouse event; None for moves with no button held and for the wheel.
     /// </summary>
     public enum MouseButtons
     {
         None,
         LeftButton,
         RightButton,
-        MiddleButton,
-        Left = LeftButton
+        MiddleButton
     }
 
     public delegate void KeyboardEventHandler(KeyboardEvent keyboardEvent, Keys key);
