@@ -712,7 +712,7 @@ namespace Swarm
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
-						GameGlobals.Sounds.PlayCue("Buzz");
+						GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
 					}
 				}
 				else if (SelectedIndex == 1)
@@ -730,7 +730,7 @@ namespace Swarm
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
-						GameGlobals.Sounds.PlayCue("Buzz");
+						GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
 						// Locked
 					}
 					else if(Globals.mResources < 220)
@@ -740,7 +740,7 @@ namespace Swarm
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
-						GameGlobals.Sounds.PlayCue("Buzz");
+						GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
 					}
 				}
 				else if (SelectedIndex == 2)
@@ -758,7 +758,7 @@ namespace Swarm
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
-						GameGlobals.Sounds.PlayCue("Buzz");
+						GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
 						// Locked
 					}
 					else if (Globals.mResources < 180)
@@ -768,7 +768,7 @@ namespace Swarm
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
-						GameGlobals.Sounds.PlayCue("Buzz");
+						GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
 					}
 				}
 				else if (SelectedIndex == 3)
@@ -786,7 +786,7 @@ namespace Swarm
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
-						GameGlobals.Sounds.PlayCue("Buzz");
+						GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
 						// Locked
 					}
 					else if (Globals.mResources < 140)
@@ -796,7 +796,7 @@ namespace Swarm
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
-						GameGlobals.Sounds.PlayCue("Buzz");
+						GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
 					}
 				}
 				else if (SelectedIndex == 4)
@@ -814,7 +814,7 @@ namespace Swarm
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
-						GameGlobals.Sounds.PlayCue("Buzz");
+						GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
 						// Locked
 					}
 					else if (Globals.mResources < 100)
@@ -824,7 +824,7 @@ namespace Swarm
 						mPlayer1FeedBackTextColor = Color.Red;
 						mPlayer1FeedBackTextLocation = Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
 						mPlayer1FeedBackTextTimeDisplayed = 0;
-						GameGlobals.Sounds.PlayCue("Buzz");
+						GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
 					}
 				}
 
@@ -841,7 +841,7 @@ namespace Swarm
 						// Resources are deducted only once a tower was chosen. The checks above
 						// guarantee mResources >= fResourceCost at this point.
 						Globals.mResources -= fResourceCost;
-						GameGlobals.Sounds.PlayCue("TowerBuild");
+						GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Tower.TowerBuild);
 						Globals.mTowers[Globals.mActiveBuildSlot] = towerToBuild;
 						// LoadContent runs before the position and owner are set, so it must not
 						// depend on either.

@@ -54,7 +54,7 @@ namespace Swarm
                         // current notice.
                         mPlayer1FeedBackTextLocation = GameGlobals.Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
                         mPlayer1FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources < 600)
@@ -64,7 +64,7 @@ namespace Swarm
                         mPlayer1FeedBackTextColor = Color.Red;
                         mPlayer1FeedBackTextLocation = GameGlobals.Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
                         mPlayer1FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -82,7 +82,7 @@ namespace Swarm
                         mPlayer1FeedBackTextColor = Color.Red;
                         mPlayer1FeedBackTextLocation = GameGlobals.Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
                         mPlayer1FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources < 550)
@@ -92,7 +92,7 @@ namespace Swarm
                         mPlayer1FeedBackTextColor = Color.Red;
                         mPlayer1FeedBackTextLocation = GameGlobals.Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
                         mPlayer1FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -110,7 +110,7 @@ namespace Swarm
                         mPlayer1FeedBackTextColor = Color.Red;
                         mPlayer1FeedBackTextLocation = GameGlobals.Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
                         mPlayer1FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources < 380)
@@ -120,7 +120,7 @@ namespace Swarm
                         mPlayer1FeedBackTextColor = Color.Red;
                         mPlayer1FeedBackTextLocation = GameGlobals.Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
                         mPlayer1FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -138,7 +138,7 @@ namespace Swarm
                         mPlayer1FeedBackTextColor = Color.Red;
                         mPlayer1FeedBackTextLocation = GameGlobals.Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
                         mPlayer1FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources < 300)
@@ -148,7 +148,7 @@ namespace Swarm
                         mPlayer1FeedBackTextColor = Color.Red;
                         mPlayer1FeedBackTextLocation = GameGlobals.Globals.mPlayer.ScreenLocation - new Vector2(0, 180);
                         mPlayer1FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -167,7 +167,7 @@ namespace Swarm
                     }
                     // The full price is charged even when a tower is being replaced.
                     GameGlobals.Globals.mResources -= fResourceCost;
-                    GameGlobals.Sounds.PlayCue("TowerBuild");
+                    GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Tower.TowerBuild);
                     GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot] = towerToBuild;
                     // LoadContent runs before the position and owner are set. Any content loading
                     // that depends on those fields would see the new tower's defaults.
@@ -219,7 +219,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -240,7 +240,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources2 < 220)
@@ -250,7 +250,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -270,7 +270,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources2 < 180)
@@ -280,7 +280,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -300,7 +300,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources2 < 140)
@@ -310,7 +310,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -329,7 +329,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources2 < 100)
@@ -339,7 +339,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -357,7 +357,7 @@ namespace Swarm
                     // The full price is taken from player two's resources. Nothing is refunded for
                     // a tower being replaced.
                     GameGlobals.Globals.mResources2 -= fResourceCost;
-                    GameGlobals.Sounds.PlayCue("TowerBuild");
+                    GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Tower.TowerBuild);
                     GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] = towerToBuild;
                     GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].LoadContent();
                     GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2].mPosition =
@@ -403,7 +403,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources2 < 600)
@@ -413,7 +413,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -432,7 +432,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources2 < 550)
@@ -442,7 +442,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -461,7 +461,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources2 < 380)
@@ -471,7 +471,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -491,7 +491,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                     else if (GameGlobals.Globals.mResources2 < 300)
@@ -501,7 +501,7 @@ namespace Swarm
                         mPlayer2FeedBackTextColor = Color.Red;
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 180);
                         mPlayer2FeedBackTextTimeDisplayed = 0;
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                         return;
                     }
                 }
@@ -517,7 +517,7 @@ namespace Swarm
                     }
                     // The price is charged in full to player two's resources.
                     GameGlobals.Globals.mResources2 -= fResourceCost;
-                    GameGlobals.Sounds.PlayCue("TowerBuild");
+                    GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Tower.TowerBuild);
                     GameGlobals.Globals.mTowers[GameGlobals.Globals.mActiveBuildSlot2] = towerToBuild;
                     // Content is loaded before the position is copied from the matching build slot
                     // and before the owner is set.

@@ -233,7 +233,7 @@ namespace Swarm
                     mPlayer1FeedBackTextLocation = GameGlobals.Globals.mPlayer.ScreenLocation - new Vector2(0, 100.0f);
                     mPlayer1FeedBackTextTimeDisplayed = 0.0f;
 
-                    GameGlobals.Sounds.PlayCue("Buzz");
+                    GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                 }
 
                 if (GameGlobals.Globals.mPlayer2 != null)
@@ -248,7 +248,7 @@ namespace Swarm
                         mPlayer2FeedBackTextLocation = GameGlobals.Globals.mPlayer2.ScreenLocation - new Vector2(0, 100.0f);
                         mPlayer2FeedBackTextTimeDisplayed = 0.0f;
 
-                        GameGlobals.Sounds.PlayCue("Buzz");
+                        GameGlobals.Sounds.PlayCue(GameGlobals.Sounds.Misc.Buzz);
                     }
                 }
 

@@ -465,12 +465,12 @@ namespace Swarm
             // specific action.
             if (controlEvent == ControlEvents.Enter)
             {
-				Sounds.PlayCue("Button_RollOver");
+				Sounds.PlayCue(Sounds.Button.RollOver);
             }
 
             if (controlEvent == ControlEvents.Click)
             {
-				Sounds.PlayCue("Button_Click");
+				Sounds.PlayCue(Sounds.Button.Click);
             }
 
             // Closing the screen hands the chosen state to the caller. The return stops any later
@@ -888,7 +888,7 @@ namespace Swarm
                     {
                         if (mHowToPlayDesciptionControls[i].IsVisible == true)
                         {
-							Sounds.PlayCue("Button_RollOver");
+							Sounds.PlayCue(Sounds.Button.RollOver);
                             mHowToPlayDesciptionControls[i].Hide();
                             if (i == (mHowToPlayDesciptionControls.Count - 1))
                             {
@@ -914,7 +914,7 @@ namespace Swarm
                     {
                         if (mHowToPlayDesciptionControls[i].IsVisible == true)
                         {
-							Sounds.PlayCue("Button_RollOver");
+							Sounds.PlayCue(Sounds.Button.RollOver);
                             mHowToPlayDesciptionControls[i].Hide();
                             if (i == 0)
                             {
